@@ -1,0 +1,170 @@
+using UnityEngine;
+using Wing.Gizmos;
+using Wing.Utils;
+
+/// <summary>
+/// Drives the shared move, rotate and scale gizmos for one target object at a time; the gizmo
+/// instances come from GizmosManager singletons, so only one handle set is visible at once.
+/// </summary>
+public class RuntimeGizmoController : MonoBehaviour
+{
+    public GameObject Target;
+    private GameObject mCurrentGizmos;
+    private EGizmosType mGizmosType;
+    private bool mMoveInitialed;
+    private bool mScaleInitialed;
+    private bool mRotateInitialed;
+
+    void Update()
+    {
+        // Clearing or destroying the target hides the gizmo but keeps the reference, so the next
+        // SetGizmos can deactivate it again.
+        if (Target == null && mCurrentGizmos != null)
+        {
+            mCurrentGizmos.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// A null argument leaves the current target unchanged rather than clearing it; use clearTarget
+    /// for that.
+    /// </summary>
+    public void setTarget(GameObject obj = null)
+    {
+        if (obj != null)
+        {
+            Target = obj;
+        }
+    }
+
+    public void clearTarget()
+    {
+        Target = null; 
+    }
+
+    /// <summary>
+    /// With no argument this reuses the current target; nothing happens if there is none.
+    /// </summary>
+    public void moveObj(GameObject obj = null)
+    {
+        if (obj != null)
+        {
+            Target = obj;
+        }
+        if (Target != null)
+        {
+            SetGizmos(EGizmosType.Move);
+        }
+    }
+
+    public void rotObj (GameObject obj = null)
+    {
+        if (obj != null)
+        {
+            Target = obj;
+        }
+        if (Target != null)
+        {
+            SetGizmos(EGizmosType.Rotate);
+        }
+    }
+
+    public void scaleObj(GameObject obj = null)
+    {
+        if (obj != null)
+        {
+            Target = obj;
+        }
+        if (Target != null)
+        {
+            SetGizmos(EGizmosType.Scale);
+        }   
+    }
+
+    void SetGizmos(EGizmosType gtype)
+    {
+        // Hide the previous gizmo first, because switching type returns a different singleton that
+        // would otherwise stay visible.
+        if (mCurrentGizmos != null)
+        {
+            mCurrentGizmos.SetActive(false);
+        }
+
+        switch (gtype)
+        {
+            case EGizmosType.Move:
+                mCurrentGizmos = SetMove();
+                break;
+            case EGizmosType.Scale:
+                mCurrentGizmos = SetScale();
+                break;
+            case EGizmosType.Rotate:
+                mCurrentGizmos = SetRotate();
+                break;
+        }
+
+        // The gizmo is snapped to the target only when shown; it does not follow the target
+        // afterwards.
+        if (mCurrentGizmos != null)
+        {
+            mCurrentGizmos.transform.position = Target.transform.position;
+            mCurrentGizmos.transform.localRotation = Target.transform.localRotation;
+            mCurrentGizmos.SetActive(true);
+        }
+    }
+
+    GameObject SetMove()
+    {
+        GizmosMove checkgizmo = GizmosManager.Instance.GetSingleMove();
+
+        // The gizmo is a shared singleton, so the handler is subscribed once per controller; it
+        // reads Target when it fires, and a second subscription would apply each drag twice.
+        if (!mMoveInitialed)
+        {
+            checkgizmo.OnMove += (dx, dy, dz) =>
+            {
+                Target.transform.Translate(dx, dy, dz);
+            };
+            mMoveInitialed = true;
+        }
+
+        return checkgizmo.gameObject;
+    }
+
+    GameObject SetScale()
+    {
+        GizmosScale checkgizmo = GizmosManager.Instance.GetSingleScale();
+
+        if (!mScaleInitialed)
+        {   
+            checkgizmo.OnScale += (dx, dy, dz) =>
+            {
+                // Deltas are added to localScale, so a drag can push an axis to zero or below.
+                Target.transform.localScale += new Vector3(dx, dy, dz);
+            };
+            mScaleInitialed = true;
+        }
+
+        return checkgizmo.gameObject;
+    }
+
+    GameObject SetRotate()
+    {
+        GizmosRotate checkgizmo = GizmosManager.Instance.GetSingleRotate();
+
+        // Set on every call, not only the first, in case another user of the shared gizmo turned
+        // free rotation off.
+        checkgizmo.EnableFreeRotate = true;
+
+        if (!mRotateInitialed)
+        {
+            checkgizmo.OnRotate += (dx, dy, dz) =>
+            {
+                Target.transform.Rotate(new Vector3(dx, dy, dz));    
+            };
+            mRotateInitialed = true;
+        }
+
+        return checkgizmo.gameObject;
+    }
+}

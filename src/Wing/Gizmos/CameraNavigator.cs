@@ -1,0 +1,152 @@
+using DG.Tweening;
+using System.Collections.Generic;
+using UnityEngine;
+using Wing.Utils;
+namespace Wing.Gizmos
+{
+    public class CameraNavigator : MonoBehaviour
+    {
+        public const int ElementType = 999;
+
+        /// <summary>
+        /// The order must match _angles, _colors and the NaviRoot child order. ElementTag IDs are
+        /// these indices as text.
+        /// </summary>
+        public enum ENaviType
+        {
+            PX,
+            NX,
+            PY,
+            NY,
+            PZ,
+            NZ,
+            Center,
+        }
+
+        public Vector3 Pos = new Vector3(0.8f, 0.8f, 1f);
+
+        public Camera RendererCamera;
+
+        public GameObject NaviRoot;
+
+        private Camera _camera;
+
+        private TouchInteraction _interacton;
+
+        // Use this for initialization
+        void Start()
+        {
+            _camera = Camera.main;
+            _interacton = gameObject.AddComponent<TouchInteraction>();
+            // Picking uses the cube's own camera and only this object's layer.
+            _interacton.Set(RendererCamera, 1 << gameObject.layer);
+            _interacton.HoverTargetChangedEvent += _interacton_HoverTargetChangedEvent;
+            _interacton.SelectedEvent += _interacton_SelectedEvent;
+            // The child index is the face index, so tag IDs must match the child order.
+            for (int i =0;i < NaviRoot.transform.childCount; ++i)
+            {
+                var child = NaviRoot.transform.GetChild(i);
+                Navis.Add(child.gameObject);
+                var render = child.GetComponent<MeshRenderer>();
+                _naviRenders.Add(render);
+            }
+        }
+
+        private List<GameObject> Navis = new List<GameObject>();
+
+        private List<Vector3> _angles = new List<Vector3>() { Vector3.left, Vector3.right, Vector3.down, Vector3.up, Vector3.back, Vector3.forward, Vector3.zero };
+
+        private List<Color> _colors = new List<Color>() { Color.red, Color.white, Color.green, Color.white, Color.blue, Color.white, Color.white };
+        private List<MeshRenderer> _naviRenders = new List<MeshRenderer>();
+        /// <summary>
+        /// False while a rotation tween runs, so clicks are ignored until it completes.
+        /// </summary>
+        private bool _enableNaviUpdate = true;
+        private void _interacton_SelectedEvent(ElementTag tag)
+        {
+            if(_enableNaviUpdate == false)
+            {
+                return;
+            }
+            for(int i =0;i < Navis.Count; ++i)
+            {
+                _naviRenders[i].material.color = _colors[i];
+                Navis[i].SetActive(true);
+            }
+            if(tag != null)
+            {
+                // Throws if the ID is not an integer. Index 6 (Center) resets colors without
+                // rotating.
+                int index = int.Parse(tag.ID);
+                if(index != 6)
+                {
+                    _enableNaviUpdate = false;
+                    // The camera ends up looking along the clicked face's direction with world up.
+                    // The tween takes 0.5 seconds.
+                    Vector3 newRot = Quaternion.LookRotation(_angles[index], Vector3.up).eulerAngles;
+                    var combinedColor = _naviRenders[index].material.color;
+                    var tween = _camera.transform.DORotate(newRot, 0.5f);
+
+                    tween.OnComplete(() =>
+                    {
+                        _enableNaviUpdate = true;
+                        // The face just turned to is hidden until the next click or a large camera
+                        // turn restores it.
+                        Navis[index].SetActive(false);
+                    });
+                    tween.OnUpdate(() =>
+                    {
+                        combinedColor.a = 1f - tween.timeScale;
+                        _naviRenders[index].material.color = combinedColor;
+                    });
+                    tween.Play();
+                }
+            }
+        }
+
+        private void _interacton_HoverTargetChangedEvent(ElementTag tag)
+        {
+            if(_interacton.LastSelectedTag != null)
+            {
+                // Restores the previously hovered face before darkening the new one, so only one
+                // face is dark at a time.
+                var index = int.Parse(_interacton.LastSelectedTag.ID);
+                _naviRenders[index].material.color = _colors[index];
+            }
+            if(tag != null)
+            {
+                var index = int.Parse(tag.ID);
+                // Hover shows the face at 30% brightness but fully opaque.
+                var combineColor = _naviRenders[index].material.color * 0.3f;
+                combineColor.a = 1f;
+                _naviRenders[index].material.color = combineColor;
+            }
+        }
+
+        private void UpdateNavi()
+        {
+            NaviRoot.transform.eulerAngles = -_camera.transform.eulerAngles;
+
+            var curAngle = _camera.transform.eulerAngles;
+
+            var clambAngle = 20f;
+            // Once any camera Euler angle is more than 20° from a multiple of 90 (for example
+            // 30°), all faces are reset and shown again.
+            if (Mathf.Abs(curAngle.x % 90f) > clambAngle ||
+                Mathf.Abs(curAngle.y % 90f) > clambAngle || Mathf.Abs(curAngle.z % 90f) > clambAngle)
+            {
+                for (int i = 0; i < Navis.Count; ++i)
+                {
+                    _naviRenders[i].material.color = _colors[i];
+                    Navis[i].SetActive(true);
+                }
+            }
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+            UpdateNavi();
+        }
+    }
+}
