@@ -5,15 +5,8 @@ using MoonSharp.Interpreter;
 /// Exposed to MoonSharp scripts, which call these members by name. Every member depends on myScript
 /// being set. While it is null, actions do nothing and queries return false or a fallback number.
 /// </summary>
-[MoonSharpUserData]
-class InData
+partial class InData
 {
-    /// <summary>
-    /// The component whose video, sound, animator and collider are controlled. The sound setters
-    /// also store a newly created AudioSource here.
-    /// </summary>
-    public RunLUA myScript;
-
     public bool checkGamepad(int button, int gamepad = 0)
     {
         // Gamepad 0 uses the JoystickButton codes, which report the button on any connected
