@@ -20,7 +20,7 @@ public class DisableWhen : MonoBehaviour
             {
                 if (pair.inverse == true)
                 {
-                    if (!pair.b.activeInHierarchy && !pair.a.activeInHierarchy)
+                    if (pair.b.activeInHierarchy && !pair.a.activeInHierarchy)
                     {
                         pair.a.SetActive(true);
                     }

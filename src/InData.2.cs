@@ -756,8 +756,8 @@ partial class InData
 
         if (currentAngle < 0)
         {
-            currentAngle += currentAngle;
             targetAngle += currentAngle;
+            currentAngle += currentAngle;
         }
         if (targetAngle < 0)
         {

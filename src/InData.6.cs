@@ -349,11 +349,9 @@ internal partial class InData {
     }
 
     public void setLightColor(string color, int index = -1) {
-        // The colour is applied only when this object itself has a light, even when index points
-        // at another stored object.
         if (color != "") {
             if (myScript != null) {
-                if (myScript.m_Light != null) {
+                if (myScript.m_Light != null || index >= 0) {
                     // Unlike the particle colour setter, alpha defaults to 0 and all four parts
                     // are required; with three or fewer parts the light is set to fully
                     // transparent black.

@@ -27,15 +27,14 @@ partial class InData
     {
         string ret = "";
 
-        // With the default -1, the length becomes Length - start - 1. For example, "hello" from 1
-        // gives length 3.
+        // With the default -1, the rest of the input from start is taken.
         if(number == -1)
         {
-            number = (input.Length - start) - 1;
+            number = input.Length - start;
         }
 
-        // Returns "" unless start + number is strictly less than the input length.
-        if(input.Length > start + number)
+        // Returns "" when start + number runs past the input length.
+        if(input.Length >= start + number)
         {
             ret = input.Substring(start, number);
         }
@@ -47,12 +46,11 @@ partial class InData
     {
         string ret = "";
         int len = input.Length;
-        // The division is integer division, so it truncates before CeilToInt runs: "abcdefg" with
-        // 2 or -2 gives 7 / 2 = 3. A divideBy of zero throws DivideByZeroException.
-        int divide = Mathf.CeilToInt(len / Mathf.Abs(divideBy));
+        // The part rounds up: "abcdefg" with 2 or -2 gives 4 characters.
+        int divide = Mathf.CeilToInt(len / (float)Mathf.Abs(divideBy));
 
-        // The sign picks the end: 2 returns the first three characters, "abc", and -2 returns the
-        // last three, "efg".
+        // The sign picks the end: 2 returns the first four characters, "abcd", and -2 returns the
+        // last four, "defg".
         if(divideBy > 0)
         {
             ret = input.Substring(0, divide);
@@ -233,7 +231,7 @@ partial class InData
                     string sep = "";
                     foreach (string p in scenePaths)
                     {
-                        ret = ret + Path.GetFileNameWithoutExtension(p) + sep;
+                        ret = ret + sep + Path.GetFileNameWithoutExtension(p);
                         sep = ",";
                     }
                 }
@@ -570,11 +568,12 @@ partial class InData
         if (LevelHandler.WasVR == true)
         {
             float trigger = 0.0f;
-            // Any hand name containing "r" reads the secondary controller, and anything else reads
-            // the primary, including an empty name. flipVRHands is not applied here. A type
-            // containing "trig" reads the index trigger, and any other type reads the hand (grip)
-            // trigger.
-            if (hand.ToLower().Contains("r"))
+            // "main" reads the secondary (right) controller and "secondary" the primary, swapped by
+            // flipVRHands; otherwise a name containing "r" reads the secondary controller, and
+            // anything else the primary, including an empty name. A type containing "trig" reads
+            // the index trigger, and any other type reads the hand (grip) trigger.
+            string h = hand.ToLower();
+            if (h.Contains("m") ? !LevelHandler.flipVRHands : h.Contains("s") ? LevelHandler.flipVRHands : h.Contains("r"))
             {
                 if (type.ToLower().Contains("trig"))
                 {
@@ -893,7 +892,11 @@ partial class InData
         {
             if (myScript.m_VRGrab)
             {
-                if (hand.ToLower().Contains("m"))
+                if (!_tf)
+                {
+                    myScript.m_VRHand = 0;
+                }
+                else if (hand.ToLower().Contains("m"))
                 {
                     if (LevelHandler.flipVRHands)
                     {

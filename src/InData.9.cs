@@ -859,7 +859,7 @@ public void clearLine()
 	if (myScript!=null&&myScript.m_Line!=null)
 	{
 		myScript.m_LinePoints.Clear();
-		myScript.m_Line.SetPositions(myScript.m_LinePoints.ToArray());
+		UpdateLine();
 	}
 }
 

@@ -144,10 +144,7 @@ internal partial class InData {
 				foreach(int _item in _script.storedIndexes){
 					storedIndexes.Add(_item);
 				}
-				// loadFromScript copies myScript's values back over the ones just taken from the
-				// other script, so the copied strings, numbers, bools and objects only last when
-				// myScript is null; only timers and tag scripts always come from the other script.
-				loadFromScript();
+				saveToScript();
 				myScript.storedTimers.Clear();
 				foreach(KeyValuePair<string, LuaTimer> _item in _script.storedTimers){
 					LuaTimer _newTimer = new LuaTimer(_item.Value.targetTime, _item.Value.doneScript, _item.Value.loopTimer, _item.Value.enabled);
@@ -548,9 +545,7 @@ internal partial class InData {
 	public void setStoredActive(int index=-1, bool _tf=true){
 		if (index < 0){
 			if (myScript != null){
-				// For this script's own object the passed state is not used; the object is always
-				// turned off.
-				myScript.gameObject.SetActive(false);
+				myScript.gameObject.SetActive(_tf);
 			}
 		}else{
 			if (index >= 0 && storedObjs.Count > index){

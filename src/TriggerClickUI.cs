@@ -225,5 +225,6 @@ public class TriggerClickUI : MonoBehaviour
 
     public void SetCamera(Camera cam)
     {
+        mainCam = cam;
     }
 }
