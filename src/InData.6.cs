@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using MoonSharp.Interpreter;
-using RobiFramework;
 
 /// <summary>
 /// This class acts as the interface between .lua scripts and Unity's systems. If a command is exposed with [MoonSharpHidden], Lua will ignore it. 

@@ -56,7 +56,7 @@ namespace Wing.Utils
         {
             Vector3 cross = Vector3.Cross(from, to);
             float angle = Vector2.Angle(from, to);
-            return cross.y > 0f ? angle : -angle;
+            return cross.z > 0f ? angle : -angle;
         }
         public static float VectorAngle(Vector3 from, Vector3 to)
         {

@@ -140,6 +140,7 @@ namespace Wing.Utils
                 {
                     m_lastTag = m_currentTag;
                     m_currentTag = newTag;
+                    HoverTargetChangedEvent?.Invoke(newTag);
                 }
             }
             m_currentGameObject = target;

@@ -1,0 +1,146 @@
+// Stands in for part of the Unity engine (UnityEngine namespace): Application (paths from environment variables),
+// Debug and its log, WWW (files and http), Android permissions and the script attributes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { WindowsEditor = 7, WindowsPlayer = 2, OSXEditor = 0, LinuxPlayer = 13, Android = 11, IPhonePlayer = 8 }
+    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
+    public static partial class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+
+        static string DeviceRoot => Path.Combine(Path.GetTempPath(), "elveria-device");
+        public static string persistentDataPath =>
+            Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? DeviceRoot + "/Android/data/com.elveria/files";
+        public static string streamingAssetsPath =>
+            Environment.GetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH") ?? DeviceRoot + "/StreamingAssets";
+        public static string dataPath => DeviceRoot + "/Data";
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+        public static void Quit() { Host.QuitCalled = true; }
+
+        internal static void ResetLog() { logMessageReceived = null; }
+        internal static void RaiseLog(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
+    }
+
+    // Debug.Log*: to the console, Host.Logs and Application.logMessageReceived.
+    public static partial class Debug
+    {
+        public static void Log(object message) => Write(message, LogType.Log, "");
+        public static void Log(object message, Object context) => Log(message);
+        public static void LogWarning(object message) => Write(message, LogType.Warning, "");
+        public static void LogWarning(object message, Object context) => LogWarning(message);
+        public static void LogError(object message) => Write(message, LogType.Error, Environment.StackTrace);
+        public static void LogError(object message, Object context) => LogError(message);
+        public static void LogException(Exception exception) => Write(exception.GetType().Name + ": " + exception.Message, LogType.Exception, exception.StackTrace ?? "");
+        public static void LogException(Exception exception, Object context) => LogException(exception);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+
+        static void Write(object message, LogType type, string stackTrace)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            Host.Logs.Add(text);
+            Console.WriteLine(type == LogType.Log ? text : type + ": " + text);
+            Application.RaiseLog(text, stackTrace, type);
+        }
+    }
+
+    // WWW: file:// and plain paths read the file, http(s) is fetched (at construction; done at once).
+    public partial class WWW : CustomYieldInstruction, IDisposable
+    {
+        static readonly HttpClient client = new HttpClient();
+        readonly byte[] data;
+
+        public string url { get; }
+        public string error { get; }
+        public bool isDone => true;
+        public float progress => 1f;
+        public override bool keepWaiting => !isDone;
+        public byte[] bytes => data ?? new byte[0];
+        public string text => data == null ? "" : new StreamReader(new MemoryStream(data), Encoding.UTF8, true).ReadToEnd();
+        public int bytesDownloaded => bytes.Length;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            try
+            {
+                if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+                {
+                    HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult();
+                    data = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                    if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                }
+                else
+                {
+                    data = File.ReadAllBytes(url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? Uri.UnescapeDataString(url.Substring(7)) : url);
+                }
+            }
+            catch (Exception e) { error = e.Message; }
+        }
+
+        public Texture2D texture
+        {
+            get { var tex = new Texture2D(2, 2); tex.LoadImage(bytes); return tex; }
+        }
+        public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
+        public AudioClip GetAudioClip() => AudioClip.FromFile(Path.GetFileNameWithoutExtension(url), bytes);
+        public AudioClip GetAudioClip(bool threeD) => GetAudioClip();
+        public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip();
+        public void Dispose() { }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed partial class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public partial class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    [AttributeUsage(AttributeTargets.Field)]
+    public partial class TextAreaAttribute : Attribute
+    {
+        public readonly int minLines, maxLines;
+        public TextAreaAttribute() : this(3, 3) { }
+        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
+    }
+    [AttributeUsage(AttributeTargets.Field)]
+    public partial class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+    [AttributeUsage(AttributeTargets.Field)]
+    public partial class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public partial class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() : this(8f) { } public SpaceAttribute(float height) { this.height = height; } }
+    [AttributeUsage(AttributeTargets.Class)] public sealed partial class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed partial class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed partial class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1, m_Type2;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
+    }
+}
+
+namespace UnityEngine.Android
+{
+    // The device's permission dialog answers yes: a requested permission is granted.
+    public partial struct Permission
+    {
+        public const string Camera = "android.permission.CAMERA";
+        public const string Microphone = "android.permission.RECORD_AUDIO";
+        public const string FineLocation = "android.permission.ACCESS_FINE_LOCATION";
+        public const string CoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
+        public const string ExternalStorageRead = "android.permission.READ_EXTERNAL_STORAGE";
+        public const string ExternalStorageWrite = "android.permission.WRITE_EXTERNAL_STORAGE";
+        internal static readonly HashSet<string> granted = new HashSet<string>();
+
+        public static bool HasUserAuthorizedPermission(string permission) => granted.Contains(permission);
+        public static void RequestUserPermission(string permission) { granted.Add(permission); }
+    }
+}
