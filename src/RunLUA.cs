@@ -291,14 +291,7 @@ public class RunLUA : MonoBehaviour
         StartCoroutine(Load(url, www =>
         {
             Init();
-            if (asBytes)
-            {
-                lua.Globals[globalName] = www.bytes;
-            }
-            else
-            {
-                lua.Globals[globalName] = www.text;
-            }
+            lua.Globals[globalName] = asBytes ? (object)www.bytes : www.text;
         }));
     }
 

@@ -8,7 +8,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor = 7, WindowsPlayer = 2, OSXEditor = 0, LinuxPlayer = 13, Android = 11, IPhonePlayer = 8 }
+    public enum RuntimePlatform { WindowsEditor = 7, WindowsPlayer = 2, LinuxPlayer = 13, Android = 11 }
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
     public static partial class Application
@@ -24,7 +24,6 @@ namespace UnityEngine
         public static string dataPath => DeviceRoot + "/Data";
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static void Quit() { Host.QuitCalled = true; }
 
         internal static void ResetLog() { logMessageReceived = null; }
@@ -35,14 +34,9 @@ namespace UnityEngine
     public static partial class Debug
     {
         public static void Log(object message) => Write(message, LogType.Log, "");
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Write(message, LogType.Warning, "");
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Write(message, LogType.Error, Environment.StackTrace);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Write(exception.GetType().Name + ": " + exception.Message, LogType.Exception, exception.StackTrace ?? "");
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 
         static void Write(object message, LogType type, string stackTrace)
         {
@@ -58,15 +52,13 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient();
         readonly byte[] data;
+        readonly string url;
 
-        public string url { get; }
         public string error { get; }
         public bool isDone => true;
-        public float progress => 1f;
         public override bool keepWaiting => !isDone;
         public byte[] bytes => data ?? new byte[0];
         public string text => data == null ? "" : new StreamReader(new MemoryStream(data), Encoding.UTF8, true).ReadToEnd();
-        public int bytesDownloaded => bytes.Length;
 
         public WWW(string url)
         {
@@ -92,38 +84,25 @@ namespace UnityEngine
             get { var tex = new Texture2D(2, 2); tex.LoadImage(bytes); return tex; }
         }
         public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
-        public AudioClip GetAudioClip() => AudioClip.FromFile(Path.GetFileNameWithoutExtension(url), bytes);
-        public AudioClip GetAudioClip(bool threeD) => GetAudioClip();
-        public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip();
+        public AudioClip GetAudioClip(bool threeD) => AudioClip.FromFile(Path.GetFileNameWithoutExtension(url), bytes);
         public void Dispose() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed partial class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public partial class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
     [AttributeUsage(AttributeTargets.Field)]
     public partial class TextAreaAttribute : Attribute
     {
         public readonly int minLines, maxLines;
-        public TextAreaAttribute() : this(3, 3) { }
         public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
     }
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public partial class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() : this(8f) { } public SpaceAttribute(float height) { this.height = height; } }
     [AttributeUsage(AttributeTargets.Class)] public sealed partial class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed partial class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed partial class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 }
 
@@ -132,10 +111,7 @@ namespace UnityEngine.Android
     // The device's permission dialog answers yes: a requested permission is granted.
     public partial struct Permission
     {
-        public const string Camera = "android.permission.CAMERA";
         public const string Microphone = "android.permission.RECORD_AUDIO";
-        public const string FineLocation = "android.permission.ACCESS_FINE_LOCATION";
-        public const string CoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
         public const string ExternalStorageRead = "android.permission.READ_EXTERNAL_STORAGE";
         public const string ExternalStorageWrite = "android.permission.WRITE_EXTERNAL_STORAGE";
         internal static readonly HashSet<string> granted = new HashSet<string>();

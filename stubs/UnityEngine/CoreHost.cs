@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
@@ -41,12 +40,6 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
-    }
-    public sealed partial class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
     }
     public sealed partial class Coroutine : YieldInstruction
     {
@@ -78,7 +71,7 @@ namespace UnityEngine
             AssetBundle.loaded.Clear();
             Logs.Clear();
             QuitCalled = false;
-            Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0f;
+            Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
@@ -97,7 +90,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += dt;
             Time.realtimeSinceStartup += dt;
             foreach (MonoBehaviour mb in Behaviours())
                 if (mb.isActiveAndEnabled && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
@@ -133,7 +125,7 @@ namespace UnityEngine
 
         // Messages: found by reflection on the behaviour's class and its bases, any visibility.
         static readonly Dictionary<(Type, string, int), MethodInfo> messageCache = new Dictionary<(Type, string, int), MethodInfo>();
-        internal static MethodInfo FindMessage(Type type, string name, int argc)
+        static MethodInfo FindMessage(Type type, string name, int argc)
         {
             if (messageCache.TryGetValue((type, name, argc), out MethodInfo found)) return found;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
@@ -142,10 +134,11 @@ namespace UnityEngine
             return messageCache[(type, name, argc)] = found;
         }
 
-        static void Call(MonoBehaviour mb, string name) => CallMessage(mb, name, null);
-        internal static bool CallMessage(MonoBehaviour mb, string name, object value)
+        static void Call(MonoBehaviour mb, string name) => Invoke(mb, FindMessage(mb.GetType(), name, 0), null);
+        internal static bool CallMessage(MonoBehaviour mb, string name, object value) =>
+            Invoke(mb, FindMessage(mb.GetType(), name, value == null ? 0 : 1) ?? FindMessage(mb.GetType(), name, value == null ? 1 : 0), value);
+        static bool Invoke(MonoBehaviour mb, MethodInfo m, object value)
         {
-            MethodInfo m = FindMessage(mb.GetType(), name, value == null ? 0 : 1) ?? FindMessage(mb.GetType(), name, value == null ? 1 : 0);
             if (m == null) return false;
             object result = null;
             try { result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value }); }

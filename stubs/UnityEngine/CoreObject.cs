@@ -4,12 +4,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
     public enum Space { World = 0, Self = 1 }
 
@@ -24,7 +21,6 @@ namespace UnityEngine
         [NonSerialized] internal int id;
         [NonSerialized] internal bool destroyed;
         string objectName = "";
-        public HideFlags hideFlags;
 
         public Object() { id = NextId(); }
         internal static int NextId() => ++lastId;
@@ -54,18 +50,16 @@ namespace UnityEngine
             if ((object)go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
 
+        // Objects on active GameObjects of the scene only.
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type)
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var list = new List<Object>();
-            foreach (GameObject go in GameObject.all.ToArray())
+            var list = new List<T>();
+            foreach (GameObject go in Host.LiveObjects())
             {
-                if (go.destroyed || !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) list.Add(go);
-                foreach (Component c in go.components)
-                    if (type.IsInstanceOfType(c)) list.Add(c);
+                if (!go.activeInHierarchy) continue;
+                if (go is T g) list.Add(g);
+                list.AddRange(go.components.OfType<T>());
             }
             return list.ToArray();
         }
@@ -109,7 +103,6 @@ namespace UnityEngine
             get => tagValue;
             set { if (!Host.Tags.Contains(value)) throw new UnityException("Tag: " + value + " is not defined."); tagValue = value; }
         }
-        public bool CompareTag(string tag) => tagValue == tag;
 
         public void SetActive(bool value)
         {
@@ -121,8 +114,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             if (componentType == typeof(RectTransform) && !(transform is RectTransform))
                 return Host.ReplaceTransform(this);
             var c = (Component)Activator.CreateInstance(componentType, true);
@@ -134,10 +126,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -149,15 +138,6 @@ namespace UnityEngine
             if (includeInactive || activeInTree) Collect(this);
             return list.ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; (object)t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
 
         // Calls the method of that name (0 or 1 parameter) on each MonoBehaviour of this object.
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -168,7 +148,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
         public static GameObject Find(string name)
         {
@@ -200,14 +179,10 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string tag) => go.CompareTag(tag);
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public Component GetComponent(string type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
     }
 
@@ -234,20 +209,9 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool awoken, enableCalled, started;
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName, object value = null) =>
-            StartCoroutine((IEnumerator)Host.FindMessage(GetType(), methodName, value == null ? 0 : 1).Invoke(this, value == null ? null : new[] { value }));
         public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; coroutines.Remove(routine); } }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.Where(c => c.stack.Contains(routine)).ToArray()) StopCoroutine(c); }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) StopCoroutine(c); }
-        public static void print(object message) => Debug.Log(message);
-    }
-
-    public partial class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
     public partial struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded => true;
     }
 
     // LoadScene destroys the scene's objects (not those kept by DontDestroyOnLoad) at the end of the frame, sets

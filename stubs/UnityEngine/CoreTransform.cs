@@ -50,15 +50,12 @@ namespace UnityEngine
             return new Vector3(v.x / localScaleValue.x, v.y / localScaleValue.y, v.z / localScaleValue.z);
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public Transform parent { get => parentValue; set => SetParent(value); }
         public Transform root => (object)parentValue == null ? this : parentValue.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public bool IsChildOf(Transform p) { for (Transform t = this; (object)t != null; t = t.parentValue) if (t == p) return true; return false; }
-        public int GetSiblingIndex() => (object)parentValue == null ? 0 : parentValue.children.IndexOf(this);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -78,7 +75,6 @@ namespace UnityEngine
             Vector3 ps = (object)p == null ? Vector3.one : p.lossyScale;
             localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
         }
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
         // Child by name, or a slash separated path of child names.
         public Transform Find(string n)
@@ -100,14 +96,7 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotationValue * Quaternion.Euler(eulers);
             else rotation = Quaternion.Euler(eulers) * rotation;
         }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRotation = localRotationValue * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
