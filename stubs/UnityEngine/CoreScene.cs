@@ -43,6 +43,8 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine
 {
+    public partial class TextAsset : Object { public string text { get; set; } = ""; }
+
     public static partial class Resources
     {
         internal static readonly Dictionary<string, Object> registry = new Dictionary<string, Object>();
@@ -63,6 +65,9 @@ namespace UnityEngine
             return systemTypeInstance.IsInstanceOfType(o) ? o : null;
         }
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+        // MoonSharp's script loader asks for the Lua text assets under a folder when it finds the engine.
+        public static Object[] LoadAll(string path, Type systemTypeInstance) =>
+            registry.Where(kv => kv.Key.StartsWith(path) && systemTypeInstance.IsInstanceOfType(kv.Value)).Select(kv => kv.Value).ToArray();
 
         // Every object of that type, inactive ones and assets included.
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
