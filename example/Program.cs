@@ -58,7 +58,7 @@ public static class Program
     /// <summary>
     /// The "Accessory" prefab: an Accessory with a lit and an unlit child, each with a renderer.
     /// </summary>
-    static void RegisterAccessory()
+    public static void RegisterAccessory()
     {
         GameObject acc = new GameObject("Accessory");
         GameObject lit = new GameObject("Lit");

@@ -920,7 +920,7 @@ public class RunLUA : MonoBehaviour
 
     private void NewState()
     {
-        lua = new Script(CoreModules.Preset_SoftSandbox);
+        lua = new Script();
         lua.Options.DebugPrint = s => Debug.Log(Prefix() + s);
         lua.Globals["obj"] = data;
     }

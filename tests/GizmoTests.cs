@@ -1,0 +1,156 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Wing.Gizmos;
+using Wing.Utils;
+using Xunit;
+
+public class GizmoTests : SceneTest
+{
+    readonly Camera cam;
+
+    public GizmoTests()
+    {
+        LayerMask.SetLayerName(8, "Gizmos");
+        foreach (ESnapType t in new[] { ESnapType.Move, ESnapType.Scale, ESnapType.Rotate }) SnapFactory.Instance.Get(t).Enable = false;
+        GameObject c = new GameObject("cam");
+        c.tag = "MainCamera";
+        c.transform.position = new Vector3(0, 0, -10);
+        cam = c.AddComponent<Camera>();
+    }
+
+    // Presses the mouse on the world point, drags it by delta over a frame and lets go.
+    void Drag(Vector3 world, Vector2 delta)
+    {
+        Host.Run(2);
+        Vector3 p = cam.WorldToScreenPoint(world);
+        Input.SetMousePosition(p);
+        Input.SetMouseButton(0, true);
+        Host.Step();
+        Input.SetMousePosition(p + (Vector3)delta);
+        Host.Step();
+        Input.SetMouseButton(0, false);
+        Host.Run(2);
+    }
+
+    static bool Shown(string name) => GameObject.Find("Singletion/GizmosManager/" + name).activeSelf;
+
+    [Fact]
+    public void LuaPutsGizmosOnItsObjects()
+    {
+        var ctl = new GameObject("ctl").AddComponent<RuntimeGizmoController>();
+        GameObject other = new GameObject("other");
+        other.tag = "Player";
+        other.transform.position = new Vector3(3, 0, 0);
+        RunLUA run = Scripted("box", "obj.moveGizmo()");
+        run.transform.position = new Vector3(1, 2, 3);
+        Host.Step();
+        Assert.Same(run.gameObject, ctl.Target);
+        Assert.True(Shown("GizmosMove"));
+        Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("GizmosMove").transform.position);
+
+        run.ExecuteScript("obj.rotGizmo()", false, false);
+        Assert.True(Shown("GizmosRotate") && !Shown("GizmosMove"));
+        run.ExecuteScript("obj.scaleGizmo(obj.tryStore('Player'))", false, false);
+        Assert.Same(other, ctl.Target);
+        Assert.True(Shown("GizmosScale") && !Shown("GizmosRotate"));
+        Assert.Equal(new Vector3(3, 0, 0), GameObject.Find("GizmosScale").transform.position);
+
+        run.ExecuteScript("obj.clearGizmoTarget()", false, false);
+        Host.Step();
+        Assert.Null(ctl.Target);
+        Assert.False(Shown("GizmosScale"));
+        run.ExecuteScript("obj.setGizmoTarget()", false, false);
+        Assert.Same(run.gameObject, ctl.Target);
+    }
+
+    [Fact]
+    public void DraggingHandlesMovesScalesAndRotates()
+    {
+        var ctl = new GameObject("ctl").AddComponent<RuntimeGizmoController>();
+        GameObject box = new GameObject("box");
+        ctl.moveObj(box);
+        // At distance 10 the gizmo is half size: the X bar runs from 0.1 to 1 on x.
+        Drag(new Vector3(0.8f, 0, 0), new Vector2(50, 0));
+        Vector3 p = box.transform.position;
+        Assert.True(p.x > 0.3f && p.x < 2f && p.y == 0 && p.z == 0, p.ToString());
+
+        box.transform.position = Vector3.zero;
+        ctl.scaleObj();
+        Drag(new Vector3(0.8f, 0, 0), new Vector2(-30, 0));
+        Vector3 s = box.transform.localScale;
+        Assert.True(s.x < 0.9f && s.x > 0 && s.y == 1 && s.z == 1, s.ToString());
+
+        ctl.rotObj();
+        // The front bar of the Y ring lies along x at z = -0.75; an upward drag turns about y.
+        Drag(new Vector3(0.4f, 0, -0.75f), new Vector2(0, 30));
+        Vector3 e = box.transform.eulerAngles;
+        Assert.True(Mathf.Abs(Mathf.DeltaAngle(e.y, 0)) > 10 && e.x == 0 && e.z == 0, e.ToString());
+    }
+
+    [Fact]
+    public void SamplePanelSwitchesGizmoAndSnaps()
+    {
+        GameObject ui = new GameObject("ui");
+        Sample sample = ui.AddComponent<Sample>();
+        sample.Target = new GameObject("box");
+        sample.GizmosTypes = ui.AddComponent<Dropdown>();
+        sample.GizmosTypes.AddOptions(new System.Collections.Generic.List<string> { "Move", "Scale", "Rotate" });
+        sample.SpanToggle = ui.AddComponent<Toggle>();
+        sample.Precision = ui.AddComponent<InputField>();
+        sample.SnapPanel = new GameObject("snap");
+        Host.Step();
+        Assert.True(Shown("GizmosMove"));
+        Assert.False(sample.SnapPanel.activeSelf);
+        Assert.Equal("1", sample.Precision.text);
+
+        sample.GizmosTypes.value = 2;
+        Assert.True(Shown("GizmosRotate") && !Shown("GizmosMove"));
+        Assert.Equal("15", sample.Precision.text);
+        sample.Precision.text = "20";
+        sample.Precision.text = "abc";
+        sample.SpanToggle.isOn = true;
+        Assert.True(sample.SnapPanel.activeSelf);
+        // 30 degrees of drag snap to 20 with the precision typed in; bad input left it alone.
+        Drag(new Vector3(0.4f, 0, -0.75f), new Vector2(0, 30));
+        Assert.Equal(20f, Mathf.Abs(Mathf.DeltaAngle(sample.Target.transform.eulerAngles.y, 0)), 2);
+        sample.Precision.text = "15";
+    }
+
+    [Fact]
+    public void ViewCubeFaceTurnsCamera()
+    {
+        GameObject nav = new GameObject("nav");
+        GameObject rc = new GameObject("cubeCam");
+        rc.transform.position = new Vector3(100, 0, -5);
+        var navi = nav.AddComponent<CameraNavigator>();
+        navi.RendererCamera = rc.AddComponent<Camera>();
+        navi.NaviRoot = new GameObject("root");
+        navi.NaviRoot.transform.position = new Vector3(100, 0, 0);
+        MeshRenderer first = null;
+        for (int i = 0; i < 7; i++)
+        {
+            GameObject face = new GameObject("face" + i);
+            face.transform.SetParent(navi.NaviRoot.transform);
+            face.transform.localPosition = new Vector3(0, i * 3, 0);
+            face.AddComponent<BoxCollider>();
+            face.AddComponent<ElementTag>().ID = i.ToString();
+            var r = face.AddComponent<MeshRenderer>();
+            r.material = new Material(Shader.Find("Standard"));
+            if (i == 0) first = r;
+        }
+        Input.SetMousePosition(navi.RendererCamera.WorldToScreenPoint(new Vector3(100, 0, 0)));
+        Host.Run(2);
+        // Hovering darkens the face.
+        Assert.Equal(new Color(0.3f, 0.3f, 0.3f, 1f), first.material.color);
+
+        Input.SetMouseButton(0, true);
+        Host.Step();
+        Input.SetMouseButton(0, false);
+        Host.Run(3);
+        Vector3 f = cam.transform.forward;
+        Assert.True(f.x < -0.1f && f.z > 0.1f, f.ToString());
+        Host.Run(40);
+        f = cam.transform.forward;
+        Assert.True(f.x < -0.99f, f.ToString());
+    }
+}

@@ -1,0 +1,161 @@
+using System;
+using System.IO;
+using iRobi;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Lua scripts that change how things look: sprites (J15), particles (J16), lights (J17), terrain,
+/// sun and sky (J31), line and trail (J32), decals (J33); images and heightmaps are files the test
+/// writes in the data folder.
+/// </summary>
+public class LookTests : SceneTest
+{
+    // Valid PNG files of 1x1 and 3x2 pixels.
+    static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR4nGP4z8DwHwAFAAH/iZk9HQAAAABJRU5ErkJggg==");
+    static readonly byte[] Png3x2 = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
+
+    void Write(string name, byte[] bytes) => File.WriteAllBytes(Path.Combine(DataDir, name), bytes);
+
+    [Fact]
+    public void J15_SpriteTakesSettingsAndImage()
+    {
+        Write("pic.png", Png);
+        RunLUA r = Scripted("s", @"obj.enableSprite(false) obj.setSpriteColor('1,0.5,0,1') obj.setSpriteOrder(3)
+            obj.setSpriteLayer('Front') obj.loadSprite('pic.png')
+            got = tostring(obj.getSpriteEnabled()) .. ';' .. obj.getSpriteColor() .. ';' .. obj.spriteOrder() .. ';' .. obj.spriteLayer()");
+        r.m_Sprite = r.gameObject.AddComponent<SpriteRenderer>();
+        Host.Run(2);
+
+        Assert.Equal("false;1,0.5,0,1;3;Front", r.CheckVariable("got"));
+        Assert.Equal((1, new Rect(0, 0, 1, 1)), (r.m_Sprite.sprite.texture.width, r.m_Sprite.sprite.rect));
+    }
+
+    [Fact]
+    public void J16_ParticlesTakeSettingsTextureAndMesh()
+    {
+        Write("pic.png", Png);
+        GameObject rock = new GameObject("rock");
+        rock.tag = "Special";
+        rock.AddComponent<MeshFilter>().mesh = new Mesh { name = "rockMesh" };
+        rock.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+        RunLUA r = Scripted("fx", @"obj.playParticles() obj.setParticleRate(20) obj.setParticleLife(2) obj.setParticleSpeed(3)
+            obj.setParticleGravity(0.5) obj.setParticleSize(0.25) obj.setParticleRotation(45) obj.setParticleColor('1,0,0')
+            obj.setParticleConeShape(30, 2) obj.setParticleTexture('pic.png') obj.setParticleMesh(obj.tryStore('Special'))
+            got = tostring(obj.particlesPlaying()) .. ';' .. obj.getParticleRate() .. ';' .. obj.getParticleLife() .. ';'
+              .. obj.getParticleSpeed() .. ';' .. obj.getParticleGravity() .. ';' .. obj.getParticleSize() .. ';'
+              .. obj.getParticleRotation() .. ';' .. obj.getParticleColor()
+            obj.stopParticles() stopped = tostring(obj.particlesPlaying())");
+        r.m_Particles = r.gameObject.AddComponent<ParticleSystem>();
+        ParticleSystemRenderer pr = r.gameObject.AddComponent<ParticleSystemRenderer>();
+        Host.Run(2);
+
+        Assert.Equal(("true;20;2;3;0.5;0.25;45;1,0,0,1", "false"), (r.CheckVariable("got"), r.CheckVariable("stopped")));
+        Assert.Equal((ParticleSystemShapeType.Cone, 30f, 2f), (r.m_Particles.shape.shapeType, r.m_Particles.shape.angle, r.m_Particles.shape.radius));
+        Assert.Equal((ParticleSystemRenderMode.Mesh, "rockMesh"), (pr.renderMode, pr.mesh.name.Replace("(Clone)", "").Trim()));
+        Assert.NotSame(rock.GetComponent<MeshFilter>().mesh, pr.mesh);
+        Assert.Equal(1, pr.sharedMaterial.mainTexture.width);
+    }
+
+    [Fact]
+    public void J17_LightsOnSelfAndOnAStoredObject()
+    {
+        Write("pic.png", Png);
+        RunLUA lamp = Scripted("lamp", @"obj.setLightActive(false) obj.setLightColor('1,0,0,1') obj.setLightIntensity(2)
+            obj.setLightShadow(2) obj.setLightCookie('pic.png') obj.setLightCookieScale(4)
+            got = tostring(obj.getLightActive()) .. ';' .. obj.lightColor() .. ';' .. obj.lightIntensity() .. ';'
+              .. obj.lightShadow() .. ';' .. obj.lightCookieScale()");
+        lamp.m_Light = lamp.gameObject.AddComponent<Light>();
+        RunLUA other = Scripted("other", "", "Special");
+        other.m_Light = other.gameObject.AddComponent<Light>();
+        // The switch has no light of its own (issue 8, 11).
+        RunLUA sw = Scripted("switch", @"i = obj.tryStore('Special') obj.setLightColor('0,1,0,1', i) obj.setLightActive(false, i)
+            obj.setLightIntensity(3, i) obj.setLightShadow(1, i) obj.setLightCookie('pic.png', i) obj.setLightCookieScale(2, i)
+            got = tostring(obj.getLightActive(i)) .. ';' .. obj.lightColor(i) .. ';' .. obj.lightIntensity(i) .. ';'
+              .. obj.lightShadow(i) .. ';' .. obj.lightCookieScale(i) .. ';' .. obj.lightIntensity()");
+        Host.Run(2);
+
+        Assert.Equal("false;1,0,0,1;2;2;4", lamp.CheckVariable("got"));
+        Assert.Equal("false;0,1,0,1;3;1;2;-1", sw.CheckVariable("got"));
+        Assert.Equal((1, 1), (lamp.m_Light.cookie.width, other.m_Light.cookie.width));
+    }
+
+    [Fact]
+    public void J31_TerrainSunAndSky()
+    {
+        byte[] raw = new byte[513 * 513 * 2];
+        raw[2 * (2 * 513 + 1)] = raw[2 * (2 * 513 + 1) + 1] = 0xFF;
+        Write("h.raw", raw);
+        foreach (string side in new[] { "f", "b", "l", "r", "u", "d" }) Write(side + ".png", Png);
+        GameObject land = new GameObject("land");
+        land.tag = "Terrain";
+        Terrain terrain = land.AddComponent<Terrain>();
+        terrain.terrainData = new TerrainData();
+        GameObject sun = new GameObject("sun");
+        sun.tag = "Sun";
+        Light sunLight = sun.AddComponent<Light>();
+        RunLUA r = Scripted("world", @"obj.showTerrain(false) obj.loadTerrainHeightmap('h.raw', 0.5)
+            obj.setSunAngle('10,20,30') three = obj.getSunAngle() obj.setSunAngle(45) one = obj.getSunAngle()
+            obj.setSunShadowStrength(1.5) strength = obj.getSunShadowStrength()
+            obj.createSky('f.png', 'b.png', 'l.png', 'r.png', 'u.png', 'd.png')");
+        Host.Run(2);
+
+        Assert.False(land.activeSelf);
+        Assert.Equal((513, 0.5f, 0f), (terrain.terrainData.heightmapResolution, terrain.terrainData.GetHeights(1, 2, 1, 1)[0, 0], terrain.terrainData.GetHeights(2, 1, 1, 1)[0, 0]));
+        Assert.Equal(("10,20,30", "45,20,30", "1"), (Rounded(r.CheckVariable("three")), Rounded(r.CheckVariable("one")), r.CheckVariable("strength")));
+        Assert.Equal(1f, sunLight.shadowStrength);
+        Material sky = RenderSettings.skybox;
+        Assert.Equal("Skybox/6 Sided", sky.shader.name);
+        foreach (string prop in new[] { "_FrontTex", "_BackTex", "_LeftTex", "_RightTex", "_UpTex", "_DownTex" })
+            Assert.Equal(1, sky.GetTexture(prop).width);
+        r.ExecuteScript("obj.showTerrain()", false, false);
+        Assert.True(land.activeSelf);
+    }
+
+    static string Rounded(string angles) => string.Join(",", Array.ConvertAll(angles.Split(','), a => Math.Round(float.Parse(a)).ToString()));
+
+    [Fact]
+    public void J32_LinePointsAndTrail()
+    {
+        Write("pic.png", Png);
+        RunLUA r = Scripted("pen", @"obj.addLinePoint('1,2,3') obj.addLinePoint(4, 5, 6) obj.addLinePoint('7,8')
+            obj.setLinePoint(0, '9,9,9') obj.setLinePoint(1, 0, 1, 0) obj.removeLinePoint(2)
+            got = obj.getLinePointTotal() .. ';' .. obj.getLinePointPos(0) .. ';' .. obj.getLinePointPos(1) .. ';' .. obj.getLinePointPos(5)
+            obj.setTrailTime(2) obj.setTrailTexture('pic.png') obj.setTrailTextureStretch(false) obj.setTrailColor('1,0,0,1')
+            obj.setTrailSize(0.25) trail = obj.getTrailTime() .. ';' .. obj.getTrailColor() .. ';' .. obj.getTrailSize()");
+        r.m_Line = r.gameObject.AddComponent<LineRenderer>();
+        r.m_Trail = r.gameObject.AddComponent<TrailRenderer>();
+        Host.Run(2);
+
+        Assert.Equal("2;9,9,9;0,1,0;", r.CheckVariable("got"));
+        Assert.Equal(new Vector3(0, 1, 0), r.m_Line.GetPosition(1));
+        Assert.Equal(2, r.m_Line.positionCount);
+        Assert.Equal("2;1,0,0,1;0.25", r.CheckVariable("trail"));
+        Assert.Equal((LineTextureMode.Tile, 0.25f, 1), (r.m_Trail.textureMode, r.m_Trail.endWidth, r.m_Trail.sharedMaterial.mainTexture.width));
+        // The old line is no longer drawn once cleared (issue 8, 10).
+        r.ExecuteScript("obj.clearLine() n = obj.getLinePointTotal()", false, false);
+        Assert.Equal((0, "0"), (r.m_Line.positionCount, r.CheckVariable("n")));
+    }
+
+    [Fact]
+    public void J33_DecalsPaintAndEraseWhatTheRayHits()
+    {
+        Write("pic.png", Png);
+        GameObject wall = new GameObject("wall");
+        wall.transform.position = new Vector3(0, 0, 5);
+        wall.AddComponent<BoxCollider>();
+        RunLUA r = Scripted("brush", "obj.setDecalGFX('pic.png') obj.setDecalColor('1,0,0') obj.setDecalSize(2) obj.setDecalAngle(30)");
+        Host.Run(2);
+
+        r.ExecuteScript("obj.paintDecal()", false, false);
+        UVPaintDecal d = wall.GetComponent<UVPaintDecals>().decals[0];
+        Assert.Equal((1, new Color(1, 0, 0, 1), 2f, 30f), (d.texture.width, d.color, d.size, d.angle));
+        r.ExecuteScript("obj.eraseDecal()", false, false);
+        Assert.Empty(wall.GetComponent<UVPaintDecals>().decals);
+
+        r.ExecuteScript("obj.decalRandomColor(true) obj.decalRandomAngle(true) obj.paintDecal(-1, '0,0,0', '0,0,1')", false, false);
+        d = wall.GetComponent<UVPaintDecals>().decals[0];
+        Assert.Equal((r.decalColor, r.decalAngle), (d.color, d.angle));
+        Assert.NotEqual((new Color(1, 0, 0, 1), 30f), (d.color, d.angle));
+    }
+}
