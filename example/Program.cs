@@ -56,7 +56,8 @@ public static class Program
     }
 
     /// <summary>
-    /// The "Accessory" prefab: an Accessory with a lit and an unlit child, each with a renderer.
+    /// The "Accessory" prefab: an Accessory with a lit and an unlit child, each with a renderer and
+    /// its material (tinted and textured by the Accessory).
     /// </summary>
     public static void RegisterAccessory()
     {
@@ -69,7 +70,9 @@ public static class Program
         foreach (GameObject child in new[] { lit, unlit })
         {
             child.AddComponent<MeshFilter>();
-            renderers.Add(child.AddComponent<MeshRenderer>());
+            MeshRenderer renderer = child.AddComponent<MeshRenderer>();
+            renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+            renderers.Add(renderer);
         }
         unlit.SetActive(false);
 

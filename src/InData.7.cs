@@ -235,6 +235,7 @@ partial class InData
                         sep = ",";
                     }
                 }
+                levelBundle.Unload(false);
             }
         }
         return ret;

@@ -32,7 +32,12 @@ public class GizmoTests : SceneTest
         Host.Run(2);
     }
 
-    static bool Shown(string name) => GameObject.Find("Singletion/GizmosManager/" + name).activeSelf;
+    static bool Shown(string name)
+    {
+        GizmosManager m = GizmosManager.Instance;
+        GizmosBase g = name == "Move" ? m.GetSingleMove() : name == "Scale" ? m.GetSingleScale() : m.GetSingleRotate();
+        return g.gameObject.activeSelf;
+    }
 
     [Fact]
     public void LuaPutsGizmosOnItsObjects()
@@ -45,20 +50,20 @@ public class GizmoTests : SceneTest
         run.transform.position = new Vector3(1, 2, 3);
         Host.Step();
         Assert.Same(run.gameObject, ctl.Target);
-        Assert.True(Shown("GizmosMove"));
-        Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("GizmosMove").transform.position);
+        Assert.True(Shown("Move"));
+        Assert.Equal(new Vector3(1, 2, 3), GizmosManager.Instance.GetSingleMove().transform.position);
 
         run.ExecuteScript("obj.rotGizmo()", false, false);
-        Assert.True(Shown("GizmosRotate") && !Shown("GizmosMove"));
+        Assert.True(Shown("Rotate") && !Shown("Move"));
         run.ExecuteScript("obj.scaleGizmo(obj.tryStore('Player'))", false, false);
         Assert.Same(other, ctl.Target);
-        Assert.True(Shown("GizmosScale") && !Shown("GizmosRotate"));
-        Assert.Equal(new Vector3(3, 0, 0), GameObject.Find("GizmosScale").transform.position);
+        Assert.True(Shown("Scale") && !Shown("Rotate"));
+        Assert.Equal(new Vector3(3, 0, 0), GizmosManager.Instance.GetSingleScale().transform.position);
 
         run.ExecuteScript("obj.clearGizmoTarget()", false, false);
         Host.Step();
         Assert.Null(ctl.Target);
-        Assert.False(Shown("GizmosScale"));
+        Assert.False(Shown("Scale"));
         run.ExecuteScript("obj.setGizmoTarget()", false, false);
         Assert.Same(run.gameObject, ctl.Target);
     }
@@ -99,12 +104,12 @@ public class GizmoTests : SceneTest
         sample.Precision = ui.AddComponent<InputField>();
         sample.SnapPanel = new GameObject("snap");
         Host.Step();
-        Assert.True(Shown("GizmosMove"));
+        Assert.True(Shown("Move"));
         Assert.False(sample.SnapPanel.activeSelf);
         Assert.Equal("1", sample.Precision.text);
 
         sample.GizmosTypes.value = 2;
-        Assert.True(Shown("GizmosRotate") && !Shown("GizmosMove"));
+        Assert.True(Shown("Rotate") && !Shown("Move"));
         Assert.Equal("15", sample.Precision.text);
         sample.Precision.text = "20";
         sample.Precision.text = "abc";

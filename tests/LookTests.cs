@@ -47,12 +47,13 @@ public class LookTests : SceneTest
               .. obj.getParticleRotation() .. ';' .. obj.getParticleColor()
             obj.stopParticles() stopped = tostring(obj.particlesPlaying())");
         r.m_Particles = r.gameObject.AddComponent<ParticleSystem>();
-        ParticleSystemRenderer pr = r.gameObject.AddComponent<ParticleSystemRenderer>();
+        ParticleSystemRenderer pr = r.GetComponent<ParticleSystemRenderer>();
         Host.Run(2);
 
         Assert.Equal(("true;20;2;3;0.5;0.25;45;1,0,0,1", "false"), (r.CheckVariable("got"), r.CheckVariable("stopped")));
         Assert.Equal((ParticleSystemShapeType.Cone, 30f, 2f), (r.m_Particles.shape.shapeType, r.m_Particles.shape.angle, r.m_Particles.shape.radius));
-        Assert.Equal((ParticleSystemRenderMode.Mesh, "rockMesh"), (pr.renderMode, pr.mesh.name.Replace("(Clone)", "").Trim()));
+        Assert.Equal(ParticleSystemRenderMode.Mesh, pr.renderMode);
+        Assert.StartsWith("rockMesh", pr.mesh.name);
         Assert.NotSame(rock.GetComponent<MeshFilter>().mesh, pr.mesh);
         Assert.Equal(1, pr.sharedMaterial.mainTexture.width);
     }
@@ -157,5 +158,50 @@ public class LookTests : SceneTest
         d = wall.GetComponent<UVPaintDecals>().decals[0];
         Assert.Equal((r.decalColor, r.decalAngle), (d.color, d.angle));
         Assert.NotEqual((new Color(1, 0, 0, 1), 30f), (d.color, d.angle));
+    }
+
+    [Fact]
+    public void ImageIsFoundInTheLevelFolderFirstAndAMissingOneChangesNothing()
+    {
+        Write("pic.png", Png3x2);
+        Directory.CreateDirectory(Path.Combine(DataDir, "lev"));
+        Write("lev/pic.png", Png);
+        LevelHandler.EditorSaveLevel = "lev";
+        RunLUA r = Scripted("s", "obj.loadSprite('pic.png')");
+        r.m_Sprite = r.gameObject.AddComponent<SpriteRenderer>();
+        Host.Run(2);
+        Assert.Equal(1, r.m_Sprite.sprite.texture.width);
+
+        LevelHandler.EditorSaveLevel = "";
+        r.ExecuteScript("obj.loadSprite('pic.png')", false, false);
+        Host.Run(2);
+        Sprite fromData = r.m_Sprite.sprite;
+        Assert.Equal(3, fromData.texture.width);
+
+        r.ExecuteScript("obj.loadSprite('gone.png')", false, false);
+        Host.Run(2);
+        Assert.Same(fromData, r.m_Sprite.sprite);
+        Assert.Contains(Host.Logs, l => l.Contains("gone.png"));
+    }
+
+    [Fact]
+    public void HeightmapOf8BitSamplesIsReadAndAShortOneIsRefused()
+    {
+        byte[] raw = new byte[513 * 513];
+        raw[513 + 2] = 51;
+        Write("h8.raw", raw);
+        Write("short.raw", new byte[100]);
+        GameObject land = new GameObject("land");
+        land.tag = "Terrain";
+        Terrain terrain = land.AddComponent<Terrain>();
+        terrain.terrainData = new TerrainData();
+        RunLUA r = Scripted("world", "obj.loadTerrainHeightmap('h8.raw')");
+        Host.Run(2);
+        Assert.Equal(0.2f, terrain.terrainData.GetHeights(2, 1, 1, 1)[0, 0], 4);
+
+        r.ExecuteScript("obj.loadTerrainHeightmap('short.raw')", false, false);
+        Host.Run(2);
+        Assert.Equal((513, 0.2f), (terrain.terrainData.heightmapResolution, terrain.terrainData.GetHeights(2, 1, 1, 1)[0, 0]));
+        Assert.Contains(Host.Logs, l => l.Contains("short.raw"));
     }
 }

@@ -5,12 +5,16 @@ using Xunit;
 /// <summary>What the engine does when it loads a scene: sets a component's serialized fields.</summary>
 static class Inspector
 {
+    static System.Reflection.FieldInfo Field(object component, string name) => component.GetType().GetField(name,
+        System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+
     public static T Set<T>(this T component, string field, object value) where T : Component
     {
-        component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-            | System.Reflection.BindingFlags.NonPublic).SetValue(component, value);
+        Field(component, field).SetValue(component, value);
         return component;
     }
+
+    public static object Get(this Component component, string field) => Field(component, field).GetValue(component);
 
     public static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
 }

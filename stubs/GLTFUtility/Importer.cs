@@ -1,7 +1,8 @@
 // Stands in for Siccity.GLTFUtility (Importer.LoadFromFile): reads the glTF JSON (.gltf, or the JSON chunk of a .glb)
 // and builds one GameObject per node of the scene (name, translation/rotation/scale or matrix, children), with a
-// MeshFilter (empty Mesh named as the glTF mesh) and a MeshRenderer on nodes that have a mesh. glTF's right-handed
-// axes are mirrored on X into the engine's left-handed ones. Geometry, materials and animation are not read.
+// MeshFilter (empty Mesh named as the glTF mesh) and a MeshRenderer with a plain material of its own on nodes that
+// have a mesh. glTF's right-handed axes are mirrored on X into the engine's left-handed ones. Geometry, the glTF
+// materials and animation are not read.
 using System;
 using System.IO;
 using System.Text.Json;
@@ -76,7 +77,7 @@ namespace Siccity.GLTFUtility
                     if (gltf.GetProperty("meshes")[i].TryGetProperty("name", out JsonElement mn)) meshes[i].name = mn.GetString();
                 }
                 go.AddComponent<MeshFilter>().sharedMesh = meshes[i];
-                go.AddComponent<MeshRenderer>();
+                go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("GLTFUtility/Standard (Metallic)"));
             }
             if (node.TryGetProperty("children", out JsonElement children))
                 foreach (JsonElement c in children.EnumerateArray()) Build(gltf, c.GetInt32(), go.transform, meshes);

@@ -5,6 +5,8 @@ namespace UnityEngine
     public enum ParticleSystemShapeType { Sphere = 0, Hemisphere = 2, Cone = 4, Box = 5, Mesh = 6, ConeVolume = 7, Circle = 10, Rectangle = 18 }
     public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh, None }
 
+    // A system comes with its renderer, as in the engine.
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public partial class ParticleSystem : Component
     {
         MinMaxCurve m_StartLifetime = 5f, m_StartSpeed = 5f, m_GravityModifier = 0f, m_StartSize = 1f, m_StartRotation = 0f, m_RateOverTime = 10f;
