@@ -645,33 +645,12 @@ public class RunLUA : MonoBehaviour
     }
 
     /// <summary>
-    /// Reverses the normals and the triangle winding of the own mesh, as ReverseNormals does.
+    /// Reverses the normals and the triangle winding of the own mesh: a ReverseNormals does it at
+    /// its Start.
     /// </summary>
     public void FlipNormals()
     {
-        MeshFilter filter = m_Mesh != null ? m_Mesh.GetComponent<MeshFilter>() : GetComponent<MeshFilter>();
-        if (filter == null)
-        {
-            return;
-        }
-        Mesh mesh = filter.mesh;
-        Vector3[] normals = mesh.normals;
-        for (int i = 0; i < normals.Length; i++)
-        {
-            normals[i] = -normals[i];
-        }
-        mesh.normals = normals;
-        for (int m = 0; m < mesh.subMeshCount; m++)
-        {
-            int[] triangles = mesh.GetTriangles(m);
-            for (int j = 0; j < triangles.Length; j += 3)
-            {
-                int temp = triangles[j];
-                triangles[j] = triangles[j + 1];
-                triangles[j + 1] = temp;
-            }
-            mesh.SetTriangles(triangles, m);
-        }
+        (m_Mesh != null ? m_Mesh.gameObject : gameObject).AddComponent<ReverseNormals>();
     }
 
     /// <summary>
