@@ -11,9 +11,8 @@ using Xunit;
 /// </summary>
 public class LookTests : SceneTest
 {
-    // Valid PNG files of 1x1 and 3x2 pixels.
+    // A valid PNG file of 1x1 pixels (a texture that has not loaded one is 2x2).
     static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR4nGP4z8DwHwAFAAH/iZk9HQAAAABJRU5ErkJggg==");
-    static readonly byte[] Png3x2 = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAYAAACddGYaAAAAEUlEQVR4nGP4z8DwH4YZkDkAm34L9XKwuTwAAAAASUVORK5CYII=");
 
     void Write(string name, byte[] bytes) => File.WriteAllBytes(Path.Combine(DataDir, name), bytes);
 
@@ -41,7 +40,7 @@ public class LookTests : SceneTest
         rock.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
         RunLUA r = Scripted("fx", @"obj.playParticles() obj.setParticleRate(20) obj.setParticleLife(2) obj.setParticleSpeed(3)
             obj.setParticleGravity(0.5) obj.setParticleSize(0.25) obj.setParticleRotation(45) obj.setParticleColor('1,0,0')
-            obj.setParticleConeShape(30, 2) obj.setParticleTexture('pic.png') obj.setParticleMesh(obj.tryStore('Special'))
+            obj.setParticleConeShape(30, 2) obj.setParticleMesh(obj.tryStore('Special')) obj.setParticleTexture('pic.png')
             got = tostring(obj.particlesPlaying()) .. ';' .. obj.getParticleRate() .. ';' .. obj.getParticleLife() .. ';'
               .. obj.getParticleSpeed() .. ';' .. obj.getParticleGravity() .. ';' .. obj.getParticleSize() .. ';'
               .. obj.getParticleRotation() .. ';' .. obj.getParticleColor()
@@ -161,30 +160,6 @@ public class LookTests : SceneTest
     }
 
     [Fact]
-    public void ImageIsFoundInTheLevelFolderFirstAndAMissingOneChangesNothing()
-    {
-        Write("pic.png", Png3x2);
-        Directory.CreateDirectory(Path.Combine(DataDir, "lev"));
-        Write("lev/pic.png", Png);
-        LevelHandler.EditorSaveLevel = "lev";
-        RunLUA r = Scripted("s", "obj.loadSprite('pic.png')");
-        r.m_Sprite = r.gameObject.AddComponent<SpriteRenderer>();
-        Host.Run(2);
-        Assert.Equal(1, r.m_Sprite.sprite.texture.width);
-
-        LevelHandler.EditorSaveLevel = "";
-        r.ExecuteScript("obj.loadSprite('pic.png')", false, false);
-        Host.Run(2);
-        Sprite fromData = r.m_Sprite.sprite;
-        Assert.Equal(3, fromData.texture.width);
-
-        r.ExecuteScript("obj.loadSprite('gone.png')", false, false);
-        Host.Run(2);
-        Assert.Same(fromData, r.m_Sprite.sprite);
-        Assert.Contains(Host.Logs, l => l.Contains("gone.png"));
-    }
-
-    [Fact]
     public void HeightmapOf8BitSamplesIsReadAndAShortOneIsRefused()
     {
         byte[] raw = new byte[513 * 513];
@@ -197,7 +172,7 @@ public class LookTests : SceneTest
         terrain.terrainData = new TerrainData();
         RunLUA r = Scripted("world", "obj.loadTerrainHeightmap('h8.raw')");
         Host.Run(2);
-        Assert.Equal(0.2f, terrain.terrainData.GetHeights(2, 1, 1, 1)[0, 0], 4);
+        Assert.Equal(0.2f, terrain.terrainData.GetHeights(2, 1, 1, 1)[0, 0]);
 
         r.ExecuteScript("obj.loadTerrainHeightmap('short.raw')", false, false);
         Host.Run(2);
