@@ -16,10 +16,9 @@ namespace Dummiesman
         {
             public string name;
             public List<Vector3> vertices = new List<Vector3>(), normals = new List<Vector3>();
-            public List<Vector2> uv = new List<Vector2>();
             public List<int> triangles = new List<int>();
             public Dictionary<string, int> corners = new Dictionary<string, int>();
-            public bool hasUV = true, hasNormals = true;
+            public bool hasNormals = true;
             public Group(string name) { this.name = name == "" ? "default" : name; }
         }
 
@@ -66,9 +65,7 @@ namespace Dummiesman
             string key = vi + "/" + ti + "/" + ni;
             if (g.corners.TryGetValue(key, out int index)) return index;
             g.vertices.Add(v[vi]);
-            g.uv.Add(ti >= 0 ? vt[ti] : Vector2.zero);
             g.normals.Add(ni >= 0 ? vn[ni] : Vector3.zero);
-            g.hasUV &= ti >= 0;
             g.hasNormals &= ni >= 0;
             g.corners[key] = g.vertices.Count - 1;
             return g.vertices.Count - 1;
@@ -82,7 +79,6 @@ namespace Dummiesman
             Mesh mesh = new Mesh();
             mesh.name = g.name;
             mesh.vertices = g.vertices.ToArray();
-            if (g.hasUV) mesh.uv = g.uv.ToArray();
             mesh.triangles = g.triangles.ToArray();
             if (g.hasNormals) mesh.normals = g.normals.ToArray();
             else mesh.RecalculateNormals();

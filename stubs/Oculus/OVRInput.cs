@@ -22,8 +22,8 @@ public static partial class OVRInput
     [System.Flags]
     public enum Controller { None = 0, LTouch = 1, RTouch = 2, Touch = 3, Remote = 4, Gamepad = 16, Active = unchecked((int)0x80000000), All = ~None }
 
-    // Held, went down this frame, went up this frame; buttons at [c, 0], touches at [c, 1].
-    static readonly Dictionary<(Controller, int), long> s_Held = new Dictionary<(Controller, int), long>(), s_Down = new Dictionary<(Controller, int), long>(), s_Up = new Dictionary<(Controller, int), long>();
+    // Held, went down this frame; buttons at [c, 0], touches at [c, 1].
+    static readonly Dictionary<(Controller, int), long> s_Held = new Dictionary<(Controller, int), long>(), s_Down = new Dictionary<(Controller, int), long>();
     static readonly Dictionary<(Controller, Axis1D), float> s_Axis1D = new Dictionary<(Controller, Axis1D), float>();
     static readonly Dictionary<(Controller, Axis2D), Vector2> s_Axis2D = new Dictionary<(Controller, Axis2D), Vector2>();
 
@@ -39,12 +39,8 @@ public static partial class OVRInput
         return false;
     }
 
-    public static bool Get(Button button, Controller controllerMask = Controller.Active) { return Any(s_Held, 0, (long)button, controllerMask); }
     public static bool GetDown(Button button, Controller controllerMask = Controller.Active) { return Any(s_Down, 0, (long)button, controllerMask); }
-    public static bool GetUp(Button button, Controller controllerMask = Controller.Active) { return Any(s_Up, 0, (long)button, controllerMask); }
-    public static bool Get(Touch touch, Controller controllerMask = Controller.Active) { return Any(s_Held, 1, (long)touch, controllerMask); }
     public static bool GetDown(Touch touch, Controller controllerMask = Controller.Active) { return Any(s_Down, 1, (long)touch, controllerMask); }
-    public static bool GetUp(Touch touch, Controller controllerMask = Controller.Active) { return Any(s_Up, 1, (long)touch, controllerMask); }
 
     // The reading of largest size among the matching controllers.
     public static float Get(Axis1D axis, Controller controllerMask = Controller.Active)
@@ -66,12 +62,11 @@ public static partial class OVRInput
     static void Set(int kind, long bits, Controller controller, bool down)
     {
         var key = (controller, kind);
-        long was, down0, up0;
-        s_Held.TryGetValue(key, out was); s_Down.TryGetValue(key, out down0); s_Up.TryGetValue(key, out up0);
+        long was, down0;
+        s_Held.TryGetValue(key, out was); s_Down.TryGetValue(key, out down0);
         long now = down ? was | bits : was & ~bits;
         s_Held[key] = now;
         s_Down[key] = down0 | (now & ~was);
-        s_Up[key] = up0 | (was & ~now);
     }
 
     // Stand-in API for the host: controller state for the coming frame.
@@ -80,11 +75,11 @@ public static partial class OVRInput
     public static void SetAxis1D(Axis1D axis, Controller controller, float value) { s_Axis1D[(controller, axis)] = value; }
     public static void SetAxis2D(Axis2D axis, Controller controller, Vector2 value) { s_Axis2D[(controller, axis)] = value; }
 
-    internal static void InternalEndFrame() { s_Down.Clear(); s_Up.Clear(); }
+    internal static void InternalEndFrame() { s_Down.Clear(); }
 
     internal static void InternalReset()
     {
-        s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Axis1D.Clear(); s_Axis2D.Clear();
+        s_Held.Clear(); s_Down.Clear(); s_Axis1D.Clear(); s_Axis2D.Clear();
         OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.Off;
     }
 }

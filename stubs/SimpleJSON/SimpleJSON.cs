@@ -1,7 +1,5 @@
-// Stands in for SimpleJSON (JSON.Parse, JSONNode, JSONArray): read-only nodes handed on to System.Text.Json.
-// A missing key or index gives a node that equals null, whose Value is "" and whose numbers are 0; text that is not
-// JSON parses to null.
-using System.Globalization;
+// Stands in for SimpleJSON (JSON.Parse, JSONNode): read-only nodes handed on to System.Text.Json.
+// A missing key or index gives a node that equals null, whose Value is ""; text that is not JSON parses to null.
 using System.Text.Json;
 
 namespace SimpleJSON
@@ -25,7 +23,7 @@ namespace SimpleJSON
 
         internal static JSONNode From(JsonElement e)
         {
-            JSONNode n = e.ValueKind == JsonValueKind.Array ? new JSONArray() : new JSONNode();
+            JSONNode n = new JSONNode();
             n.element = e;
             n.exists = true;
             return n;
@@ -76,12 +74,6 @@ namespace SimpleJSON
             }
         }
 
-        public double AsDouble { get { double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d); return d; } }
-        public int AsInt { get { return (int)AsDouble; } }
-        public float AsFloat { get { return (float)AsDouble; } }
-        public bool AsBool { get { bool.TryParse(Value, out bool b); return b; } }
-        public JSONArray AsArray { get { return this as JSONArray; } }
-
         public override string ToString() { return exists ? element.GetRawText() : ""; }
 
         public static implicit operator string(JSONNode d) { return d is null || d.IsNull ? null : d.Value; }
@@ -98,6 +90,4 @@ namespace SimpleJSON
         public override bool Equals(object obj) { return this == obj; }
         public override int GetHashCode() { return ToString().GetHashCode(); }
     }
-
-    public class JSONArray : JSONNode { }
 }

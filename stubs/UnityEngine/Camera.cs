@@ -33,8 +33,6 @@ namespace UnityEngine
         public DepthTextureMode depthTextureMode { get; set; }
 
         public Rect pixelRect { get { Rect r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect { get { Rect p = pixelRect; return p.width / p.height; } }
 
         // Half the view's height at distance z in front of the camera.
@@ -68,13 +66,6 @@ namespace UnityEngine
             float h = HalfHeight(l.z);
             Rect r = pixelRect;
             return new Vector3(r.x + (l.x / (h * aspect) + 1f) * 0.5f * r.width, r.y + (l.y / h + 1f) * 0.5f * r.height, l.z);
-        }
-
-        // z of the screen point is the distance in front of the camera.
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Vector3 v = ScreenToViewport(position);
-            return transform.position + transform.rotation * ViewportToLocal(v.x, v.y, position.z);
         }
     }
 }

@@ -8,7 +8,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor = 7, WindowsPlayer = 2, LinuxPlayer = 13, Android = 11 }
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
     public static partial class Application
@@ -21,9 +20,6 @@ namespace UnityEngine
             Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? DeviceRoot + "/Android/data/com.elveria/files";
         public static string streamingAssetsPath =>
             Environment.GetEnvironmentVariable("UNITY_STREAMING_ASSETS_PATH") ?? DeviceRoot + "/StreamingAssets";
-        public static string dataPath => DeviceRoot + "/Data";
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
         public static void Quit() { Host.QuitCalled = true; }
 
         internal static void ResetLog() { logMessageReceived = null; }
@@ -90,12 +86,11 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public partial class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public partial class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public partial class TextAreaAttribute : Attribute
     {
-        public readonly int minLines, maxLines;
-        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
+        public TextAreaAttribute(int minLines, int maxLines) { }
     }
     [AttributeUsage(AttributeTargets.Class)] public sealed partial class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -23,11 +23,6 @@ namespace UnityEngine
 
     public partial class YieldInstruction { }
     public sealed partial class WaitForEndOfFrame : YieldInstruction { }
-    public sealed partial class WaitForSeconds : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
     public abstract partial class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -35,18 +30,11 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public sealed partial class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
     public sealed partial class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
-        internal float resumeAt;
         internal int frame;
         internal bool done;
     }
@@ -205,7 +193,6 @@ namespace UnityEngine
                 if (current is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.wait = current;
                 co.frame = Time.frameCount;
-                if (current is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
                 return;
             }
         }
@@ -217,7 +204,6 @@ namespace UnityEngine
                 {
                     if (co.done || mb.destroyed || (co.wait is WaitForEndOfFrame) != endOfFrame) continue;
                     if (!endOfFrame && co.frame >= Time.frameCount) continue;
-                    if (co.wait is WaitForSeconds && Time.time < co.resumeAt) continue;
                     if (co.wait is Coroutine other && !other.done) continue;
                     Advance(co);
                 }

@@ -58,13 +58,6 @@ namespace UnityEngine
         }
 
         public static Object Load(string path) => registry.TryGetValue(path, out Object o) && o ? o : null;
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            Object o = Load(path);
-            if (o is GameObject go && typeof(Component).IsAssignableFrom(systemTypeInstance)) return go.GetComponent(systemTypeInstance);
-            return systemTypeInstance.IsInstanceOfType(o) ? o : null;
-        }
-        public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         // MoonSharp's script loader asks for the Lua text assets under a folder when it finds the engine.
         public static Object[] LoadAll(string path, Type systemTypeInstance) =>
             registry.Where(kv => kv.Key.StartsWith(path) && systemTypeInstance.IsInstanceOfType(kv.Value)).Select(kv => kv.Value).ToArray();
@@ -134,8 +127,6 @@ namespace UnityEngine
         public Object LoadAsset(string name) => assets.TryGetValue(name, out GameObject go) ? go : null;
         public Object LoadAsset(string name, Type type) => type.IsInstanceOfType(LoadAsset(name)) ? LoadAsset(name) : null;
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
-        public Object[] LoadAllAssets() => assets.Values.ToArray<Object>();
-        public string[] GetAllAssetNames() => assets.Keys.ToArray();
         public string[] GetAllScenePaths() => scenes.ToArray();
 
         public void Unload(bool unloadAllLoadedObjects)

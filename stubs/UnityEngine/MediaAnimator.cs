@@ -21,8 +21,6 @@ namespace UnityEngine
         Dictionary<string, object> m_Params = new Dictionary<string, object>();
         Dictionary<int, AnimatorStateInfo> m_States = new Dictionary<int, AnimatorStateInfo>();
 
-        public float speed { get; set; } = 1f;
-
         void Set(string name, object value)
         {
             Dictionary<string, object> p = new Dictionary<string, object>(m_Params);
@@ -40,13 +38,6 @@ namespace UnityEngine
         public bool GetBool(string name) { return Get<bool>(name); }
         public void SetFloat(string name, float value) { Set(name, value); }
         public float GetFloat(string name) { return Get<float>(name); }
-        public void SetInteger(string name, int value) { Set(name, value); }
-        public int GetInteger(string name) { return Get<int>(name); }
-        // No transitions consume a trigger here: it stays set until reset.
-        public void SetTrigger(string name) { Set(name, true); }
-        public void ResetTrigger(string name) { Set(name, false); }
-
-        public void Play(string stateName, int layer = -1) { InternalSetState(layer < 0 ? 0 : layer, stateName, null); }
 
         // Stand-in API for the host: the state (and its tag) a layer is in, as a controller would set it.
         internal void InternalSetState(int layer, string stateName, string tag)

@@ -1,37 +1,21 @@
 // Stands in for part of the Unity engine: audio sources and clips. Data holders: a clip keeps its
-// samples, a source keeps its settings and play state against the frame clock; no sound is made.
+// length, a source keeps its settings and play state against the frame clock; no sound is made.
 namespace UnityEngine
 {
     public partial class AudioClip : Object
     {
-        float[] m_Data = new float[0];
-
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            AudioClip c = new AudioClip { samples = lengthSamples, channels = channels, frequency = frequency };
+            AudioClip c = new AudioClip { samples = lengthSamples, frequency = frequency };
             c.name = name;
-            c.m_Data = new float[lengthSamples * channels];
             return c;
         }
 
-        public bool SetData(float[] data, int offsetSamples)
-        {
-            System.Array.Copy(data, 0, m_Data, offsetSamples * channels, System.Math.Min(data.Length, m_Data.Length - offsetSamples * channels));
-            return true;
-        }
-
-        public bool GetData(float[] data, int offsetSamples)
-        {
-            System.Array.Copy(m_Data, offsetSamples * channels, data, 0, System.Math.Min(data.Length, m_Data.Length - offsetSamples * channels));
-            return true;
-        }
-
-        // For the host (WWW.GetAudioClip): a PCM WAV file gives its format and 16-bit samples;
+        // For the host (WWW.GetAudioClip): a PCM WAV file gives its format and length;
         // other files (compressed audio is not decoded) give an empty clip of that name.
         internal static AudioClip FromFile(string name, byte[] file)
         {
@@ -51,11 +35,7 @@ namespace UnityEngine
                 else if (id == "data")
                 {
                     size = System.Math.Min(size, file.Length - pos - 8);
-                    AudioClip c = Create(name, size / (channels * bits / 8), channels, frequency, false);
-                    if (bits == 16)
-                        for (int i = 0; i < c.m_Data.Length; i++)
-                            c.m_Data[i] = System.BitConverter.ToInt16(file, pos + 8 + i * 2) / 32768f;
-                    return c;
+                    return Create(name, size / (channels * bits / 8), channels, frequency, false);
                 }
                 pos += 8 + size + (size & 1);
             }
@@ -65,58 +45,32 @@ namespace UnityEngine
 
     public partial class AudioSource : Behaviour
     {
-        bool m_Playing, m_Paused;
-        float m_Start, m_PausedAt;
+        bool m_Playing;
+        float m_Start;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
         public float panStereo { get; set; }
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
 
-        float elapsed { get { return (m_Paused ? m_PausedAt : Time.realtimeSinceStartup - m_Start) * System.Math.Abs(pitch); } }
+        float elapsed { get { return (Time.realtimeSinceStartup - m_Start) * System.Math.Abs(pitch); } }
 
         // Playing from Play until Stop, or until a clip of known length has run out when not looping.
         public bool isPlaying
         {
-            get { return m_Playing && !m_Paused && clip != null && (loop || clip.length <= 0f || elapsed < clip.length); }
-        }
-
-        public float time
-        {
-            get
-            {
-                if (!m_Playing || clip == null || clip.length <= 0f) return 0f;
-                return loop ? elapsed % clip.length : System.Math.Min(elapsed, clip.length);
-            }
+            get { return m_Playing && clip != null && (loop || clip.length <= 0f || elapsed < clip.length); }
         }
 
         public void Play()
         {
             m_Playing = clip != null;
-            m_Paused = false;
             m_Start = Time.realtimeSinceStartup;
         }
 
-        public void Stop() { m_Playing = false; m_Paused = false; }
-
-        public void Pause()
-        {
-            if (!m_Playing || m_Paused) return;
-            m_PausedAt = Time.realtimeSinceStartup - m_Start;
-            m_Paused = true;
-        }
-
-        public void UnPause()
-        {
-            if (!m_Paused) return;
-            m_Start = Time.realtimeSinceStartup - m_PausedAt;
-            m_Paused = false;
-        }
+        public void Stop() { m_Playing = false; }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         internal Collider m_Collider;
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get { return m_Collider; } }
         public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
@@ -35,8 +34,6 @@ namespace UnityEngine
         public Collision(Collider other) { collider = other; }
         public Collider collider { get; private set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public partial struct LayerMask
@@ -107,9 +104,9 @@ namespace UnityEngine
             Vector3 dir = direction.normalized;
             foreach (Collider c in Query(layerMask, queryTriggerInteraction))
             {
-                float distance; Vector3 normal;
-                if (c.RayHit(origin, dir, out distance, out normal) && distance <= maxDistance)
-                    hits.Add(new RaycastHit { m_Collider = c, point = origin + dir * distance, normal = normal, distance = distance });
+                float distance;
+                if (c.RayHit(origin, dir, out distance) && distance <= maxDistance)
+                    hits.Add(new RaycastHit { m_Collider = c, point = origin + dir * distance, distance = distance });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();

@@ -20,12 +20,6 @@ namespace UnityEngine
             }
         }
 
-        // World-space axis-aligned bounds.
-        public Bounds bounds
-        {
-            get { Vector3 min, max; WorldBox(out min, out max); return new Bounds((min + max) * 0.5f, max - min); }
-        }
-
         // The shape as a box in the object's own space.
         internal virtual void LocalBox(out Vector3 center, out Vector3 size) { center = Vector3.zero; size = Vector3.zero; }
 
@@ -44,14 +38,14 @@ namespace UnityEngine
         static float Axis(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
 
         // Slab test in local space; the ray parameter is the same there because the map is affine.
-        internal virtual bool RayHit(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        internal virtual bool RayHit(Vector3 origin, Vector3 dir, out float distance)
         {
             Vector3 c, s;
             LocalBox(out c, out s);
             Vector3 lo = transform.InverseTransformPoint(origin), ld = transform.InverseTransformPoint(origin + dir) - lo;
-            float tIn = float.NegativeInfinity, tOut = float.PositiveInfinity, side = 0f;
+            float tIn = float.NegativeInfinity, tOut = float.PositiveInfinity;
             int axis = -1;
-            distance = 0f; normal = Vector3.zero;
+            distance = 0f;
             for (int i = 0; i < 3; i++)
             {
                 float o = Axis(lo, i), d = Axis(ld, i), min = Axis(c, i) - Axis(s, i) * 0.5f, max = Axis(c, i) + Axis(s, i) * 0.5f;
@@ -60,14 +54,13 @@ namespace UnityEngine
                     if (o < min || o > max) return false;
                     continue;
                 }
-                float t1 = (min - o) / d, t2 = (max - o) / d, sign = -1f;
-                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; sign = 1f; }
-                if (t1 > tIn) { tIn = t1; axis = i; side = sign; }
+                float t1 = (min - o) / d, t2 = (max - o) / d;
+                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+                if (t1 > tIn) { tIn = t1; axis = i; }
                 tOut = Mathf.Min(tOut, t2);
             }
             if (axis < 0 || tIn < 0f || tIn > tOut) return false;
             distance = tIn;
-            normal = (transform.rotation * new Vector3(axis == 0 ? side : 0f, axis == 1 ? side : 0f, axis == 2 ? side : 0f)).normalized;
             return true;
         }
 
@@ -123,14 +116,13 @@ namespace UnityEngine
             min = WorldCenter - r; max = WorldCenter + r;
         }
 
-        internal override bool RayHit(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        internal override bool RayHit(Vector3 origin, Vector3 dir, out float distance)
         {
             Vector3 c = WorldCenter, m = origin - c;
             float r = WorldRadius, b = Vector3.Dot(m, dir), q = Vector3.Dot(m, m) - r * r, disc = b * b - q;
-            distance = 0f; normal = Vector3.zero;
+            distance = 0f;
             if (q <= 0f || b > 0f || disc < 0f) return false;
             distance = -b - Mathf.Sqrt(disc);
-            normal = (origin + dir * distance - c).normalized;
             return true;
         }
 

@@ -1,20 +1,15 @@
-// Stands in for part of the Unity engine: lights, render settings (fog, sky, ambient) and quality
+// Stands in for part of the Unity engine: lights, render settings (fog, sky) and quality
 // settings. Data holders only: values read back as set; nothing is lit or drawn.
 namespace UnityEngine
 {
-    public enum LightType { Spot, Directional, Point, Area }
     public enum LightShadows { None, Hard, Soft }
-    public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
     public enum ShadowQuality { Disable, HardOnly, All }
-    public enum ShadowResolution { Low, Medium, High, VeryHigh }
 
     public partial class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
         public LightShadows shadows { get; set; }
         public float shadowStrength { get; set; } = 1f;
         public Texture cookie { get; set; }
@@ -25,19 +20,13 @@ namespace UnityEngine
     {
         public static bool fog { get; set; }
         public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static float fogDensity { get; set; } = 0.01f;
-        public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
         public static float fogStartDistance { get; set; }
         public static float fogEndDistance { get; set; } = 300f;
         public static Material skybox { get; set; }
-        public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static Light sun { get; set; }
     }
 
     public static partial class QualitySettings
     {
         public static ShadowQuality shadows { get; set; } = ShadowQuality.All;
-        public static float shadowDistance { get; set; } = 150f;
-        public static ShadowResolution shadowResolution { get; set; } = ShadowResolution.Medium;
     }
 }

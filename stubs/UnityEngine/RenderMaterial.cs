@@ -26,11 +26,9 @@ namespace UnityEngine
     {
         // Property values by name; a texture's scale and offset are kept as "<name>_ST" (scale.xy, offset.zw).
         Dictionary<string, object> m_Values = new Dictionary<string, object>();
-        HashSet<string> m_Keywords = new HashSet<string>();
         internal Renderer m_Owner;
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
 
         public Material(Shader shader)
         {
@@ -43,10 +41,8 @@ namespace UnityEngine
         public Material(Material source)
         {
             shader = source.shader;
-            renderQueue = source.renderQueue;
             name = source.name;
             m_Values = new Dictionary<string, object>(source.m_Values);
-            m_Keywords = new HashSet<string>(source.m_Keywords);
         }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -63,9 +59,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) { m_Values[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetInt(string name, int value) { m_Values[name] = (float)value; }
-        public int GetInt(string name) { return (int)Get(name, 0f); }
         public void SetColor(string name, Color value) { m_Values[name] = value; }
         public Color GetColor(string name) { return Get(name, new Color(0f, 0f, 0f, 0f)); }
         public void SetTexture(string name, Texture value) { m_Values[name] = value; }
@@ -76,40 +69,27 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(string name) { Vector4 st = GetST(name); return new Vector2(st.z, st.w); }
         public void SetTextureScale(string name, Vector2 value) { Vector4 st = GetST(name); m_Values[name + "_ST"] = new Vector4(value.x, value.y, st.z, st.w); }
         public void SetTextureOffset(string name, Vector2 value) { Vector4 st = GetST(name); m_Values[name + "_ST"] = new Vector4(st.x, st.y, value.x, value.y); }
-
-        public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_Keywords.Contains(keyword); }
     }
 
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
 
     public partial class Texture : Object
     {
         public int width { get; set; }
         public int height { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public partial class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; }
-        // The encoded image file last loaded (PNG or JPEG), kept as it was read.
-        public byte[] bytes { get; private set; }
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
         }
 
-        // Reads the size from a PNG or JPEG header and keeps the bytes; other data is refused.
+        // Reads the size from a PNG or JPEG header; other data is refused.
         public bool LoadImage(byte[] data, bool markNonReadable = false)
         {
             if (data == null || data.Length < 24) return false;
@@ -118,7 +98,6 @@ namespace UnityEngine
             {
                 w = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
                 h = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-                format = TextureFormat.RGBA32;
             }
             else if (data[0] == 0xFF && data[1] == 0xD8)
             {
@@ -134,52 +113,33 @@ namespace UnityEngine
                     }
                     i += 2 + ((data[i + 2] << 8) | data[i + 3]);
                 }
-                format = TextureFormat.RGB24;
             }
             if (w <= 0 || h <= 0) return false;
             width = w;
             height = h;
-            bytes = data;
             return true;
         }
-
-        public void Apply() { }
-    }
-
-    public static partial class ImageConversion
-    {
-        public static bool LoadImage(Texture2D tex, byte[] data) { return tex.LoadImage(data); }
     }
 
     public partial class RenderTexture : Texture
     {
-        bool m_Created;
-
-        public int depth { get; set; }
-
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
 
-        public bool Create() { m_Created = true; return true; }
-        public bool IsCreated() { return m_Created; }
-        public void Release() { m_Created = false; }
+        public bool Create() { return true; }
     }
 
     public partial class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            // pivot is given relative to the rect and kept in pixels, as Sprite.pivot reports it.
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { texture = texture, rect = rect };
         }
     }
 }

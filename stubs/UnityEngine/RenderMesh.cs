@@ -1,5 +1,5 @@
 // Stands in for part of the Unity engine: meshes and mesh filters. Data holders (vertices,
-// normals, uvs, triangles per sub-mesh, bounds); nothing is drawn.
+// normals, triangles per sub-mesh, bounds); nothing is drawn.
 namespace UnityEngine
 {
     public partial class Mesh : Object
@@ -7,7 +7,6 @@ namespace UnityEngine
         // The arrays are replaced on every write, never changed in place, so copies may share them.
         Vector3[] m_Vertices = new Vector3[0];
         Vector3[] m_Normals = new Vector3[0];
-        Vector2[] m_UV = new Vector2[0];
         int[][] m_SubMeshes = { new int[0] };
         internal MeshFilter m_Owner;
 
@@ -25,12 +24,6 @@ namespace UnityEngine
         {
             get { return (Vector3[])m_Normals.Clone(); }
             set { m_Normals = (Vector3[])value.Clone(); }
-        }
-
-        public Vector2[] uv
-        {
-            get { return (Vector2[])m_UV.Clone(); }
-            set { m_UV = (Vector2[])value.Clone(); }
         }
 
         // All sub-meshes one after another; setting them leaves a single sub-mesh.
@@ -63,15 +56,6 @@ namespace UnityEngine
             int[][] s = (int[][])m_SubMeshes.Clone();
             s[submesh] = (int[])triangles.Clone();
             m_SubMeshes = s;
-        }
-
-        public void Clear()
-        {
-            m_Vertices = new Vector3[0];
-            m_Normals = new Vector3[0];
-            m_UV = new Vector2[0];
-            m_SubMeshes = new int[][] { new int[0] };
-            bounds = new Bounds();
         }
 
         public void RecalculateBounds()
@@ -111,7 +95,6 @@ namespace UnityEngine
             m.name = copyName;
             m.m_Vertices = m_Vertices;
             m.m_Normals = m_Normals;
-            m.m_UV = m_UV;
             m.m_SubMeshes = m_SubMeshes;
             m.bounds = bounds;
             return m;

@@ -13,19 +13,14 @@ namespace UnityEngine
         MinMaxGradient m_StartColor = new Color(1f, 1f, 1f, 1f);
         ParticleSystemShapeType m_ShapeType = ParticleSystemShapeType.Cone;
         float m_Angle = 25f, m_Radius = 1f;
-        bool m_Playing, m_Paused;
+        bool m_Playing;
 
         public float time { get; set; }
-        public int particleCount { get; private set; }
-        public bool isPlaying { get { return m_Playing && !m_Paused; } }
-        public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing; } }
+        public bool isPlaying { get { return m_Playing; } }
 
-        public void Play(bool withChildren = true) { m_Playing = true; m_Paused = false; }
-        public void Stop(bool withChildren = true) { m_Playing = false; m_Paused = false; }
-        public void Pause(bool withChildren = true) { if (m_Playing) m_Paused = true; }
-        public void Clear(bool withChildren = true) { particleCount = 0; }
-        public void Emit(int count) { particleCount += count; }
+        public void Play(bool withChildren = true) { m_Playing = true; }
+        public void Stop(bool withChildren = true) { m_Playing = false; }
+        public void Clear(bool withChildren = true) { }
 
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }

@@ -74,17 +74,12 @@ namespace UnityEngine
 
     public partial class MeshRenderer : Renderer { }
 
-    public partial class SkinnedMeshRenderer : Renderer
-    {
-        public Mesh sharedMesh { get; set; }
-    }
+    public partial class SkinnedMeshRenderer : Renderer { }
 
     public partial class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public enum LineTextureMode { Stretch, Tile, DistributePerSegment, RepeatPerSegment }
@@ -93,14 +88,6 @@ namespace UnityEngine
     {
         // Replaced on every write, never changed in place.
         Vector3[] m_Positions = new Vector3[0];
-
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = new Color(1f, 1f, 1f, 1f);
-        public Color endColor { get; set; } = new Color(1f, 1f, 1f, 1f);
-        public LineTextureMode textureMode { get; set; }
-        public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
 
         public int positionCount
         {
@@ -113,13 +100,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetPosition(int index, Vector3 position)
-        {
-            Vector3[] p = (Vector3[])m_Positions.Clone();
-            p[index] = position;
-            m_Positions = p;
-        }
-
         public Vector3 GetPosition(int index) { return m_Positions[index]; }
 
         // Writes the first positionCount points; an array that is longer is cut.
@@ -128,13 +108,6 @@ namespace UnityEngine
             Vector3[] p = (Vector3[])m_Positions.Clone();
             System.Array.Copy(positions, p, System.Math.Min(p.Length, positions.Length));
             m_Positions = p;
-        }
-
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = System.Math.Min(positions.Length, m_Positions.Length);
-            System.Array.Copy(m_Positions, positions, n);
-            return n;
         }
     }
 
@@ -146,9 +119,5 @@ namespace UnityEngine
         public Color startColor { get; set; } = new Color(1f, 1f, 1f, 1f);
         public Color endColor { get; set; } = new Color(1f, 1f, 1f, 1f);
         public LineTextureMode textureMode { get; set; }
-        public bool emitting { get; set; } = true;
-
-        // No trail points are laid down here, so there is nothing to clear.
-        public void Clear() { }
     }
 }

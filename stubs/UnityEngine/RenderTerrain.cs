@@ -1,12 +1,10 @@
 // Stands in for part of the Unity engine: terrains. TerrainData holds a square grid of heights
-// (0..1, scaled by size.y); nothing is drawn.
+// (0..1); nothing is drawn.
 namespace UnityEngine
 {
     public partial class TerrainData : Object
     {
         float[,] m_Heights = new float[33, 33];
-
-        public Vector3 size { get; set; } = new Vector3(1000f, 600f, 1000f);
 
         // Setting the resolution starts a new flat grid of that many samples a side.
         public int heightmapResolution
@@ -14,8 +12,6 @@ namespace UnityEngine
             get { return m_Heights.GetLength(0); }
             set { m_Heights = new float[value, value]; }
         }
-        public int heightmapWidth { get { return heightmapResolution; } }
-        public int heightmapHeight { get { return heightmapResolution; } }
 
         // Heights are indexed [y, x], as the engine does.
         public float[,] GetHeights(int xBase, int yBase, int width, int height)
@@ -33,8 +29,6 @@ namespace UnityEngine
                 for (int x = 0; x < heights.GetLength(1); x++)
                     m_Heights[yBase + y, xBase + x] = Mathf.Clamp01(heights[y, x]);
         }
-
-        public float GetHeight(int x, int y) { return m_Heights[y, x] * size.y; }
     }
 
     public partial class Terrain : Behaviour

@@ -1,28 +1,12 @@
-// Stands in for part of the Unity engine: 3D text meshes, fonts and the immediate-mode GUI event.
+// Stands in for part of the Unity engine: 3D text meshes and the immediate-mode GUI event.
 // Data holders only: values read back as set; no text is laid out or drawn.
 namespace UnityEngine
 {
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum TextAlignment { Left, Center, Right }
-
-    public partial class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
-    }
-
     public partial class TextMesh : Component
     {
         public string text { get; set; } = "";
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
         public int fontSize { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public float characterSize { get; set; } = 1f;
-        public float lineSpacing { get; set; } = 1f;
-        public TextAnchor anchor { get; set; }
-        public TextAlignment alignment { get; set; }
-        public Font font { get; set; }
     }
 
     // The GUI event being handled; OnGUI is never called here, so it stays null unless the host sets it.

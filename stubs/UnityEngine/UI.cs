@@ -35,9 +35,7 @@ namespace UnityEngine.UI
     {
         public partial class OptionData
         {
-            public string text;
-            public OptionData() { }
-            public OptionData(string text) { this.text = text; }
+            public OptionData(string text) { }
         }
         public partial class DropdownEvent : UnityEvent<int> { }
         public List<OptionData> options = new List<OptionData>();
@@ -57,7 +55,6 @@ namespace UnityEngine.UI
         }
 
         public void AddOptions(List<string> options) { foreach (string o in options) this.options.Add(new OptionData(o)); }
-        public void ClearOptions() { options.Clear(); m_Value = 0; }
     }
 
     public partial class InputField : Selectable
