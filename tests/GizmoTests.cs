@@ -74,22 +74,27 @@ public class GizmoTests : SceneTest
         var ctl = new GameObject("ctl").AddComponent<RuntimeGizmoController>();
         GameObject box = new GameObject("box");
         ctl.moveObj(box);
-        // At distance 10 the gizmo is half size: the X bar runs from 0.1 to 1 on x.
+        // At distance 10 the gizmo is half size: the X bar runs from 0.1 to 1 on x. Snapping, each
+        // drag is rounded on its own: 0.7 to 1; the gizmo goes along.
+        SnapFactory.Instance.Get(ESnapType.Move).Enable = SnapFactory.Instance.Get(ESnapType.Scale).Enable = true;
         Drag(new Vector3(0.8f, 0, 0), new Vector2(50, 0));
-        Vector3 p = box.transform.position;
-        Assert.True(p.x > 0.3f && p.x < 2f && p.y == 0 && p.z == 0, p.ToString());
+        Drag(new Vector3(1.8f, 0, 0), new Vector2(50, 0));
+        Assert.Equal(new Vector3(2, 0, 0), box.transform.position);
+        Assert.Equal(box.transform.position, GizmosManager.Instance.GetSingleMove().transform.position);
 
         box.transform.position = Vector3.zero;
         ctl.scaleObj();
-        Drag(new Vector3(0.8f, 0, 0), new Vector2(-30, 0));
+        Drag(new Vector3(0.8f, 0, 0), new Vector2(-32, 0));
+        Drag(new Vector3(0.8f, 0, 0), new Vector2(-32, 0)); // -0.448 to -0.4
         Vector3 s = box.transform.localScale;
-        Assert.True(s.x < 0.9f && s.x > 0 && s.y == 1 && s.z == 1, s.ToString());
+        Assert.True(Mathf.Abs(s.x - 0.2f) < 1e-4f && s.y == 1 && s.z == 1, s.ToString());
 
         ctl.rotObj();
         // The front bar of the Y ring lies along x at z = -0.75; an upward drag turns about y.
         Drag(new Vector3(0.4f, 0, -0.75f), new Vector2(0, 30));
         Vector3 e = box.transform.eulerAngles;
         Assert.True(Mathf.Abs(Mathf.DeltaAngle(e.y, 0)) > 10 && e.x == 0 && e.z == 0, e.ToString());
+        Assert.Equal(box.transform.rotation, GizmosManager.Instance.GetSingleRotate().transform.rotation);
     }
 
     [Fact]
@@ -115,9 +120,11 @@ public class GizmoTests : SceneTest
         sample.Precision.text = "abc";
         sample.SpanToggle.isOn = true;
         Assert.True(sample.SnapPanel.activeSelf);
-        // 30 degrees of drag snap to 20 with the precision typed in; bad input left it alone.
+        // 30 degrees of drag snap to 20 with the precision typed in, each drag on its own; bad input
+        // left it alone.
         Drag(new Vector3(0.4f, 0, -0.75f), new Vector2(0, 30));
-        Assert.Equal(20f, Mathf.Abs(Mathf.DeltaAngle(sample.Target.transform.eulerAngles.y, 0)), 2);
+        Drag(new Vector3(0.4f, 0, -0.75f), new Vector2(0, 30));
+        Assert.Equal(40f, Mathf.Abs(Mathf.DeltaAngle(sample.Target.transform.eulerAngles.y, 0)), 2);
         sample.Precision.text = "15";
     }
 

@@ -66,6 +66,12 @@ public class LevelHandlerTests : SceneTest
         LevelHandler.sendGroupCommand("g", "n = n + 1");
         Assert.Equal("3", a.CheckVariable("n"));
         Assert.Equal("2", b.CheckVariable("n"));
+        // A destroyed member is left out.
+        LevelHandler.addToGroup("h", other);
+        Object.Destroy(other.gameObject);
+        Host.Step();
+        LevelHandler.sendGroupCommand("h", "n = n + 1");
+        Assert.Equal(("4", "1"), (a.CheckVariable("n"), other.CheckVariable("n")));
 
         LevelHandler.destroyGroup("g");
         Assert.Equal("h", LevelHandler.checkGroups(a));

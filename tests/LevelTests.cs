@@ -22,7 +22,8 @@ public class LevelTests : SceneTest
     }
 
     static string LevelJson(params string[] names) =>
-        JsonSerializer.Serialize(names.Select(n => new { name = n, position = new[] { 0, 0, 0 } }));
+        JsonSerializer.Serialize(names.Select(n => new { name = n, tag = "Finish", resource = "Crate", position = new[] { 0, 1, 0 }, euler = new[] { 0, 90, 0 },
+            scale = new[] { 1, 2, 1 }, script = "obj.debugLog('ran')", runScript = false }));
 
     void Level(string level, string script, params string[] names)
     {
@@ -94,6 +95,9 @@ public class LevelTests : SceneTest
         Zip("third.zip", "third.txt", LevelJson("Third"));
         File.WriteAllText(Path.Combine(DataDir, "levels.bundle"), "scene Assets/a.unity\nscene Assets/b.unity\nscene Assets/c.unity");
         var scenes = new List<string>();
+        GameObject crate = new GameObject("Crate");
+        crate.AddComponent<BoxCollider>();
+        Resources.Register("Crate", crate);
         Play("start");
         SceneManager.sceneLoaded += (s, m) => scenes.Add(s.name);
         Assert.Contains("[Hub] loaded true", Host.Logs);
@@ -101,17 +105,24 @@ public class LevelTests : SceneTest
         Lua("Hub", "obj.mergeLevel('extra') obj.debugLog('scenes ' .. obj.GetAssetLevels('levels.bundle')) obj.GoLevel('second')");
         Assert.Contains("[Hub] scenes a,b,c", Host.Logs);
         Assert.True(GameObject.Find("Hub") && GameObject.Find("Extra"));
+        Transform extra = GameObject.Find("Extra").transform;
+        Assert.Equal((new Vector3(0, 1, 0), new Vector3(1, 2, 1), "Finish"), (extra.position, extra.localScale, extra.tag));
+        Assert.NotNull(extra.GetComponent<BoxCollider>());
+        Inspector.Near(Vector3.right, extra.forward);
         Host.Run(2);
         Assert.Null(GameObject.Find("Hub"));
         Assert.Equal("second", LevelHandler.NextLevel);
 
+        LevelHandler.WasVR = true;
         Lua("Second", "obj.downloadZip('third.zip', true)");
         Host.Run(2);
         Assert.NotNull(GameObject.Find("Third"));
+        Assert.Equal("third", LevelHandler.EditorSaveLevel);
 
         Lua("Third", "obj.GoAssetLevel('levels.bundle', 'b')");
         Host.Step();
-        Assert.Equal(new[] { "RunScene", "RunScene", "b" }, scenes);
+        Assert.Equal(new[] { "RunScene", "VRScene", "b" }, scenes);
+        Assert.DoesNotContain(Host.Logs, l => l.EndsWith("] ran"));
 
         // Back in a level, GoToEditor leaves for the editor scene.
         Host.Reset();
@@ -138,15 +149,17 @@ public class LevelTests : SceneTest
         Level("start", null, "Hub");
         Zip("more.zip", "more.txt", LevelJson("More"));
         Zip("notes.zip", "readme.txt", "hi");
+        Zip("only.zip", "only.txt", LevelJson("Only"));
         File.WriteAllText(Path.Combine(DataDir, "broken.zip"), "not a zip");
         Play("start");
 
-        Lua("Hub", "obj.downloadZip('more.zip', false, true) obj.downloadZip('notes.zip', true)"
+        Lua("Hub", "obj.downloadZip('more.zip', false, true) obj.downloadZip('notes.zip', true) obj.downloadZip('only.zip')"
             + " obj.downloadZip('broken.zip', true) obj.downloadZip('more.txt', true)");
         Host.Run(2);
         // Merged into this level, no scene change: the existing object stays.
         Assert.True(GameObject.Find("Hub") && GameObject.Find("More"));
-        Assert.True(File.Exists(Path.Combine(DataDir, "readme.txt")));
+        Assert.True(File.Exists(Path.Combine(DataDir, "readme.txt")) && File.Exists(Path.Combine(DataDir, "only.txt")));
+        Assert.Null(GameObject.Find("Only"));
         Assert.Contains("[Hub] notes.zip holds no level notes", Host.Logs);
         Assert.Contains(Host.Logs, l => l.StartsWith("[Hub] Unable to unzip"));
         Assert.Contains(Host.Logs, l => l.Contains("must be in a .zip format"));

@@ -30,12 +30,15 @@ public class LuaCoreTests : SceneTest
         t.ExecuteScript("obj.runInterval(-1, 0.5)", false, false);
         Host.Step(0.25f);
         Assert.Equal("1", t.CheckVariable("n"));
-        Host.Step(0.25f);
+        Host.Step(0.375f);
         Assert.Equal("2", t.CheckVariable("n"));
         Assert.Equal("false", t.CheckVariable("f"));
+        // The 0.125 s run over counts towards the next run.
+        Host.Step(0.375f);
+        Assert.Equal("3", t.CheckVariable("n"));
         t.ExecuteScript("obj.stopInterval(-1)", false, false);
         Host.Run(4, 0.25f);
-        Assert.Equal("2", t.CheckVariable("n"));
+        Assert.Equal("3", t.CheckVariable("n"));
     }
 
     [Fact]
@@ -45,7 +48,8 @@ public class LuaCoreTests : SceneTest
         RunLUA off = Scripted("off", "ran = true");
         RunLUA on = Scripted("on", "ran = true");
         on.m_RunInLevelEditor = true;
-        Host.Step();
+        off.RunEveryInterval = true;
+        Host.Step(off.RunInterval);
         Assert.Equal("", off.CheckVariable("ran"));
         Assert.Equal("true", on.CheckVariable("ran"));
     }
@@ -145,9 +149,10 @@ public class LuaCoreTests : SceneTest
     public void J18_TimersRunTheirScriptWhenDueAndLoop()
     {
         RunLUA a = Scripted("a", "obj.setTimer('loop', 1, 'ticks = (ticks or 0) + 1', true) obj.setTimer('once', 0.5, 'once = (once or 0) + 1')");
-        Host.Run(4, 0.25f);
+        Host.Step(1.5f);
         Assert.Equal(new[] { "1", "1" }, new[] { a.CheckVariable("ticks"), a.CheckVariable("once") });
-        Host.Run(5, 0.25f);
+        // A looping timer keeps the 0.5 s it ran over.
+        Host.Run(3, 0.25f);
         Assert.Equal(new[] { "2", "1" }, new[] { a.CheckVariable("ticks"), a.CheckVariable("once") });
         a.ExecuteScript("done = obj.timerDone('once') left = obj.getTimeLeft('loop') list = obj.listTimers()", false, false);
         Assert.Equal("true", a.CheckVariable("done"));

@@ -31,7 +31,18 @@ public class LuaWorldTests : SceneTest
         door.ExecuteScript("acts = obj.listActions()", false, false);
         Assert.Equal("name: open; tags: Player,Finish; isTrigger: False", door.CheckVariable("acts").Trim());
 
-        hero.transform.position = new Vector3(5, 0, 0);
+        GameObject imp = Body("imp", "Untagged", Vector3.zero);
+        Host.Step();
+        // Whichever contact leaves, the newest one left is the last.
+        string LastAfter(Vector3 heroAt)
+        {
+            hero.transform.position = heroAt;
+            Host.Step();
+            door.ExecuteScript("s = obj.getStoredName(obj.storeCollision())", false, false);
+            return door.CheckVariable("s");
+        }
+        Assert.Equal(("imp", "hero", "imp"), (LastAfter(new Vector3(5, 0, 0)), LastAfter(Vector3.zero), LastAfter(new Vector3(5, 0, 0))));
+        imp.transform.position = new Vector3(5, 0, 0);
         Host.Step();
         door.ExecuteScript("left = obj.listCollisions() .. ';' .. obj.storeCollision()", false, false);
         Assert.Equal(";-1", door.CheckVariable("left"));
@@ -40,7 +51,7 @@ public class LuaWorldTests : SceneTest
     [Fact]
     public void ActionsMatchContactKindTagAndTarget()
     {
-        const string acts = "obj.setAction('c', 'Player', 'col = true') obj.setAction('t', 'Player', 'trig = true', true, true) " +
+        const string acts = "obj.setAction('c', 'Player', 'col = true') obj.setAction('t', 'Player', 'trig = obj.listTriggers()', true, true) " +
             "obj.setAction('o', 'Player', 'n = (n or 0) + 1', false, true) obj.setAction('f', 'Finish', 'wrong = true', true, true)";
         RunLUA pad = Scripted("pad", acts);
         pad.gameObject.AddComponent<BoxCollider>().isTrigger = true;
@@ -49,10 +60,14 @@ public class LuaWorldTests : SceneTest
         RunLUA hero = Body("hero", "Player", Vector3.zero).AddComponent<RunLUA>();
         Host.Step();
 
-        Assert.Equal(("true", "", ""), (pad.CheckVariable("trig"), pad.CheckVariable("col"), pad.CheckVariable("n")));
+        Assert.Equal(("hero", "", ""), (pad.CheckVariable("trig"), pad.CheckVariable("col"), pad.CheckVariable("n")));
         Assert.Equal(("true", "", ""), (wall.CheckVariable("col"), wall.CheckVariable("trig"), wall.CheckVariable("n")));
         Assert.Equal("1", hero.CheckVariable("n"));
         Assert.Equal("", pad.CheckVariable("wrong") + wall.CheckVariable("wrong"));
+        hero.transform.position = new Vector3(5, 0, 0);
+        Host.Step();
+        pad.ExecuteScript("trig = obj.listTriggers()", false, false);
+        Assert.Equal("", pad.CheckVariable("trig"));
     }
 
     [Fact]
@@ -62,6 +77,7 @@ public class LuaWorldTests : SceneTest
         RunLUA a = Scripted("a", @"obj.addToGlobalGroup('g') obj.addToGlobalGroup('h')
             obj.addGlobalScript('s', 'ran = obj.getGlobalGroups()') obj.addGlobalScript('s', 'ran = 0')
             obj.runGlobalScript('s') obj.removeFromGlobalGroup('h') now = obj.getGlobalGroups()
+            obj.addGlobalScript('s', 'over = 1', true) obj.runGlobalScript('s')
             obj.runLuaOnGlobalGroup('g', 'cmd = 1') obj.moveGlobalGroup('g', '1,2,3')
             obj.destroyGlobalGroup('g') obj.runLuaOnGlobalGroup('g', 'cmd = 2') obj.deleteGlobalScript('s')
             has = tostring(obj.haveComponent('collider')) .. tostring(obj.haveComponent('light'))");
@@ -69,7 +85,7 @@ public class LuaWorldTests : SceneTest
         Host.Step();
 
         Assert.Equal(("g,h", "g", "truefalse"), (a.CheckVariable("ran"), a.CheckVariable("now"), a.CheckVariable("has")));
-        Assert.Equal(("1", "1"), (a.CheckVariable("cmd"), b.CheckVariable("cmd")));
+        Assert.Equal(("1", "1", "1"), (a.CheckVariable("cmd"), b.CheckVariable("cmd"), a.CheckVariable("over")));
         Assert.Equal(new Vector3(1, 2, 3), b.transform.position);
         Assert.Equal("", LevelHandler.getScript("s"));
     }

@@ -52,8 +52,10 @@ public class MediaTests : SceneTest
         Assert.Equal(("beep", 800), (a.clip.name, a.clip.samples));
         Assert.True(a.isPlaying && a.loop);
         Assert.Equal((0.5f, 2f, -1f, 1f, 2f, 9f), (a.volume, a.pitch, a.panStereo, a.spatialBlend, a.minDistance, a.maxDistance));
-        run.ExecuteScript("obj.stopVideo() s = tostring(obj.videoPlaying()) .. tostring(obj.audioPlaying()) .. obj.getAudioVol()", false, false);
+        run.ExecuteScript("obj.stopVideo() s = tostring(obj.videoPlaying()) .. tostring(obj.audioPlaying()) .. obj.getAudioVol() obj.loadAudio('beep.wav')", false, false);
         Assert.Equal("falsefalse0.5", run.CheckVariable("s"));
+        Host.Run(2);
+        Assert.False(a.isPlaying);
     }
 
     [Fact]
@@ -137,6 +139,10 @@ public class MediaTests : SceneTest
         Assert.StartsWith("gold", run.m_Mesh.material.name);
         Assert.Equal("2,3;0.5,0.25;1,0,0,1", run.CheckVariable("s"));
         Assert.Null(LevelHandler.getMaterial("gold"));
+        // A map may be base64 image data; applyToSelf puts the new material on the own mesh.
+        run.ExecuteScript("obj.createGlobalMaterial('tin', '', '', '" + Convert.ToBase64String(Png1x1) + "', '', '', true)", false, false);
+        Assert.Same(LevelHandler.getMaterial("tin"), run.m_Mesh.sharedMaterial);
+        Assert.Equal(1, run.m_Mesh.sharedMaterial.GetTexture("_BumpMap").width);
     }
 
     [Fact]
@@ -152,13 +158,14 @@ public class MediaTests : SceneTest
         try
         {
             RunLUA ship = Scripted("ship", "obj.loadGLTF('ship.gltf')");
+            ship.transform.position = new Vector3(0, 5, 0);
             RunLUA toy = Scripted("toy", "obj.loadPoly('duck')");
             Host.Run(3);
             ship.ExecuteScript("obj.colorGLTF('0,0,1,1')", false, false);
             toy.ExecuteScript("obj.colorPoly('0,1,0')", false, false);
 
             Transform hull = ship.transform.Find("ship/Hull");
-            Assert.Equal(new Vector3(-1, 0, 0), hull.localPosition);
+            Assert.Equal(new Vector3(-1, 5, 0), hull.position);
             Assert.Equal(new Color(0, 0, 1, 1), hull.GetComponent<MeshRenderer>().material.color);
             Assert.NotNull(toy.transform.Find("duck/Duck"));
             toy.ExecuteScript("s = obj.polyName() .. '|' .. obj.polyAuthor() .. '|' .. obj.polyDesc()", false, false);

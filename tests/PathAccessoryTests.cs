@@ -27,7 +27,7 @@ public class PathAccessoryTests : SceneTest
         walker.ExecuteScript("at = obj.followerCurrPoint()", false, false);
         Assert.Equal("1", walker.CheckVariable("at"));
 
-        Host.Run(30); // arrived at point 1 after 0.75 s and waits there until 1.25 s
+        Host.Run(42); // arrived at point 1 after 0.75 s and waits there until 1.25 s
         Assert.True(Near(new Vector3(2, 0, 0), walker.transform.position));
         Host.Run(60);
         Assert.True(Near(new Vector3(2, 0, 2), walker.transform.position));
@@ -40,19 +40,23 @@ public class PathAccessoryTests : SceneTest
     {
         string log = "obj.makeWaypoint({0}) obj.waypointScript(\"seen = (seen or '') .. '{1} '\")";
         Point(0, 0, string.Format(log, "1, 0, 0", "1.0"));
-        Point(1, 0, string.Format(log, "1, 1, 0, -1, true, '2'", "1.1"));
+        Point(1, 0, string.Format(log, "1, 1, 0, -1, true, '2', '1'", "1.1"));
         Point(2, 0, string.Format(log, "1, 2, 0", "1.2"));
         Point(1, 2, string.Format(log, "2, 6, 0, -1, false, '3'", "2.6"));
-        Point(1, 1, string.Format(log, "2, 5, 0", "2.5"));
+        Point(1, 1, string.Format(log, "2, 5, 0, -1, false, '', '1'", "2.5"));
         Point(0, 3, string.Format(log, "3, 0, 0", "3.0"));
         Point(0, 4, "obj.makeWaypoint(3, 1, 0) obj.clearWaypoint()");
         RunLUA walker = Scripted("walker", "obj.followRandomPath(true) obj.followPath(1, 0) obj.followerMoveSpd(10)");
+        // Going back, a path is entered at its highest point and a junction may keep to its own path.
+        RunLUA back = Scripted("back", "obj.followPath(2, 6, false) obj.followerMoveSpd(10) obj.followerForceAng(30)");
 
         Host.Run(120);
         Assert.Equal("1.0 1.1 2.5 2.6 3.0 ", walker.CheckVariable("seen"));
         Assert.True(Near(new Vector3(0, 0, 3), walker.transform.position));
         Assert.Equal(3, walker.m_Follower.pathNo);
         Assert.False(walker.m_Follower.isActive);
+        Assert.Equal("2.6 2.5 1.2 1.1 1.0 ", back.CheckVariable("seen"));
+        Assert.Equal(30f, back.transform.eulerAngles.y, 2);
     }
 
     RunLUA Owner()

@@ -70,15 +70,21 @@ public class VrTests : SceneTest
         RunLUA ball = Scripted("ball", "obj.setGrabbable(true) obj.setGrabbed('main', true) hand = obj.grabHand()");
         Host.Step();
         right.transform.position = new Vector3(2, 1, 0);
+        right.transform.rotation = Quaternion.Euler(0, 90, 0);
         Host.Step();
         Assert.Equal("2", ball.CheckVariable("hand"));
         Assert.Equal(new Vector3(2, 1, 0), ball.transform.position);
+        Assert.Equal(right.transform.rotation, ball.transform.rotation);
 
         // Issue 8 item 7: setGrabbed(hand, false) lets go.
         ball.ExecuteScript("obj.setGrabbed('main', false) held = obj.isGrabbed()", false, false);
         right.transform.position = new Vector3(3, 1, 0);
         Host.Step();
         Assert.Equal(("false", 0), (ball.CheckVariable("held"), ball.m_VRHand));
+        Assert.Equal(new Vector3(2, 1, 0), ball.transform.position);
+        // An object no longer grabbable does not follow the hand it still names.
+        ball.ExecuteScript("obj.setGrabbed('main', true) obj.setGrabbable(false)", false, false);
+        Host.Step();
         Assert.Equal(new Vector3(2, 1, 0), ball.transform.position);
     }
 
