@@ -74,13 +74,19 @@ public class GizmoTests : SceneTest
         var ctl = new GameObject("ctl").AddComponent<RuntimeGizmoController>();
         GameObject box = new GameObject("box");
         ctl.moveObj(box);
+        // A press on a handle is no click for the player to walk to.
+        GameObject player = new GameObject("player");
+        player.AddComponent<Rigidbody>().useGravity = false;
+        player.AddComponent<ClickNGo>();
         // At distance 10 the gizmo is half size: the X bar runs from 0.1 to 1 on x. Snapping, each
-        // drag is rounded on its own: 0.7 to 1; the gizmo goes along.
+        // drag is rounded on its own: 0.7 to 1; the gizmo goes along. The square across z moves in x and y.
         SnapFactory.Instance.Get(ESnapType.Move).Enable = SnapFactory.Instance.Get(ESnapType.Scale).Enable = true;
         Drag(new Vector3(0.8f, 0, 0), new Vector2(50, 0));
         Drag(new Vector3(1.8f, 0, 0), new Vector2(50, 0));
-        Assert.Equal(new Vector3(2, 0, 0), box.transform.position);
+        Drag(new Vector3(2.3f, 0.3f, 0), new Vector2(50, 50));
+        Assert.Equal(new Vector3(3, 1, 0), box.transform.position);
         Assert.Equal(box.transform.position, GizmosManager.Instance.GetSingleMove().transform.position);
+        Assert.Equal(Vector3.zero, player.transform.position);
 
         box.transform.position = Vector3.zero;
         ctl.scaleObj();
@@ -90,10 +96,11 @@ public class GizmoTests : SceneTest
         Assert.True(Mathf.Abs(s.x - 0.2f) < 1e-4f && s.y == 1 && s.z == 1, s.ToString());
 
         ctl.rotObj();
-        // The front bar of the Y ring lies along x at z = -0.75; an upward drag turns about y.
-        Drag(new Vector3(0.4f, 0, -0.75f), new Vector2(0, 30));
+        // The front bar of the Y ring lies along x at z = -0.75; an upward drag turns about y, one
+        // degree a pixel, unsnapped.
+        Drag(new Vector3(0.4f, 0, -0.75f), new Vector2(0, 25));
         Vector3 e = box.transform.eulerAngles;
-        Assert.True(Mathf.Abs(Mathf.DeltaAngle(e.y, 0)) > 10 && e.x == 0 && e.z == 0, e.ToString());
+        Assert.True(Mathf.Abs(Mathf.Abs(Mathf.DeltaAngle(e.y, 0)) - 25) < 0.01f && e.x == 0 && e.z == 0, e.ToString());
         Assert.Equal(box.transform.rotation, GizmosManager.Instance.GetSingleRotate().transform.rotation);
     }
 

@@ -21,9 +21,9 @@ public class LevelTests : SceneTest
         public LampImport() { RunScript = true; RunInterval = 9; script = "obj.debugLog('lit')"; }
     }
 
-    static string LevelJson(params string[] names) =>
-        JsonSerializer.Serialize(names.Select(n => new { name = n, tag = "Finish", resource = "Crate", position = new[] { 0, 1, 0 }, euler = new[] { 0, 90, 0 },
-            scale = new[] { 1, 2, 1 }, script = "obj.debugLog('ran')", runScript = false }));
+    static string LevelJson(params string[] names) => JsonSerializer.Serialize(names.Select(n => new { name = n, tag = "Finish",
+        resource = "Crate", position = new[] { 0, 1, 0 }, euler = new[] { 0, 90, 0 }, scale = new[] { 1, 2, 1 },
+        script = "obj.debugLog('ran')", runScript = false }));
 
     void Level(string level, string script, params string[] names)
     {
@@ -52,6 +52,12 @@ public class LevelTests : SceneTest
         Assert.Contains("[Greeter] hello from Greeter wearing hat, level loaded: true", Host.Logs);
         Assert.Contains("[Counter - counter] tick 2", Host.Logs);
         Assert.Contains("[Spinner] facing 90", Host.Logs);
+        // Its scene takes clicks.
+        Lua("Greeter", "obj.boxCollider() function onClick(c) clicked = c end");
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(-2, 0, 0)));
+        Input.SetMouseButton(0, true);
+        Host.Step();
+        Assert.Equal("0", GameObject.Find("Greeter").GetComponent<RunLUA>().CheckVariable("clicked"));
     }
 
     [Fact]
@@ -130,6 +136,7 @@ public class LevelTests : SceneTest
         Lua("Third", "obj.GoToEditor()");
         Host.Step();
         Assert.Equal("LevelEditor", SceneManager.GetActiveScene().name);
+        Assert.False(LevelHandler.sceneLoaded);
     }
 
     [Fact]

@@ -53,8 +53,8 @@ public class LuaObjectTests : SceneTest
         Assert.Equal(Vector3.one, a.transform.localScale);
         Vector3 dir = new Vector3(-1, -3, 2).normalized;
         Assert.True(Vector3.Distance(dir, a.transform.forward) < 1e-4f);
-        a.ExecuteScript("obj.setQuaternion(-1, '1,0,0,0') obj.popState()", false, false);
-        Assert.Equal(Vector3.forward, a.transform.forward);
+        a.ExecuteScript("obj.setQuaternion(-1, '0,0,1,0') obj.popState()", false, false);
+        Assert.Equal(Vector3.back, a.transform.forward);
     }
 
     [Fact]

@@ -28,6 +28,7 @@ public class StartMenuTests : SceneTest
         File.WriteAllText(Path.Combine(DataDir, "castle.txt"), "{}");
         File.WriteAllText(Path.Combine(DataDir, "home.txt"), "{}");
         LevelHandler.WasVR = true;
+        LevelHandler.addScript("s", "x", true);
         GameObject level0 = Button("Special", 4), level1 = Button("Special", 6), handed = Button("Switch", 0), smooth = Button("Switch", 2);
         TextMesh text0 = new GameObject("L0").AddComponent<TextMesh>(), text1 = new GameObject("L1").AddComponent<TextMesh>();
         TextMesh handedText = new GameObject("HandedText").AddComponent<TextMesh>();
@@ -41,6 +42,7 @@ public class StartMenuTests : SceneTest
         once.AddComponent<DestroyGameObject>();
         GameObject hand = new GameObject("Hand") { tag = "VR_Hand_Right" };
         Host.Step();
+        Assert.Equal("", LevelHandler.getScript("s"));
         Assert.Equal("castle.txt", text0.text);
         Assert.False(level1.activeSelf);
         Assert.True(once == null);
