@@ -156,7 +156,8 @@ partial class InData
     public void GoAssetLevel(string assetbundle, string level)
     {
         // Both names must be non-empty. The bundle is read from the data directory, and the scene
-        // is loaded only when a scene path's file name, without its extension, equals level.
+        // is loaded only when a scene path's file name, without its extension, equals level;
+        // otherwise the bundle is unloaded again.
         if (level != "" && assetbundle != "")
         {
             AssetBundle levelBundle = AssetBundle.LoadFromFile(Path.Combine(LevelHandler.GetDataDir(false), assetbundle));
@@ -179,8 +180,10 @@ partial class InData
                     if (found == true)
                     {
                         SceneManager.LoadScene(level);
+                        return;
                     }
                 }
+                levelBundle.Unload(false);
             }
         }
     }

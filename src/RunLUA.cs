@@ -787,7 +787,14 @@ public class RunLUA : MonoBehaviour
                 string url = formats[i]["root"]["url"];
                 if ((type == "GLTF2" || type == "GLTF") && !string.IsNullOrEmpty(url))
                 {
-                    StartCoroutine(Load(url, model => ImportModel(model, url)));
+                    // A Poly model's materials hold their colour in _BaseColorFactor, which colorPoly sets.
+                    StartCoroutine(Load(url, model =>
+                    {
+                        foreach (MeshRenderer r in ImportModel(model, url).GetComponentsInChildren<MeshRenderer>())
+                        {
+                            r.sharedMaterial.SetColor("_BaseColorFactor", r.sharedMaterial.color);
+                        }
+                    }));
                     return;
                 }
             }
@@ -798,7 +805,7 @@ public class RunLUA : MonoBehaviour
     /// <summary>
     /// A downloaded model is written to a temporary file of the same name first.
     /// </summary>
-    private void ImportModel(WWW www, string name)
+    private GameObject ImportModel(WWW www, string name)
     {
         string path = FindAsset(name);
         if (!File.Exists(path))
@@ -811,6 +818,7 @@ public class RunLUA : MonoBehaviour
         model.transform.localPosition = Vector3.zero;
         model.transform.localRotation = Quaternion.identity;
         model.transform.localScale = Vector3.one;
+        return model;
     }
 
     /// <summary>

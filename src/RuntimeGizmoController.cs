@@ -108,7 +108,7 @@ public class RuntimeGizmoController : MonoBehaviour
         if (mCurrentGizmos != null)
         {
             mCurrentGizmos.transform.position = Target.transform.position;
-            mCurrentGizmos.transform.localRotation = Target.transform.localRotation;
+            mCurrentGizmos.transform.rotation = Target.transform.rotation;
             mCurrentGizmos.SetActive(true);
         }
     }

@@ -112,10 +112,9 @@ public class Sample : MonoBehaviour
 		}
 		if (mCurrentGizmos != null)
 		{
-			// The gizmo is placed at the target's position, but it takes the target's local
-			// rotation rather than its world rotation.
+			// The gizmo is placed at the target's position and takes its world rotation.
 			mCurrentGizmos.transform.position = Target.transform.position;
-			mCurrentGizmos.transform.localRotation = Target.transform.localRotation;
+			mCurrentGizmos.transform.rotation = Target.transform.rotation;
 			mCurrentGizmos.SetActive(true);
 		}
 	}

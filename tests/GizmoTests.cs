@@ -87,6 +87,12 @@ public class GizmoTests : SceneTest
         Assert.Equal(new Vector3(3, 1, 0), box.transform.position);
         Assert.Equal(box.transform.position, GizmosManager.Instance.GetSingleMove().transform.position);
         Assert.Equal(Vector3.zero, player.transform.position);
+        // Unsnapped, a drag as far right as down still moves along the X handle.
+        SnapFactory.Instance.Get(ESnapType.Move).Enable = false;
+        box.transform.position = Vector3.zero;
+        ctl.moveObj();
+        Drag(new Vector3(0.8f, 0, 0), new Vector2(30, -30));
+        Assert.True(box.transform.position.x > 0.1f && box.transform.position.y == 0, box.transform.position.ToString());
 
         box.transform.position = Vector3.zero;
         ctl.scaleObj();
@@ -102,6 +108,17 @@ public class GizmoTests : SceneTest
         Vector3 e = box.transform.eulerAngles;
         Assert.True(Mathf.Abs(Mathf.Abs(Mathf.DeltaAngle(e.y, 0)) - 25) < 0.01f && e.x == 0 && e.z == 0, e.ToString());
         Assert.Equal(box.transform.rotation, GizmosManager.Instance.GetSingleRotate().transform.rotation);
+
+        // The child of a turned parent: the gizmo takes its world rotation, and the X handle moves it along that.
+        GameObject parent = new GameObject("parent");
+        parent.transform.eulerAngles = new Vector3(0, 0, 45);
+        GameObject child = new GameObject("child");
+        child.transform.SetParent(parent.transform, false);
+        ctl.moveObj(child);
+        Assert.Equal(child.transform.rotation, GizmosManager.Instance.GetSingleMove().transform.rotation);
+        Drag(new Vector3(0.57f, 0.57f, 0), new Vector2(30, 30));
+        Vector3 c = child.transform.position;
+        Assert.True(c.x > 0.1f && Mathf.Abs(c.x - c.y) < 1e-3f, c.ToString());
     }
 
     [Fact]
@@ -109,7 +126,12 @@ public class GizmoTests : SceneTest
     {
         GameObject ui = new GameObject("ui");
         Sample sample = ui.AddComponent<Sample>();
+        // Turned by its own rotation and its parent's, the box stands square in the world.
+        GameObject parent = new GameObject("parent");
+        parent.transform.eulerAngles = new Vector3(0, 90, 0);
         sample.Target = new GameObject("box");
+        sample.Target.transform.SetParent(parent.transform, false);
+        sample.Target.transform.localEulerAngles = new Vector3(0, -90, 0);
         sample.GizmosTypes = ui.AddComponent<Dropdown>();
         sample.GizmosTypes.AddOptions(new System.Collections.Generic.List<string> { "Move", "Scale", "Rotate" });
         sample.SpanToggle = ui.AddComponent<Toggle>();
@@ -117,6 +139,7 @@ public class GizmoTests : SceneTest
         sample.SnapPanel = new GameObject("snap");
         Host.Step();
         Assert.True(Shown("Move"));
+        Assert.Equal(sample.Target.transform.rotation, GizmosManager.Instance.GetSingleMove().transform.rotation);
         Assert.False(sample.SnapPanel.activeSelf);
         Assert.Equal("1", sample.Precision.text);
 
@@ -166,6 +189,8 @@ public class GizmoTests : SceneTest
         Host.Step();
         Input.SetMouseButton(0, false);
         Host.Run(3);
+        // The face fades as the turn goes on.
+        Assert.InRange(first.material.color.a, 0.5f, 0.99f);
         Vector3 f = cam.transform.forward;
         Assert.True(f.x < -0.1f && f.z > 0.1f, f.ToString());
         Host.Run(40);

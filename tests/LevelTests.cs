@@ -125,6 +125,9 @@ public class LevelTests : SceneTest
         Assert.NotNull(GameObject.Find("Third"));
         Assert.Equal("third", LevelHandler.EditorSaveLevel);
 
+        // A level the bundle lacks leaves the bundle free for the next call.
+        Lua("Third", "obj.GoAssetLevel('levels.bundle', 'nowhere')");
+        Host.Step();
         Lua("Third", "obj.GoAssetLevel('levels.bundle', 'b')");
         Host.Step();
         Assert.Equal(new[] { "RunScene", "VRScene", "b" }, scenes);

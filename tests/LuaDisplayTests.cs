@@ -1,4 +1,6 @@
 using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -68,6 +70,37 @@ public class LuaDisplayTests : SceneTest
         Assert.Equal((true, false), (cam.enabled, cam2.enabled));
         r.ExecuteScript("obj.enableFog(false) obj.setCamOrtho(false)", false, false);
         Assert.False(cam2.orthographic || RenderSettings.fog);
+    }
+
+    /// <summary>Fresh copies of the engine and the project, as a host has at its start.</summary>
+    class FreshStart : AssemblyLoadContext
+    {
+        public FreshStart() : base(true) { }
+
+        protected override Assembly Load(AssemblyName name)
+        {
+            string path = Path.Combine(System.AppContext.BaseDirectory, name.Name + ".dll");
+            return name.Name.StartsWith("xunit") || !File.Exists(path) ? null : LoadFromAssemblyPath(path);
+        }
+    }
+
+    static string WebCamsSetBeforeTheFirstFrame()
+    {
+        WebCamTexture.SetDevices("FrontCam", "USB Cam");
+        RunLUA r = Scripted("viewer", "got = ''");
+        Host.Run(2);
+        r.ExecuteScript("got = obj.getWebCams()", false, false);
+        return r.CheckVariable("got");
+    }
+
+    [Fact]
+    public void DevicesTheHostSetsBeforeTheFirstFrameAreKept()
+    {
+        FreshStart fresh = new FreshStart();
+        MethodInfo run = fresh.LoadFromAssemblyPath(typeof(LuaDisplayTests).Assembly.Location).GetType(nameof(LuaDisplayTests))
+            .GetMethod(nameof(WebCamsSetBeforeTheFirstFrame), BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.Equal("FrontCam,USB Cam", run.Invoke(null, null));
+        fresh.Unload();
     }
 
     [Fact]

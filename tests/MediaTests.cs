@@ -143,6 +143,13 @@ public class MediaTests : SceneTest
         run.ExecuteScript("obj.createGlobalMaterial('tin', '', '', '" + Convert.ToBase64String(Png1x1) + "', '', '', true)", false, false);
         Assert.Same(LevelHandler.getMaterial("tin"), run.m_Mesh.sharedMaterial);
         Assert.Equal(1, run.m_Mesh.sharedMaterial.GetTexture("_BumpMap").width);
+
+        // On camera only in front of an enabled camera and inside its view.
+        new GameObject("eye").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
+        run.ExecuteScript("s = tostring(obj.isOnCamera())", false, false);
+        run.transform.position = new Vector3(0, 0, -100);
+        run.ExecuteScript("s = s .. tostring(obj.isOnCamera())", false, false);
+        Assert.Equal("truefalse", run.CheckVariable("s"));
     }
 
     [Fact]
@@ -167,7 +174,7 @@ public class MediaTests : SceneTest
             Transform hull = ship.transform.Find("ship/Hull");
             Assert.Equal(new Vector3(-1, 5, 0), hull.position);
             Assert.Equal(new Color(0, 0, 1, 1), hull.GetComponent<MeshRenderer>().material.color);
-            Assert.NotNull(toy.transform.Find("duck/Duck"));
+            Assert.Equal(new Color(0, 1, 0, 1), toy.transform.Find("duck/Duck").GetComponent<MeshRenderer>().material.GetColor("_BaseColorFactor"));
             toy.ExecuteScript("s = obj.polyName() .. '|' .. obj.polyAuthor() .. '|' .. obj.polyDesc()", false, false);
             Assert.Equal("Duck|Ann|A yellow duck", toy.CheckVariable("s"));
             Assert.DoesNotContain(Host.Logs, l => l.Contains("Lua error"));

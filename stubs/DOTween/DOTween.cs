@@ -1,4 +1,5 @@
-// Stands in for DOTween (namespace DG.Tweening): Transform.DORotate and the tween members the project calls.
+// Stands in for DOTween (namespace DG.Tweening): Transform.DORotate and the tween members the project calls
+// (ElapsedPercentage is the elapsed part of the duration).
 // A tween starts playing at once and is advanced each frame by a hidden runner object with Time.deltaTime * timeScale,
 // eased with the default OutQuad ease; OnUpdate runs after each step, OnComplete at the end.
 using System.Collections.Generic;
@@ -16,6 +17,8 @@ namespace DG.Tweening
 
         // Returns false when the tween is over and should be dropped.
         internal abstract bool Advance(float dt);
+        // The elapsed part of the duration, 0..1.
+        internal abstract float Percentage();
     }
 
     public class Tweener : Tween
@@ -41,13 +44,15 @@ namespace DG.Tweening
             if (!playing) return true;
             if (!started) { startValue = target.rotation; started = true; }
             elapsed += dt * timeScale;
-            float p = duration <= 0f ? 1f : Mathf.Min(1f, elapsed / duration);
+            float p = Percentage();
             target.rotation = Quaternion.Slerp(startValue, endValue, p * (2f - p));
             if (onUpdate != null) onUpdate();
             if (p < 1f) return true;
             if (onComplete != null) onComplete();
             return false;
         }
+
+        internal override float Percentage() { return duration <= 0f ? 1f : Mathf.Min(1f, elapsed / duration); }
     }
 
     public static class ShortcutExtensions
@@ -67,6 +72,7 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
+        public static float ElapsedPercentage(this Tween t, bool includeLoops = true) { return t.Percentage(); }
     }
 
     // The hidden object that steps every live tween once a frame.

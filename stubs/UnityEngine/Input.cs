@@ -32,7 +32,8 @@ namespace UnityEngine
             ("Mouse X", new KeyCode[0], new KeyCode[0]), ("Mouse Y", new KeyCode[0], new KeyCode[0]), ("Mouse ScrollWheel", new KeyCode[0], new KeyCode[0]),
         };
 
-        static Input() { InternalReset(); }
+        // Input's own defaults only: what the host set on the other devices before this is kept.
+        static Input() { foreach (var axis in s_Defaults) s_Axes[axis.Item1] = 0f; }
 
         public static Vector3 mousePosition { get; private set; }
         public static bool anyKey { get { return s_Held.Count > 0; } }

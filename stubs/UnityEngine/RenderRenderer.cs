@@ -15,8 +15,24 @@ namespace UnityEngine
         Material[] m_Materials = new Material[0];
 
         public bool enabled { get; set; } = true;
-        // No cameras draw here: a renderer counts as seen while it is enabled on an active object.
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        // Seen while enabled on an active object with its mesh's centre (else its position) in front of an enabled
+        // camera and inside that camera's viewport.
+        public bool isVisible
+        {
+            get
+            {
+                if (!enabled || !gameObject.activeInHierarchy) return false;
+                MeshFilter mf = GetComponent<MeshFilter>();
+                Vector3 centre = transform.TransformPoint(mf != null && mf.sharedMesh != null ? mf.sharedMesh.bounds.center : Vector3.zero);
+                foreach (Camera cam in Object.FindObjectsOfType<Camera>())
+                {
+                    Vector3 p = cam.WorldToScreenPoint(centre);
+                    Rect r = cam.pixelRect;
+                    if (cam.enabled && p.z > 0f && p.x >= r.x && p.x <= r.x + r.width && p.y >= r.y && p.y <= r.y + r.height) return true;
+                }
+                return false;
+            }
+        }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
         public int sortingOrder { get; set; }

@@ -96,7 +96,7 @@ namespace Wing.Gizmos
                     });
                     tween.OnUpdate(() =>
                     {
-                        combinedColor.a = 1f - tween.timeScale;
+                        combinedColor.a = 1f - tween.ElapsedPercentage();
                         _naviRenders[index].material.color = combinedColor;
                     });
                     tween.Play();

@@ -138,8 +138,8 @@ namespace Wing.Gizmos
         {
             Vector3 mousePt = Input.mousePosition;
             Vector3 mouseDelta = mousePt - _lastMousePt;
-            // When the x and y deltas sum to zero, nothing moves and the start point is kept.
-            if (mouseDelta.x + mouseDelta.y == 0)
+            // When the mouse did not move, nothing moves and the start point is kept.
+            if (mouseDelta.x == 0 && mouseDelta.y == 0)
             {
                 return;
             }
