@@ -1,5 +1,5 @@
 // Stands in for part of the Unity engine: renderers (mesh, skinned, sprite, line, trail) and the
-// Rendering enums. Data holders only: values read back as set; nothing is drawn.
+// Rendering enums. Data holders: values read back as set (isVisible looks at the cameras); nothing is drawn.
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
