@@ -12,10 +12,7 @@ public class GizmoTests : SceneTest
     {
         LayerMask.SetLayerName(8, "Gizmos");
         foreach (ESnapType t in new[] { ESnapType.Move, ESnapType.Scale, ESnapType.Rotate }) SnapFactory.Instance.Get(t).Enable = false;
-        GameObject c = new GameObject("cam");
-        c.tag = "MainCamera";
-        c.transform.position = new Vector3(0, 0, -10);
-        cam = c.AddComponent<Camera>();
+        cam = MainCamera();
     }
 
     // Presses the mouse on the world point, drags it by delta over a frame and lets go.

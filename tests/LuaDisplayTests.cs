@@ -14,14 +14,6 @@ using Xunit;
 /// </summary>
 public class LuaDisplayTests : SceneTest
 {
-    static Camera MainCamera()
-    {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(0, 0, -10);
-        return cam.AddComponent<Camera>();
-    }
-
     [Fact]
     public void TextLabelTakesWhatTheScriptSets()
     {

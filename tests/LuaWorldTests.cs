@@ -133,10 +133,7 @@ public class LuaWorldTests : SceneTest
     [Fact]
     public void ClicksReachOnClickThroughTheCameraTheScriptHandsOver()
     {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        cam.transform.position = new Vector3(0, 0, -10);
+        MainCamera();
         GameObject cam2 = new GameObject("Cam2");
         cam2.tag = "Special";
         cam2.AddComponent<Camera>();

@@ -145,7 +145,7 @@ public class MediaTests : SceneTest
         Assert.Equal(1, run.m_Mesh.sharedMaterial.GetTexture("_BumpMap").width);
 
         // On camera only in front of an enabled camera and inside its view.
-        new GameObject("eye").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
+        MainCamera();
         run.ExecuteScript("s = tostring(obj.isOnCamera())", false, false);
         run.transform.position = new Vector3(0, 0, -100);
         run.ExecuteScript("s = s .. tostring(obj.isOnCamera())", false, false);

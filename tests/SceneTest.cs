@@ -29,6 +29,15 @@ public abstract class SceneTest : IDisposable
         LevelHandler.NextLevel = LevelHandler.EditorSaveLevel = "";
     }
 
+    /// <summary>The main camera, 10 units back from the origin and looking at it.</summary>
+    protected static Camera MainCamera()
+    {
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.transform.position = new Vector3(0, 0, -10);
+        return cam.AddComponent<Camera>();
+    }
+
     /// <summary>An object as a level holds it: a RunLUA that runs its script at Start.</summary>
     protected static RunLUA Scripted(string name, string lua, string tag = null)
     {
