@@ -184,28 +184,24 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            m_Sleeping = false;
-            if (mode == ForceMode.Force) m_Acceleration += force / mass;
-            else if (mode == ForceMode.Acceleration) m_Acceleration += force;
-            else if (mode == ForceMode.Impulse) m_VelocityChange += force / mass;
-            else m_VelocityChange += force;
-        }
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { Push(force, mode, ref m_Acceleration, ref m_VelocityChange); }
 
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.rotation * force, mode); }
 
         // Plain: the torque turns the body as if its inertia were its mass on every axis.
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-            m_Sleeping = false;
-            if (mode == ForceMode.Force) m_AngularAcceleration += torque / mass;
-            else if (mode == ForceMode.Acceleration) m_AngularAcceleration += torque;
-            else if (mode == ForceMode.Impulse) m_AngularVelocityChange += torque / mass;
-            else m_AngularVelocityChange += torque;
-        }
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { Push(torque, mode, ref m_AngularAcceleration, ref m_AngularVelocityChange); }
 
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * torque, mode); }
+
+        // Wakes the body. Force and Acceleration act over the next step, Impulse and VelocityChange at once; Force and
+        // Impulse are divided by the mass.
+        void Push(Vector3 v, ForceMode mode, ref Vector3 acceleration, ref Vector3 change)
+        {
+            m_Sleeping = false;
+            if (mode == ForceMode.Force || mode == ForceMode.Impulse) v /= mass;
+            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) acceleration += v;
+            else change += v;
+        }
 
         // The body skips the next step unless a force wakes it.
         public void Sleep() { m_Sleeping = true; }
