@@ -193,5 +193,10 @@ public class GizmoTests : SceneTest
         Host.Run(40);
         f = cam.transform.forward;
         Assert.True(f.x < -0.99f, f.ToString());
+        // Pitched and turned, the cube takes the inverse of the camera's rotation.
+        cam.transform.eulerAngles = new Vector3(30, 45, 0);
+        Host.Step();
+        Inspector.Near(Vector3.forward, navi.NaviRoot.transform.TransformDirection(cam.transform.forward));
+        Inspector.Near(Vector3.up, navi.NaviRoot.transform.TransformDirection(cam.transform.up));
     }
 }

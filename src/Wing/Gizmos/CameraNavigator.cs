@@ -125,15 +125,15 @@ namespace Wing.Gizmos
 
         private void UpdateNavi()
         {
-            NaviRoot.transform.eulerAngles = -_camera.transform.eulerAngles;
+            NaviRoot.transform.rotation = Quaternion.Inverse(_camera.transform.rotation);
 
             var curAngle = _camera.transform.eulerAngles;
 
             var clambAngle = 20f;
             // Once any camera Euler angle is more than 20° from a multiple of 90 (for example
             // 30°), all faces are reset and shown again.
-            if (Mathf.Abs(curAngle.x % 90f) > clambAngle ||
-                Mathf.Abs(curAngle.y % 90f) > clambAngle || Mathf.Abs(curAngle.z % 90f) > clambAngle)
+            if (Mathf.Abs((curAngle.x + 45f) % 90f - 45f) > clambAngle ||
+                Mathf.Abs((curAngle.y + 45f) % 90f - 45f) > clambAngle || Mathf.Abs((curAngle.z + 45f) % 90f - 45f) > clambAngle)
             {
                 for (int i = 0; i < Navis.Count; ++i)
                 {
