@@ -14,12 +14,13 @@ public class RuntimeGizmoController : MonoBehaviour
     private bool mMoveInitialed;
     private bool mScaleInitialed;
     private bool mRotateInitialed;
+    private System.Action mUnsubscribe;
 
     void Update()
     {
-        // Clearing or destroying the target hides the gizmo but keeps the reference, so the next
-        // SetGizmos can deactivate it again.
-        if (Target == null && mCurrentGizmos != null)
+        // Clearing or destroying the target hides the gizmo, unless another controller has shown it
+        // since, but keeps the reference, so the next SetGizmos can deactivate it again.
+        if (Target == null && mCurrentGizmos != null && mCurrentGizmos.GetComponent<GizmosBase>().ShownBy == this)
         {
             mCurrentGizmos.SetActive(false);
         }
@@ -84,8 +85,8 @@ public class RuntimeGizmoController : MonoBehaviour
     void SetGizmos(EGizmosType gtype)
     {
         // Hide the previous gizmo first, because switching type returns a different singleton that
-        // would otherwise stay visible.
-        if (mCurrentGizmos != null)
+        // would otherwise stay visible; one that another controller has shown since stays.
+        if (mCurrentGizmos != null && mCurrentGizmos.GetComponent<GizmosBase>().ShownBy == this)
         {
             mCurrentGizmos.SetActive(false);
         }
@@ -110,6 +111,16 @@ public class RuntimeGizmoController : MonoBehaviour
             mCurrentGizmos.transform.position = Target.transform.position;
             mCurrentGizmos.transform.rotation = Target.transform.rotation;
             mCurrentGizmos.SetActive(true);
+            mCurrentGizmos.GetComponent<GizmosBase>().ShownBy = this;
+        }
+    }
+
+    void OnDestroy()
+    {
+        // The gizmos are shared and outlive this controller, so its handlers leave with it.
+        if (mUnsubscribe != null)
+        {
+            mUnsubscribe();
         }
     }
 
@@ -118,13 +129,19 @@ public class RuntimeGizmoController : MonoBehaviour
         GizmosMove checkgizmo = GizmosManager.Instance.GetSingleMove();
 
         // The gizmo is a shared singleton, so the handler is subscribed once per controller; it
-        // reads Target when it fires, and a second subscription would apply each drag twice.
+        // reads Target when it fires, and a second subscription would apply each drag twice. Only
+        // the controller that showed the gizmo last moves its target.
         if (!mMoveInitialed)
         {
-            checkgizmo.OnMove += (dx, dy, dz) =>
+            System.Action<float, float, float> onMove = (dx, dy, dz) =>
             {
-                Target.transform.Translate(dx, dy, dz);
+                if (checkgizmo.ShownBy == this)
+                {
+                    Target.transform.Translate(dx, dy, dz);
+                }
             };
+            checkgizmo.OnMove += onMove;
+            mUnsubscribe += () => checkgizmo.OnMove -= onMove;
             mMoveInitialed = true;
         }
 
@@ -137,11 +154,16 @@ public class RuntimeGizmoController : MonoBehaviour
 
         if (!mScaleInitialed)
         {   
-            checkgizmo.OnScale += (dx, dy, dz) =>
+            System.Action<float, float, float> onScale = (dx, dy, dz) =>
             {
                 // Deltas are added to localScale, so a drag can push an axis to zero or below.
-                Target.transform.localScale += new Vector3(dx, dy, dz);
+                if (checkgizmo.ShownBy == this)
+                {
+                    Target.transform.localScale += new Vector3(dx, dy, dz);
+                }
             };
+            checkgizmo.OnScale += onScale;
+            mUnsubscribe += () => checkgizmo.OnScale -= onScale;
             mScaleInitialed = true;
         }
 
@@ -158,10 +180,15 @@ public class RuntimeGizmoController : MonoBehaviour
 
         if (!mRotateInitialed)
         {
-            checkgizmo.OnRotate += (dx, dy, dz) =>
+            System.Action<float, float, float> onRotate = (dx, dy, dz) =>
             {
-                Target.transform.Rotate(new Vector3(dx, dy, dz));    
+                if (checkgizmo.ShownBy == this)
+                {
+                    Target.transform.Rotate(new Vector3(dx, dy, dz));    
+                }
             };
+            checkgizmo.OnRotate += onRotate;
+            mUnsubscribe += () => checkgizmo.OnRotate -= onRotate;
             mRotateInitialed = true;
         }
 

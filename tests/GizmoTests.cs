@@ -116,6 +116,23 @@ public class GizmoTests : SceneTest
         Drag(new Vector3(0.57f, 0.57f, 0), new Vector2(30, 30));
         Vector3 c = child.transform.position;
         Assert.True(c.x > 0.1f && Mathf.Abs(c.x - c.y) < 1e-3f, c.ToString());
+
+        // A second controller shows the shared move gizmo: only its box follows. The first, its target
+        // cleared, hides that gizmo neither each frame nor on switching; a destroyed one moves nothing.
+        var ctl2 = new GameObject("ctl2").AddComponent<RuntimeGizmoController>();
+        GameObject box2 = new GameObject("box2");
+        ctl2.moveObj(box2);
+        Drag(new Vector3(0.8f, 0, 0), new Vector2(30, 0));
+        Assert.True(box2.transform.position.x > 0.1f, box2.transform.position.ToString());
+        Assert.Equal(c, child.transform.position);
+        ctl.clearTarget();
+        Host.Step();
+        ctl.rotObj(box);
+        Assert.True(Shown("Move") && Shown("Rotate"));
+        Vector3 p2 = box2.transform.position;
+        Object.Destroy(ctl2.gameObject);
+        Drag(p2 + new Vector3(0.8f, 0, 0), new Vector2(30, 0));
+        Assert.Equal(p2, box2.transform.position);
     }
 
     [Fact]

@@ -103,6 +103,11 @@ namespace Wing.Gizmos
         }
 
         public event System.Action<EGizmosAxisType> AxisSelectedEvent;
+        /// <summary>
+        /// The RuntimeGizmoController that showed this shared gizmo last; only it follows the drags
+        /// and hides the gizmo.
+        /// </summary>
+        public Object ShownBy;
         public void OnMouseEnter(GameObject go)
         {
             if (_lastSelected != null)
