@@ -100,7 +100,7 @@ partial class InData{
 				// they must come first for each hit.
 				iRobi.UVPaint.DecalColor(myScript.decalColor);
 				iRobi.UVPaint.AngleInDegrees(myScript.decalAngle);
-				iRobi.UVPaint.Restore(t.gameObject, targetPos, Quaternion.Euler(targetDir), myScript.paintDecal, iRobi.UVPaint.DecalSize(myScript.decalSize));
+				iRobi.UVPaint.Restore(t.gameObject, hitArr[i].point, Quaternion.LookRotation(targetDir), myScript.paintDecal, iRobi.UVPaint.DecalSize(myScript.decalSize));
 			}
 		}
 	}

@@ -1193,9 +1193,8 @@ public void paintDecal(int index=-1,string manualPos="",string manualDir="")
 			UVPaint.DecalColor(myScript.decalColor);
 			UVPaint.AngleInDegrees(myScript.decalAngle);
 			
-			// The decal is placed at the ray origin, not at the hit point, and the direction
-			// vector is passed in as Euler angles.
-			UVPaint.Create(hitTransform.gameObject,pos_tmp,Quaternion.Euler(dir_tmp),myScript.paintDecal,UVPaint.DecalSize(myScript.decalSize));
+			// The decal is placed at the hit point and faces along the ray.
+			UVPaint.Create(hitTransform.gameObject,hits[i].point,Quaternion.LookRotation(dir_tmp),myScript.paintDecal,UVPaint.DecalSize(myScript.decalSize));
 		}
 		
 	}

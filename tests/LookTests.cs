@@ -150,11 +150,15 @@ public class LookTests : SceneTest
         r.ExecuteScript("obj.paintDecal()", false, false);
         UVPaintDecal d = wall.GetComponent<UVPaintDecals>().decals[0];
         Assert.Equal((1, new Color(1, 0, 0, 1), 2f, 30f), (d.texture.width, d.color, d.size, d.angle));
+        // On the wall where the ray meets it, facing along the ray (issue 15, 9 and 21).
+        Inspector.Near(new Vector3(0, 0, 4.5f), d.position);
         r.ExecuteScript("obj.eraseDecal()", false, false);
         Assert.Empty(wall.GetComponent<UVPaintDecals>().decals);
 
-        r.ExecuteScript("obj.decalRandomColor(true) obj.decalRandomAngle(true) obj.paintDecal(-1, '0,0,0', '0,0,1')", false, false);
+        r.ExecuteScript("obj.decalRandomColor(true) obj.decalRandomAngle(true) obj.paintDecal(-1, '-5,0,5', '1,0,0')", false, false);
         d = wall.GetComponent<UVPaintDecals>().decals[0];
+        Inspector.Near(new Vector3(-0.5f, 0, 5), d.position);
+        Inspector.Near(Vector3.right, d.rotation * Vector3.forward);
         Assert.Equal((r.decalColor, r.decalAngle), (d.color, d.angle));
         Assert.NotEqual((new Color(1, 0, 0, 1), 30f), (d.color, d.angle));
     }

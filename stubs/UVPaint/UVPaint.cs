@@ -1,5 +1,5 @@
 // Stands in for iRobi.UVPaint (decal painting through a mesh's UVs). Plain: the texture is not painted; each decal is
-// recorded on a UVPaintDecals component of the target (position, texture, size, colour, angle), and Restore
+// recorded on a UVPaintDecals component of the target (position, rotation, texture, size, colour, angle), and Restore
 // erases the recorded decals whose footprint overlaps the given one. DecalColor and AngleInDegrees set the colour and
 // angle of the decals made after them.
 using System.Collections.Generic;
@@ -18,7 +18,7 @@ namespace iRobi
 
         public static void Create(GameObject target, Vector3 position, Quaternion rotation, Texture decal, float size)
         {
-            Decals(target).decals.Add(new UVPaintDecal { position = position, texture = decal, size = size, color = color, angle = angle });
+            Decals(target).decals.Add(new UVPaintDecal { position = position, rotation = rotation, texture = decal, size = size, color = color, angle = angle });
         }
 
         public static void Restore(GameObject target, Vector3 position, Quaternion rotation, Texture decal, float size)
@@ -36,6 +36,7 @@ namespace iRobi
     public class UVPaintDecal
     {
         public Vector3 position;
+        public Quaternion rotation;
         public Texture texture;
         public float size;
         public Color color;
