@@ -395,7 +395,7 @@ public string listFiles(string folder="",string type="")
 	//saves defaults folder if saves doesn't exist
 	else 
 	{
-		string[] fileEntries = System.IO.Directory.GetFiles(LevelHandler.GetDataDir(),type);
+		string[] fileEntries = System.IO.Directory.GetFiles(DataFilePath(""),type);
 		for (int i=0;i<fileEntries.Length;i++)
 		{
 			if (ret!="")
@@ -1034,12 +1034,12 @@ public void setTrailTextureStretch(bool _tf)
 
 public void setTrailColor(string color)
 {
-	// Unlike the player colour, alpha defaults to 0 here. With fewer than three values nothing
+	// Three values keep alpha at 1, as for the player colour. With fewer than three values nothing
 	// changes.
 	float r=0.0f;
 	float b=0.0f;
 	float g=0.0f;
-	float a=0.0f;
+	float a=1.0f;
 	string[] tmpValues=color.Split(',');	
 	if (tmpValues.Length>2)
 	{

@@ -133,8 +133,10 @@ public class LookTests : SceneTest
         Assert.Equal("2;1,0,0,1;0.25", r.CheckVariable("trail"));
         Assert.Equal((LineTextureMode.Tile, 0.25f, 1), (r.m_Trail.textureMode, r.m_Trail.endWidth, r.m_Trail.sharedMaterial.mainTexture.width));
         // The old line is no longer drawn once cleared (issue 8, 10).
-        r.ExecuteScript("obj.clearLine() n = obj.getLinePointTotal()", false, false);
+        r.ExecuteScript("obj.clearLine() n = obj.getLinePointTotal() obj.setTrailColor('0,1,0')", false, false);
         Assert.Equal((0, "0"), (r.m_Line.positionCount, r.CheckVariable("n")));
+        // Three values keep the trail opaque (issue 15, 28).
+        Assert.Equal(new Color(0, 1, 0, 1), r.m_Trail.endColor);
     }
 
     [Fact]

@@ -134,6 +134,11 @@ public class LuaDisplayTests : SceneTest
         r.ExecuteScript("bytes = obj.byteUTF8ToString(raw)", false, false);
         Assert.Equal(("hé web", "hé web", "from file", ""),
             (r.CheckVariable("web"), r.CheckVariable("bytes"), r.CheckVariable("file"), r.CheckVariable("none")));
+        // Without a data folder the listing falls back to the current directory (issue 15, 26).
+        System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Root);
+        r.ExecuteScript("here = obj.listFiles('missing', '*.json')", false, false);
+        Assert.Equal(string.Join(",", System.Array.ConvertAll(Directory.GetFiles(Directory.GetCurrentDirectory(), "*.json"), Path.GetFileName)),
+            r.CheckVariable("here"));
     }
 
     [Fact]
