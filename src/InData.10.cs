@@ -269,7 +269,8 @@ partial class InData{
 			// InvalidOperationException.
 			foreach(KeyValuePair<string, Accessory> keys in new List<KeyValuePair<string, Accessory>>(myScript.myAccessories))
 			{
-				keys.Value.deleteObject(false);
+				if(keys.Value != null)
+					keys.Value.deleteObject(false);
 				myScript.myAccessories.Remove(keys.Key);
 			}
 		}
