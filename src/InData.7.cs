@@ -156,8 +156,8 @@ partial class InData
     public void GoAssetLevel(string assetbundle, string level)
     {
         // Both names must be non-empty. The bundle is read from the data directory, and the scene
-        // is loaded only when a scene path's file name, without its extension, equals level;
-        // otherwise the bundle is unloaded again.
+        // is loaded only when a scene path's file name, without its extension, equals level. The
+        // bundle is unloaded once that scene has loaded, or at once when no scene matches.
         if (level != "" && assetbundle != "")
         {
             AssetBundle levelBundle = AssetBundle.LoadFromFile(Path.Combine(LevelHandler.GetDataDir(false), assetbundle));
@@ -179,6 +179,12 @@ partial class InData
                     }
                     if (found == true)
                     {
+                        void unloadBundle(Scene s, LoadSceneMode m)
+                        {
+                            SceneManager.sceneLoaded -= unloadBundle;
+                            levelBundle.Unload(false);
+                        }
+                        SceneManager.sceneLoaded += unloadBundle;
                         SceneManager.LoadScene(level);
                         return;
                     }
