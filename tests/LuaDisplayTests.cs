@@ -33,9 +33,11 @@ public class LuaDisplayTests : SceneTest
         GameObject pop = GameObject.Find("FloatingText2");
         Assert.Equal(("pop", new Vector3(1, 2, 3)), (pop.GetComponent<TextMesh>().text, pop.transform.position));
 
-        sign.ExecuteScript("obj.reset3DTextAngle()", false, false);
+        sign.ExecuteScript("obj.reset3DTextAngle() obj.set3DTextColor('0,0,1')", false, false);
         Host.Step();
         Assert.Equal(180f, Mathf.Round(label.transform.eulerAngles.y));
+        // Three values keep the label opaque, as for a trail (issue 15, 28).
+        Assert.Equal(new Color(0, 0, 1, 1), label.GetComponent<TextMesh>().color);
     }
 
     [Fact]
