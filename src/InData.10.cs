@@ -100,7 +100,7 @@ partial class InData{
 				// they must come first for each hit.
 				iRobi.UVPaint.DecalColor(myScript.decalColor);
 				iRobi.UVPaint.AngleInDegrees(myScript.decalAngle);
-				iRobi.UVPaint.Restore(t.gameObject, targetPos, Quaternion.Euler(targetDir), myScript.paintDecal, iRobi.UVPaint.DecalSize(myScript.decalSize));
+				iRobi.UVPaint.Restore(t.gameObject, hitArr[i].point, Quaternion.LookRotation(targetDir), myScript.paintDecal, iRobi.UVPaint.DecalSize(myScript.decalSize));
 			}
 		}
 	}
@@ -269,7 +269,8 @@ partial class InData{
 			// InvalidOperationException.
 			foreach(KeyValuePair<string, Accessory> keys in new List<KeyValuePair<string, Accessory>>(myScript.myAccessories))
 			{
-				keys.Value.deleteObject(false);
+				if(keys.Value != null)
+					keys.Value.deleteObject(false);
 				myScript.myAccessories.Remove(keys.Key);
 			}
 		}

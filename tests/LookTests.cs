@@ -133,8 +133,10 @@ public class LookTests : SceneTest
         Assert.Equal("2;1,0,0,1;0.25", r.CheckVariable("trail"));
         Assert.Equal((LineTextureMode.Tile, 0.25f, 1), (r.m_Trail.textureMode, r.m_Trail.endWidth, r.m_Trail.sharedMaterial.mainTexture.width));
         // The old line is no longer drawn once cleared (issue 8, 10).
-        r.ExecuteScript("obj.clearLine() n = obj.getLinePointTotal()", false, false);
+        r.ExecuteScript("obj.clearLine() n = obj.getLinePointTotal() obj.setTrailColor('0,1,0')", false, false);
         Assert.Equal((0, "0"), (r.m_Line.positionCount, r.CheckVariable("n")));
+        // Three values keep the trail opaque (issue 15, 28).
+        Assert.Equal(new Color(0, 1, 0, 1), r.m_Trail.endColor);
     }
 
     [Fact]
@@ -150,11 +152,15 @@ public class LookTests : SceneTest
         r.ExecuteScript("obj.paintDecal()", false, false);
         UVPaintDecal d = wall.GetComponent<UVPaintDecals>().decals[0];
         Assert.Equal((1, new Color(1, 0, 0, 1), 2f, 30f), (d.texture.width, d.color, d.size, d.angle));
+        // On the wall where the ray meets it, facing along the ray (issue 15, 9 and 21).
+        Inspector.Near(new Vector3(0, 0, 4.5f), d.position);
         r.ExecuteScript("obj.eraseDecal()", false, false);
         Assert.Empty(wall.GetComponent<UVPaintDecals>().decals);
 
-        r.ExecuteScript("obj.decalRandomColor(true) obj.decalRandomAngle(true) obj.paintDecal(-1, '0,0,0', '0,0,1')", false, false);
+        r.ExecuteScript("obj.decalRandomColor(true) obj.decalRandomAngle(true) obj.paintDecal(-1, '-5,0,5', '1,0,0')", false, false);
         d = wall.GetComponent<UVPaintDecals>().decals[0];
+        Inspector.Near(new Vector3(-0.5f, 0, 5), d.position);
+        Inspector.Near(Vector3.right, d.rotation * Vector3.forward);
         Assert.Equal((r.decalColor, r.decalAngle), (d.color, d.angle));
         Assert.NotEqual((new Color(1, 0, 0, 1), 30f), (d.color, d.angle));
     }

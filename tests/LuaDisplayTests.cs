@@ -33,9 +33,11 @@ public class LuaDisplayTests : SceneTest
         GameObject pop = GameObject.Find("FloatingText2");
         Assert.Equal(("pop", new Vector3(1, 2, 3)), (pop.GetComponent<TextMesh>().text, pop.transform.position));
 
-        sign.ExecuteScript("obj.reset3DTextAngle()", false, false);
+        sign.ExecuteScript("obj.reset3DTextAngle() obj.set3DTextColor('0,0,1')", false, false);
         Host.Step();
         Assert.Equal(180f, Mathf.Round(label.transform.eulerAngles.y));
+        // Three values keep the label opaque, as for a trail (issue 15, 28).
+        Assert.Equal(new Color(0, 0, 1, 1), label.GetComponent<TextMesh>().color);
     }
 
     [Fact]
@@ -134,6 +136,11 @@ public class LuaDisplayTests : SceneTest
         r.ExecuteScript("bytes = obj.byteUTF8ToString(raw)", false, false);
         Assert.Equal(("hé web", "hé web", "from file", ""),
             (r.CheckVariable("web"), r.CheckVariable("bytes"), r.CheckVariable("file"), r.CheckVariable("none")));
+        // Without a data folder the listing falls back to the current directory (issue 15, 26).
+        System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Root);
+        r.ExecuteScript("here = obj.listFiles('missing', '*.json')", false, false);
+        Assert.Equal(string.Join(",", System.Array.ConvertAll(Directory.GetFiles(Directory.GetCurrentDirectory(), "*.json"), Path.GetFileName)),
+            r.CheckVariable("here"));
     }
 
     [Fact]
