@@ -54,9 +54,9 @@ public class DefaultGrab : MonoBehaviour
                 if (lastTouched != null && grabbedobj == true)
                 {
                     lastTouched.m_VRHand = 0;
-                    grabbedobj = false;
                     lastTouched = null;
                 }
+                grabbedobj = false;
                 gripDown = false;
             }
         }

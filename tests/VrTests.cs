@@ -111,5 +111,25 @@ public class VrTests : SceneTest
         Host.Step();
         Assert.Equal(0, ball.m_VRHand);
         Assert.Equal(new Vector3(0, 2, 0), ball.transform.position);
+
+        // The held object destroyed while gripped: once the grip is let go, the hand grabs again.
+        left.transform.position = new Vector3(0, 6, 0);
+        Host.Step();
+        RunLUA cup = Scripted("cup", "");
+        cup.gameObject.AddComponent<BoxCollider>();
+        cup.transform.position = left.transform.position;
+        Host.Step();
+        OVRInput.SetAxis1D(OVRInput.Axis1D.PrimaryHandTrigger, OVRInput.Controller.LTouch, 1f);
+        Host.Step();
+        Assert.Equal(1, cup.m_VRHand);
+        Object.Destroy(cup.gameObject);
+        Host.Step();
+        OVRInput.SetAxis1D(OVRInput.Axis1D.PrimaryHandTrigger, OVRInput.Controller.LTouch, 0f);
+        Host.Step();
+        left.transform.position = ball.transform.position;
+        Host.Step();
+        OVRInput.SetAxis1D(OVRInput.Axis1D.PrimaryHandTrigger, OVRInput.Controller.LTouch, 1f);
+        Host.Step();
+        Assert.Equal(1, ball.m_VRHand);
     }
 }
