@@ -113,6 +113,12 @@ public class UIObjectHierarchy : MonoBehaviour
                     }
                 }
                 myObjs.Clear();
+                // The rows are made again below, so the content grows back from its least height.
+                RectTransform content = contentSection.GetComponent<RectTransform> ();
+                if (content != null)
+                {
+                    content.sizeDelta = new Vector2(content.sizeDelta.x, minContentY);
+                }
                 m_DebugUpdate = false;
             }
 
@@ -223,7 +229,8 @@ public class UIObjectHierarchy : MonoBehaviour
 
                 foreach (HierarchyObj h in myObjs)
                 {
-                    if (h.parent == -1)
+                    // A row whose parent has no row is listed as a root.
+                    if (h.parent == -1 || myObjs.Find(e => e.uid == h.parent) == null)
                     {
                         parentCount++;
                     }
@@ -265,10 +272,8 @@ public class UIObjectHierarchy : MonoBehaviour
                 List<HierarchyObj> sorted = new List<HierarchyObj>();
                 foreach (HierarchyObj h in myObjs)
                 {
-                    if (h.parent == -1)
+                    if (h.parentCount == 0)
                     {
-                        // Objects whose parent has no row never appear in sorted, so they keep
-                        // their first position.
                         ChildDive(h, sorted);
                     }
                 }
@@ -282,7 +287,7 @@ public class UIObjectHierarchy : MonoBehaviour
                     c.y = startY + gapY * ci;
                     h.label.transform.localPosition = c;
 
-                    if (h.parent == -1)
+                    if (h.parentCount == 0)
                     {
                         // Roots are spread evenly around the hue wheel; with 4 roots they get hues
                         // 0, 0.25, 0.5 and 0.75. Descendants take their root's colour.

@@ -24,6 +24,11 @@ public class EditorPanelTests : SceneTest
         Set(h, "myPanel", panel);
         Set(h, "contentSection", content);
         Set(h, "templateEntry", template);
+        // Rows below y = -30 overflow the visible area; the content starts at its least height.
+        Set(h, "addAfterContentY", -30f);
+        content.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 300);
+        // A scripted vase on an unscripted shelf is listed as a root.
+        Scripted("Vase", "").transform.parent = new GameObject("Shelf").transform;
         GameObject a = Scripted("Props/Crate", "").gameObject, b = Scripted("Table", "").gameObject;
         LE_Object le = a.AddComponent<LE_Object>();
         var gui = new GameObject("gui").AddComponent<LE_GUI3dObject>();
@@ -33,11 +38,13 @@ public class EditorPanelTests : SceneTest
         h.togglePanel();
         Host.Step();
         Assert.True(panel.activeSelf);
-        Assert.Equal(2, content.transform.childCount);
+        Assert.Equal(3, content.transform.childCount);
         Dictionary<string, Text> rows = new Dictionary<string, Text>();
         foreach (Transform t in content.transform) rows[t.GetComponent<Text>().text] = t.GetComponent<Text>();
         GameObject crate = rows["Crate"].gameObject, table = rows["Table"].gameObject;
         Assert.Equal(new Vector3(5, -20, 0), crate.transform.localPosition);
+        Assert.Equal(new Vector3(5, -52, 0), rows["Vase"].transform.localPosition);
+        Assert.Equal(Color.HSVToRGB(1f / 3 * 2, 0.6f, 0.6f), rows["Vase"].color);
 
         // Crate dropped on Table becomes its child, listed under it, indented, in its colour.
         h.startDrag(crate);
@@ -55,6 +62,13 @@ public class EditorPanelTests : SceneTest
 
         h.selectObj(crate);
         Assert.Same(le, gui.SelectedObject);
+
+        // Closed and opened again: the two overflow rows are counted once.
+        h.togglePanel();
+        Host.Step();
+        h.togglePanel();
+        Host.Step();
+        Assert.Equal(332f, content.GetComponent<RectTransform>().sizeDelta.y);
     }
 
     [Fact]
