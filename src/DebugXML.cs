@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Security;
 
 /// <summary>
 /// Used for saving the level variables to xml.
@@ -53,17 +54,17 @@ public class DebugXML : MonoBehaviour
                     {
                         writer.WriteLine("<User>");
                         //ID
-                        writer.WriteLine("<TestID>" + user.testID + "</TestID>");
+                        writer.WriteLine("<TestID>" + SecurityElement.Escape(user.testID) + "</TestID>");
                         //NAME
-                        writer.WriteLine("<Name>" + user.name + "</Name>");
+                        writer.WriteLine("<Name>" + SecurityElement.Escape(user.name) + "</Name>");
                         //DATEOFBIRTH
-                        writer.WriteLine("<DateOfBirth>" + user.dob + "</DateOfBirth>");
+                        writer.WriteLine("<DateOfBirth>" + SecurityElement.Escape(user.dob) + "</DateOfBirth>");
                         //GENDER
-                        writer.WriteLine("<Gender>" + user.gender + "</Gender>");
+                        writer.WriteLine("<Gender>" + SecurityElement.Escape(user.gender) + "</Gender>");
                         //PASSWOED HASH
-                        writer.WriteLine("<PassHash>" + user.passHash + "</PassHash>");
+                        writer.WriteLine("<PassHash>" + SecurityElement.Escape(user.passHash) + "</PassHash>");
                         //CLASS
-                        writer.WriteLine("<Class>" + user.className + "</Class>");
+                        writer.WriteLine("<Class>" + SecurityElement.Escape(user.className) + "</Class>");
                         writer.WriteLine("</User>");
                     }
                     writer.WriteLine("</Users>");
@@ -73,7 +74,7 @@ public class DebugXML : MonoBehaviour
                     foreach (XMTestModule test in db.tests)
                     {
                         writer.WriteLine("<TestModule>");
-                        writer.WriteLine("<ModuleID>" + test.moduleID + "</ModuleID>");
+                        writer.WriteLine("<ModuleID>" + SecurityElement.Escape(test.moduleID) + "</ModuleID>");
 
                         // Compared in lower case, so "MC" and "mc" both match. A null type throws
                         // here and ends the export with "error". An unknown type writes no
@@ -89,16 +90,16 @@ public class DebugXML : MonoBehaviour
                                 {
                                     writer.WriteLine("<Question>");
                                     //label
-                                    writer.WriteLine("<Label>" + question.label + "</Label>");
+                                    writer.WriteLine("<Label>" + SecurityElement.Escape(question.label) + "</Label>");
                                     //options
                                     writer.WriteLine("<Options>");
                                     foreach (string option in question.options)
                                     {
-                                        writer.WriteLine("<Option>" + option + "</Option>");
+                                        writer.WriteLine("<Option>" + SecurityElement.Escape(option) + "</Option>");
                                     }
                                     writer.WriteLine("</Options>");
                                     //answer
-                                    writer.WriteLine("<Answer>" + question.answer + "</Answer>");
+                                    writer.WriteLine("<Answer>" + SecurityElement.Escape(question.answer) + "</Answer>");
                                     writer.WriteLine("</Question>");
                                 }
                                 writer.WriteLine("</Questions>");
@@ -112,16 +113,16 @@ public class DebugXML : MonoBehaviour
                                 {
                                     writer.WriteLine("<Point>");
                                     //name
-                                    writer.WriteLine("<Name>" + point.name + "</Name>");
+                                    writer.WriteLine("<Name>" + SecurityElement.Escape(point.name) + "</Name>");
                                     //TASK
-                                    writer.WriteLine("<Task>" + point.task + "</Task>");
+                                    writer.WriteLine("<Task>" + SecurityElement.Escape(point.task) + "</Task>");
                                     //exits
                                     writer.WriteLine("<Exits>");
                                     foreach (BPExit exit in point.exits)
                                     {
                                         writer.WriteLine("<Exit>");
-                                        writer.WriteLine("<Label>" + exit.label + "</Label>");
-                                        writer.WriteLine("<ExitPoint>" + exit.point + "</ExitPoint>");
+                                        writer.WriteLine("<Label>" + SecurityElement.Escape(exit.label) + "</Label>");
+                                        writer.WriteLine("<ExitPoint>" + SecurityElement.Escape(exit.point) + "</ExitPoint>");
                                         writer.WriteLine("</Exit>");
                                     }
                                     writer.WriteLine("</Exits>");
@@ -133,7 +134,7 @@ public class DebugXML : MonoBehaviour
                                 // Entries are written in list order, one CorrectPoint each.
                                 foreach(string point in test.bp.correctPath)
                                 {
-                                    writer.WriteLine("<CorrectPoint>" + point + "</CorrectPoint>");
+                                    writer.WriteLine("<CorrectPoint>" + SecurityElement.Escape(point) + "</CorrectPoint>");
                                 }
                                 writer.WriteLine("</CorrectPath>");
                                 break;
@@ -145,7 +146,7 @@ public class DebugXML : MonoBehaviour
                                 // Stage order in the file is the order of correctOrder.
                                 foreach (string stage in test.fc.correctOrder)
                                 {
-                                    writer.WriteLine("<Stage>" + stage + "</Stage>");
+                                    writer.WriteLine("<Stage>" + SecurityElement.Escape(stage) + "</Stage>");
                                 }
                                 writer.WriteLine("</Stages>");
                                 break;
@@ -157,19 +158,19 @@ public class DebugXML : MonoBehaviour
                                 {
                                     writer.WriteLine("<Question>");
                                     //label
-                                    writer.WriteLine("<Label>" + question.label + "</Label>");
+                                    writer.WriteLine("<Label>" + SecurityElement.Escape(question.label) + "</Label>");
                                     //terms
                                     writer.WriteLine("<Terms>");
                                     foreach (string term in question.terms)
                                     {
-                                        writer.WriteLine("<Term>" + term + "</Term>");
+                                        writer.WriteLine("<Term>" + SecurityElement.Escape(term) + "</Term>");
                                     }
                                     writer.WriteLine("</Terms>");
                                     //descriptions
                                     writer.WriteLine("<Descriptions>");
                                     foreach (string description in question.descriptions)
                                     {
-                                        writer.WriteLine("<Description>" + description + "</Description>");
+                                        writer.WriteLine("<Description>" + SecurityElement.Escape(description) + "</Description>");
                                     }
                                     writer.WriteLine("</Descriptions>");
                                     writer.WriteLine("</Question>");
@@ -201,8 +202,8 @@ public class DebugXML : MonoBehaviour
                     foreach (XMTestResult result in db.results)
                     {
                         writer.WriteLine("<TestResult>");
-                        writer.WriteLine("<TestID>" + result.testID + "</TestID>");
-                        writer.WriteLine("<ModuleID>" + result.moduleID + "</ModuleID>");
+                        writer.WriteLine("<TestID>" + SecurityElement.Escape(result.testID) + "</TestID>");
+                        writer.WriteLine("<ModuleID>" + SecurityElement.Escape(result.moduleID) + "</ModuleID>");
                         writer.WriteLine("<Completed>" + result.completed + "</Completed>");
                         writer.WriteLine("<Result>" + result.result + "</Result>");
                         writer.WriteLine("</TestResult>");
@@ -214,12 +215,12 @@ public class DebugXML : MonoBehaviour
                     foreach(XMClass _class in db.classes)
                     {
                         writer.WriteLine("<ClassInfo>");
-                        writer.WriteLine("<ClassName>" + _class.name + "</ClassName>");
+                        writer.WriteLine("<ClassName>" + SecurityElement.Escape(_class.name) + "</ClassName>");
                         writer.WriteLine("<LevelOrder>");
                         // Level entries keep the order of the levels list.
                         foreach(string module in _class.levels)
                         {
-                            writer.WriteLine("<Level>" + module + "</Level>");
+                            writer.WriteLine("<Level>" + SecurityElement.Escape(module) + "</Level>");
                         }
                         writer.WriteLine("</LevelOrder>");
                         writer.WriteLine("</ClassInfo>");
