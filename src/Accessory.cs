@@ -284,7 +284,7 @@ public class Accessory : MonoBehaviour {
         }
         //check level dir if not set
         if (file == "" && File.Exists(Path.Combine(LevelHandler.GetDataDir(false), absoluteImagePath))) {
-            file = Path.Combine(LevelHandler.GetDataDir(false), absoluteImagePath);
+            file = "file://" + Path.Combine(LevelHandler.GetDataDir(false), absoluteImagePath);
         }
         //load file/url into texture
         if (file != "") {
