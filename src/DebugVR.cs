@@ -7,19 +7,20 @@ public class DebugVR : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         TextMesh text = this.GetComponent<TextMesh>();
-        if (text != null) {
-            // Requires "/Android" in the persistent data path; otherwise IndexOf returns -1 and
-            // Substring throws.
+        // The folder lies beside the Android tree, so without "/Android" in the persistent data
+        // path nothing is shown.
+        if (text != null && Application.persistentDataPath.Contains("/Android")) {
             string fileLocation = Application.persistentDataPath.Substring(0, Application.persistentDataPath.IndexOf("/Android")) + "/Artspark";
             text.text = fileLocation;
             DirectoryInfo dir = new DirectoryInfo(fileLocation);
             bool backup = false;
-            // A constructor never returns null, so the backup branch is never taken.
-            if (dir == null) {
+            // A missing folder is tried again as a file URL; files are listed only from a folder
+            // that exists.
+            if (!dir.Exists) {
                 dir = new DirectoryInfo("file:///" + fileLocation);
                 backup = true;
             }
-                foreach (FileInfo file in dir.GetFiles("*.txt")) {
+                foreach (FileInfo file in dir.Exists ? dir.GetFiles("*.txt") : new FileInfo[0]) {
                     text.text += Environment.NewLine + "file: " + file.Name;
                     text.text += Environment.NewLine + "backup method: " + backup.ToString();
                     // Lists only the first text file found.
