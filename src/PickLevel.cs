@@ -69,12 +69,12 @@ public class PickLevel : MonoBehaviour
     {
         // Cuts persistentDataPath at "/Android" and appends the folder; e.g.
         // /storage/emulated/0/Android/data/x/files becomes /storage/emulated/0/Elveria. A path
-        // without "/Android" makes Substring throw, and a missing folder makes GetFiles throw.
+        // without "/Android" makes Substring throw; a missing folder lists no levels.
         path = Application.persistentDataPath.Substring(0, Application.persistentDataPath.IndexOf("/Android")) + "/Elveria" ;
 
         DirectoryInfo dir = new DirectoryInfo(path);
 
-        FileInfo[] info = dir.GetFiles("*.txt");
+        FileInfo[] info = dir.Exists ? dir.GetFiles("*.txt") : new FileInfo[0];
         int numInfo = 0;
         foreach (FileInfo f in info)
         {
@@ -228,21 +228,21 @@ public class PickLevel : MonoBehaviour
                         {
                             if (hitObject.GetInstanceID() == settingButtons[i].GetInstanceID())
                             {
-                                // Index 0 turns foveation off, 1 sets medium, 2 sets high, and any
-                                // later index sets HighTop.
+                                // Index 0 turns foveation off, 1 sets low, 2 sets medium, and any
+                                // later index sets high.
                                 switch (i)
                                 {
                                     case 0:
                                         OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.Off;
                                         break;
                                     case 1:
-                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.Medium;
+                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.Low;
                                         break;
                                     case 2:
-                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.High;
+                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.Medium;
                                         break;
                                     default:
-                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.HighTop;
+                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.High;
                                         break;
                                 }
 
@@ -344,13 +344,13 @@ public class PickLevel : MonoBehaviour
                                         OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.Off;
                                         break;
                                     case 1:
-                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.Medium;
+                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.Low;
                                         break;
                                     case 2:
-                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.High;
+                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.Medium;
                                         break;
                                     default:
-                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.HighTop;
+                                        OVRManager.fixedFoveatedRenderingLevel = OVRManager.FixedFoveatedRenderingLevel.High;
                                         break;
                                 }
 

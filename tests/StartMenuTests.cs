@@ -79,4 +79,14 @@ public class StartMenuTests : SceneTest
         Assert.Equal("tour", LevelHandler.EditorSaveLevel);
         Assert.Equal("VRScene", SceneManager.GetActiveScene().name);
     }
+
+    [Fact]
+    public void MenuBeforeTheDataFolderIsMadeHidesItsButtons()
+    {
+        Directory.Delete(DataDir);
+        GameObject level = Button("Special", 4);
+        new GameObject("Menu").AddComponent<PickLevel>().Set("buttons", new List<GameObject> { level });
+        Host.Step();
+        Assert.False(level.activeSelf);
+    }
 }
