@@ -13,7 +13,7 @@ public class Billiboard : MonoBehaviour {
 	void Update () {
         // Copies the camera's facing direction instead of aiming at its position, so every
         // billboard stays parallel to the view plane.
-        transform.forward = RenderCamera.transform.forward;
+        if (RenderCamera != null) transform.forward = RenderCamera.transform.forward;
 
     }
 }

@@ -25,7 +25,7 @@ public class ClickNGo : MonoBehaviour {
 
     // Use this for initialization
     void Start() {
-        myCam = GetComponent<Camera>();
+        if (myCam == null) myCam = GetComponent<Camera>();
         anim = GetComponent<Animator>();
         rb = GetComponent<Rigidbody>();
 
