@@ -15,8 +15,9 @@ partial class InData
         // goes down.
         if (gamepad == 0)
         {
-            // Only buttons 1 to 19 are mapped. Button 0, negatives and numbers above 19 fall
-            // through to false on every gamepad.
+            // Buttons 0 to 19 are mapped. Negatives and numbers above 19 fall through to false on
+            // every gamepad.
+            if (button == 0) return Input.GetKey(KeyCode.JoystickButton0);
             if (button == 1) return Input.GetKey(KeyCode.JoystickButton1);
             if (button == 2) return Input.GetKey(KeyCode.JoystickButton2);
             if (button == 3) return Input.GetKey(KeyCode.JoystickButton3);
@@ -40,6 +41,7 @@ partial class InData
         else
         if (gamepad == 1)
         {
+            if (button == 0) return Input.GetKey(KeyCode.Joystick1Button0);
             if (button == 1) return Input.GetKey(KeyCode.Joystick1Button1);
             if (button == 2) return Input.GetKey(KeyCode.Joystick1Button2);
             if (button == 3) return Input.GetKey(KeyCode.Joystick1Button3);
@@ -63,6 +65,7 @@ partial class InData
         else
         if (gamepad == 2)
         {
+            if (button == 0) return Input.GetKey(KeyCode.Joystick2Button0);
             if (button == 1) return Input.GetKey(KeyCode.Joystick2Button1);
             if (button == 2) return Input.GetKey(KeyCode.Joystick2Button2);
             if (button == 3) return Input.GetKey(KeyCode.Joystick2Button3);
@@ -86,6 +89,7 @@ partial class InData
         else
         if (gamepad == 3)
         {
+            if (button == 0) return Input.GetKey(KeyCode.Joystick3Button0);
             if (button == 1) return Input.GetKey(KeyCode.Joystick3Button1);
             if (button == 2) return Input.GetKey(KeyCode.Joystick3Button2);
             if (button == 3) return Input.GetKey(KeyCode.Joystick3Button3);
@@ -109,6 +113,7 @@ partial class InData
         else
         if (gamepad == 4)
         {
+            if (button == 0) return Input.GetKey(KeyCode.Joystick4Button0);
             if (button == 1) return Input.GetKey(KeyCode.Joystick4Button1);
             if (button == 2) return Input.GetKey(KeyCode.Joystick4Button2);
             if (button == 3) return Input.GetKey(KeyCode.Joystick4Button3);
@@ -132,6 +137,7 @@ partial class InData
         else
         if (gamepad == 5)
         {
+            if (button == 0) return Input.GetKey(KeyCode.Joystick5Button0);
             if (button == 1) return Input.GetKey(KeyCode.Joystick5Button1);
             if (button == 2) return Input.GetKey(KeyCode.Joystick5Button2);
             if (button == 3) return Input.GetKey(KeyCode.Joystick5Button3);
@@ -155,6 +161,7 @@ partial class InData
         else
         if (gamepad == 6)
         {
+            if (button == 0) return Input.GetKey(KeyCode.Joystick6Button0);
             if (button == 1) return Input.GetKey(KeyCode.Joystick6Button1);
             if (button == 2) return Input.GetKey(KeyCode.Joystick6Button2);
             if (button == 3) return Input.GetKey(KeyCode.Joystick6Button3);
@@ -178,6 +185,7 @@ partial class InData
         else
         if (gamepad == 7)
         {
+            if (button == 0) return Input.GetKey(KeyCode.Joystick7Button0);
             if (button == 1) return Input.GetKey(KeyCode.Joystick7Button1);
             if (button == 2) return Input.GetKey(KeyCode.Joystick7Button2);
             if (button == 3) return Input.GetKey(KeyCode.Joystick7Button3);
@@ -201,6 +209,7 @@ partial class InData
         else
         if (gamepad == 8)
         {
+            if (button == 0) return Input.GetKey(KeyCode.Joystick8Button0);
             if (button == 1) return Input.GetKey(KeyCode.Joystick8Button1);
             if (button == 2) return Input.GetKey(KeyCode.Joystick8Button2);
             if (button == 3) return Input.GetKey(KeyCode.Joystick8Button3);

@@ -96,16 +96,17 @@ public class LuaObjectTests : SceneTest
         Input.SetKey(KeyCode.Space, true);
         Input.SetMouseButton(1, true);
         Input.SetKey(KeyCode.JoystickButton2, true);
+        Input.SetKey(KeyCode.Joystick1Button0, true);
         Input.SetAxis("Horizontal", -0.15f);
         Input.SetMousePosition(new Vector3(640, 360, 0));
         RunLUA a = Scripted("a", @"key = obj.checkKey('space') jump = obj.checkInput('Jump') mouse = obj.checkMouseButton(1)
-            pad = obj.checkGamepad(2) ax = obj.checkAxis('Horizontal', 0.2) pos = obj.checkMousePos() on = obj.mouseOnScreen()
+            pad = obj.checkGamepad(2) pad0 = obj.checkGamepad(0, 1) ax = obj.checkAxis('Horizontal', 0.2) pos = obj.checkMousePos() on = obj.mouseOnScreen()
             w = obj.getScreenWidth() h = obj.getScreenHeight()");
         a.RunEveryInterval = true;
         a.RunInterval = 0.01f;
         Host.Step();
-        Assert.Equal(new[] { "true", "true", "true", "true", "0", "640,360", "true", "800", "600" },
-            Vars(a, "key", "jump", "mouse", "pad", "ax", "pos", "on", "w", "h"));
+        Assert.Equal(new[] { "true", "true", "true", "true", "true", "0", "640,360", "true", "800", "600" },
+            Vars(a, "key", "jump", "mouse", "pad", "pad0", "ax", "pos", "on", "w", "h"));
         Input.SetKey(KeyCode.Space, false);
         Input.SetAxis("Horizontal", -0.5f);
         Input.SetMousePosition(new Vector3(900, 10, 0));
