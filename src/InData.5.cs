@@ -689,7 +689,7 @@ internal partial class InData {
     public void addCollider() {
         if (myScript != null && myScript.m_Mesh != null && myScript.m_Collider == null)
         {
-            MeshCollider MC = myScript.gameObject.AddComponent<MeshCollider>();
+            MeshCollider MC = myScript.m_Mesh.gameObject.AddComponent<MeshCollider>();
             myScript.m_Collider = MC;
         }
     }

@@ -97,6 +97,13 @@ public class MediaTests : SceneTest
         Host.Step();
         Assert.Null(run.m_Collider);
         Assert.Null(run.GetComponent<BoxCollider>());
+        // A mesh on a child gets its collider there, on its own mesh (issue 15).
+        GameObject body = new GameObject("body");
+        body.transform.parent = run.transform;
+        body.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+        run.m_Mesh = body.AddComponent<MeshRenderer>();
+        run.ExecuteScript("obj.addCollider()", false, false);
+        Assert.NotNull(Assert.IsType<MeshCollider>(run.m_Collider).sharedMesh);
     }
 
     [Fact]
