@@ -1100,7 +1100,8 @@ partial class InData
     public int createObject(string resource, float x, float y, float z, int UID = -1) {
         int res = -1;
         // The object is spawned at the given world position with no rotation.
-        GameObject newObj = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(resource), new Vector3(x, y, z), Quaternion.identity);
+        UnityEngine.Object prefab = Resources.Load(resource);
+        GameObject newObj = prefab != null ? (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, z), Quaternion.identity) : null;
         if (newObj != null) {
             // attempt to set UID
             if (UID > -1) {

@@ -203,8 +203,7 @@ internal partial class InData {
         return myScript != null && myScript.m_Rigidbody != null && myScript.m_Rigidbody.useGravity;
     }
     public void setVelocity(string vel) {
-        // Unlike the other members, this does not check myScript for null before using it.
-        if (vel != "" && myScript.m_Rigidbody != null)
+        if (vel != "" && myScript != null && myScript.m_Rigidbody != null)
         {
             string[] p = vel.Split(',');
             if (p.Length > 2)
@@ -678,8 +677,10 @@ internal partial class InData {
                 }
                 storedObjs.Add(loadedObj);
                 storedIndexes.Add(loadedObj.GetInstanceID());
-                myScript.storedObjs.Add(loadedObj);
-                myScript.storedIndexes.Add(loadedObj.GetInstanceID());
+                if (myScript != null) {
+                    myScript.storedObjs.Add(loadedObj);
+                    myScript.storedIndexes.Add(loadedObj.GetInstanceID());
+                }
                 result = storedObjs.Count - 1;
             }
         }
