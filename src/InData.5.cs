@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using MoonSharp.Interpreter;
 using Siccity.GLTFUtility;
 using UnityEngine;
@@ -377,15 +378,15 @@ internal partial class InData {
             float r = 0.0F, g = 0.0F, b = 0.0F, a = 0.0F;
             string[] p_c = color.Split(',');
             if (p_c.Length > 3) {
-                float.TryParse(p_c[0], out r);
-                float.TryParse(p_c[1], out g);
-                float.TryParse(p_c[2], out b);
-                float.TryParse(p_c[3], out a);
+                float.TryParse(p_c[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+                float.TryParse(p_c[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+                float.TryParse(p_c[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
+                float.TryParse(p_c[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a);
             }
             else if (p_c.Length == 3) {
-                float.TryParse(p_c[0], out r);
-                float.TryParse(p_c[1], out g);
-                float.TryParse(p_c[2], out b);
+                float.TryParse(p_c[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+                float.TryParse(p_c[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+                float.TryParse(p_c[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
                 a = 1.0F;
             }
             // Reading .material gives this renderer its own material instance, so the tint changes
@@ -414,7 +415,7 @@ internal partial class InData {
             }catch { }
             // The output is "r,g,b,a" with channels from 0 to 1, the same format setMeshColor
             // reads.
-            retVal += getColor.r + "," + getColor.g + "," + getColor.b + "," + getColor.a;
+            retVal += string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", getColor.r, getColor.g, getColor.b, getColor.a);
         }
         return retVal;
     }
@@ -481,16 +482,16 @@ internal partial class InData {
             string[] p_c = color.Split(',');
             if (p_c.Length > 3)
             {
-                float.TryParse(p_c[0], out r);
-                float.TryParse(p_c[1], out g);
-                float.TryParse(p_c[2], out b);
-                float.TryParse(p_c[3], out a);
+                float.TryParse(p_c[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+                float.TryParse(p_c[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+                float.TryParse(p_c[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
+                float.TryParse(p_c[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a);
             }
             else if (p_c.Length == 3)
             {
-                float.TryParse(p_c[0], out r);
-                float.TryParse(p_c[1], out g);
-                float.TryParse(p_c[2], out b);
+                float.TryParse(p_c[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+                float.TryParse(p_c[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+                float.TryParse(p_c[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
             }
             else
             {
@@ -547,16 +548,16 @@ internal partial class InData {
             string[] p_c = color.Split(',');
             if (p_c.Length > 3)
             {
-                float.TryParse(p_c[0], out r);
-                float.TryParse(p_c[1], out g);
-                float.TryParse(p_c[2], out b);
-                float.TryParse(p_c[3], out a);
+                float.TryParse(p_c[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+                float.TryParse(p_c[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+                float.TryParse(p_c[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
+                float.TryParse(p_c[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a);
             }
             else if (p_c.Length == 3)
             {
-                float.TryParse(p_c[0], out r);
-                float.TryParse(p_c[1], out g);
-                float.TryParse(p_c[2], out b);
+                float.TryParse(p_c[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+                float.TryParse(p_c[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+                float.TryParse(p_c[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
             }
             else
             {
@@ -736,10 +737,10 @@ internal partial class InData {
             float r = 0.0F, g = 0.0F, b = 0.0F, a = 0.0F;
             string[] p_c = color.Split(',');
             if (p_c.Length > 3) {
-                float.TryParse(p_c[0], out r);
-                float.TryParse(p_c[1], out g);
-                float.TryParse(p_c[2], out b);
-                float.TryParse(p_c[3], out a);
+                float.TryParse(p_c[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+                float.TryParse(p_c[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+                float.TryParse(p_c[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
+                float.TryParse(p_c[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a);
             }
 
             myScript.m_Sprite.color = new Color(r, g, b, a);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using MoonSharp.Interpreter;
 
@@ -14,7 +15,7 @@ internal partial class InData {
             if (myScript.m_Sprite != null) {
                 Color imgClr = myScript.m_Sprite.color;
 
-                data += imgClr.r + "," + imgClr.g + "," + imgClr.b + "," + imgClr.a;
+                data += string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", imgClr.r, imgClr.g, imgClr.b, imgClr.a);
             }
         }
 
@@ -223,11 +224,11 @@ internal partial class InData {
         // Fewer than three comma-separated parts leaves the colour unchanged; a part that fails to
         // parse becomes 0 because TryParse writes 0 on failure.
         if(items.Length > 2) {
-            float.TryParse(items[0], out r);
-                float.TryParse(items[1], out g);
-                float.TryParse(items[2], out b);
+            float.TryParse(items[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+                float.TryParse(items[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+                float.TryParse(items[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
             if (items.Length > 3) {
-                float.TryParse(items[3], out a);
+                float.TryParse(items[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a);
             }
 
             setParticleColor(r, g, b, a);
@@ -254,7 +255,7 @@ internal partial class InData {
 
                 // Output is "r,g,b,a" with components in 0..1, the same format the string setter
                 // accepts, so the value can be read back and passed in again.
-                col = c.r + "," + c.g + "," + c.b + "," + c.a;
+                col = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", c.r, c.g, c.b, c.a);
             }
         }
 
@@ -357,10 +358,10 @@ internal partial class InData {
                     float r = 0, g = 0, b = 0, a = 0;
                     string[] items = color.Split(',');
                     if (items.Length > 3) {
-                        float.TryParse(items[0], out r);
-                        float.TryParse(items[1], out g);
-                        float.TryParse(items[2], out b);
-                        float.TryParse(items[3], out a);
+                        float.TryParse(items[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+                        float.TryParse(items[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+                        float.TryParse(items[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
+                        float.TryParse(items[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a);
                     }
 
                     if (index < 0) {
@@ -441,7 +442,7 @@ internal partial class InData {
         if (index < 0) {
             if (myScript != null) {
                 if (myScript.m_Light != null) {
-                    return myScript.m_Light.color.r + "," + myScript.m_Light.color.g + "," + myScript.m_Light.color.b + "," + myScript.m_Light.color.a;
+                    return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", myScript.m_Light.color.r, myScript.m_Light.color.g, myScript.m_Light.color.b, myScript.m_Light.color.a);
                 }
             }
         } else {
@@ -451,7 +452,7 @@ internal partial class InData {
                     RunLUA l = o.GetComponent<RunLUA>();
                     if(l != null) {
                         if(l.m_Light != null) {
-                            return l.m_Light.color.r + "," + l.m_Light.color.g + "," + l.m_Light.color.b + "," + l.m_Light.color.a;
+                            return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", l.m_Light.color.r, l.m_Light.color.g, l.m_Light.color.b, l.m_Light.color.a);
                         }
                     }
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using iRobi;
 using UnityEngine;
@@ -78,6 +79,26 @@ public class LookTests : SceneTest
         Assert.Equal("false;1,0,0,1;2;2;4", lamp.CheckVariable("got"));
         Assert.Equal("false;0,1,0,1;3;1;2;-1", sw.CheckVariable("got"));
         Assert.Equal((1, 1), (lamp.m_Light.cookie.width, other.m_Light.cookie.width));
+    }
+
+    [Fact]
+    public void ColoursReadBackPassInAgainUnderACommaLocale()
+    {
+        RunLUA r = Scripted("c", @"obj.setSpriteColor('0.5,0.25,0,1') obj.setParticleColor('0.5,0.25,0,1') obj.setLightColor('0.5,0.25,0,1')
+            obj.setMeshColor('0.5,0.25,0,1') obj.setSpriteColor(obj.getSpriteColor()) obj.setParticleColor(obj.getParticleColor())
+            obj.setLightColor(obj.lightColor()) obj.colorGLTF(obj.getMeshColor())
+            got = obj.getSpriteColor() .. ';' .. obj.getParticleColor() .. ';' .. obj.lightColor() .. ';' .. obj.getMeshColor()");
+        r.m_Sprite = r.gameObject.AddComponent<SpriteRenderer>();
+        r.m_Particles = r.gameObject.AddComponent<ParticleSystem>();
+        r.m_Light = r.gameObject.AddComponent<Light>();
+        r.m_Mesh = r.gameObject.AddComponent<MeshRenderer>();
+        r.m_Mesh.sharedMaterial = new Material(Shader.Find("Standard"));
+        CultureInfo was = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Host.Step(); }
+        finally { CultureInfo.CurrentCulture = was; }
+
+        Assert.Equal("0.5,0.25,0,1;0.5,0.25,0,1;0.5,0.25,0,1;0.5,0.25,0,1", r.CheckVariable("got"));
     }
 
     [Fact]
