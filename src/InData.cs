@@ -81,7 +81,9 @@ internal partial class InData {
 		saveToScript();
 		if (index >= 0 && index < storedObjs.Count){
 			RunLUA _script = storedObjs[index].GetComponent<RunLUA>();
-			if (_script != null){
+			// Passing to this object's own script is done by saveToScript alone; the copy below
+			// would clear the timers and tag scripts it reads from.
+			if (_script != null && _script != myScript){
 
 				_script.storedStrings.Clear();
 				foreach(KeyValuePair<string, string> _item in storedStrings){
@@ -145,15 +147,18 @@ internal partial class InData {
 					storedIndexes.Add(_item);
 				}
 				saveToScript();
-				myScript.storedTimers.Clear();
-				foreach(KeyValuePair<string, LuaTimer> _item in _script.storedTimers){
-					LuaTimer _newTimer = new LuaTimer(_item.Value.targetTime, _item.Value.doneScript, _item.Value.loopTimer, _item.Value.enabled);
-					myScript.storedTimers.Add(_item.Key, _newTimer);
-				}
-				myScript.tagScripts.Clear();
-				foreach(KeyValuePair<string, IfTagDo> _item in _script.tagScripts){
-					IfTagDo _newIf = new IfTagDo(_item.Value.tags, _item.Value.tagScript, _item.Value.affectSelf, _item.Value.onTrigger);
-					myScript.tagScripts.Add(_item.Key, _newIf);
+				// From this object's own script the timers and tag scripts are already in place.
+				if (_script != myScript){
+					myScript.storedTimers.Clear();
+					foreach(KeyValuePair<string, LuaTimer> _item in _script.storedTimers){
+						LuaTimer _newTimer = new LuaTimer(_item.Value.targetTime, _item.Value.doneScript, _item.Value.loopTimer, _item.Value.enabled);
+						myScript.storedTimers.Add(_item.Key, _newTimer);
+					}
+					myScript.tagScripts.Clear();
+					foreach(KeyValuePair<string, IfTagDo> _item in _script.tagScripts){
+						IfTagDo _newIf = new IfTagDo(_item.Value.tags, _item.Value.tagScript, _item.Value.affectSelf, _item.Value.onTrigger);
+						myScript.tagScripts.Add(_item.Key, _newIf);
+					}
 				}
 			}
 		}
