@@ -182,10 +182,10 @@ internal partial class InData {
 	///set string value in dict
 	public void setDictString(string key, string value){
 		// This holder and myScript are written together so their dictionaries keep the same keys;
-		// a key present in only one of them makes Add throw.
+		// myScript may already hold the key (another script's passToScript), so it is not Added.
 		if (!storedStrings.ContainsKey(key)){
 			storedStrings.Add(key, value);
-			myScript.storedStrings.Add(key, value);
+			myScript.storedStrings[key] = value;
 		}else{
 			storedStrings[key] = value;
 			myScript.storedStrings[key] = value;
@@ -195,7 +195,7 @@ internal partial class InData {
 	public void setDictNumber(string key, float value){
 		if (!storedNumbers.ContainsKey(key)){
 			storedNumbers.Add(key, value);
-			myScript.storedNumbers.Add(key, value);
+			myScript.storedNumbers[key] = value;
 		}else{
 			storedNumbers[key] = value;
 			myScript.storedNumbers[key] = value;
@@ -205,7 +205,7 @@ internal partial class InData {
 	public void setDictBool(string key, bool value){
 		if (!storedBools.ContainsKey(key)){
 			storedBools.Add(key, value);
-			myScript.storedBools.Add(key, value);
+			myScript.storedBools[key] = value;
 		}else{
 			storedBools[key] = value;
 			myScript.storedBools[key] = value;

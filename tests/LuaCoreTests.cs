@@ -91,8 +91,8 @@ public class LuaCoreTests : SceneTest
         Assert.Equal(2f, a.storedNumbers["n"]);
         Assert.Equal(2f, b.storedNumbers["n"]);
         Assert.False(b.storedNumbers.ContainsKey("hp"));
-        b.ExecuteScript("hp = obj.getDictNumber('hp') obj.loadFromScript() s = obj.getDictString('s') hp2 = obj.getDictNumber('hp')", false, false);
-        Assert.Equal(new[] { "5", "x", "-1" }, new[] { b.CheckVariable("hp"), b.CheckVariable("s"), b.CheckVariable("hp2") });
+        b.ExecuteScript("hp = obj.getDictNumber('hp') obj.setDictString('s', 'y') obj.loadFromScript() s = obj.getDictString('s') hp2 = obj.getDictNumber('hp')", false, false);
+        Assert.Equal(new[] { "5", "y", "-1" }, new[] { b.CheckVariable("hp"), b.CheckVariable("s"), b.CheckVariable("hp2") });
         // Passing to and getting from its own stored index keeps the timers and actions (issue 15).
         a.ExecuteScript("obj.setTimer('t', 5) obj.setAction('x', 'Player') obj.passToScript(me) p = obj.getTimeLeft('t')"
             + " obj.getFromScript(me) g = obj.getTimeLeft('t') .. ';' .. obj.listActions()", false, false);
