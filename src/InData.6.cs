@@ -804,7 +804,7 @@ internal partial class InData {
         else if (compare == "img" || compare.Contains("image") || compare.Contains("sprite")) comp = 3;
         else if (compare.Contains("collide") || compare.Contains("collision") || compare.Contains("solid")) comp = 4;
         else if (compare == "rb" || compare.Contains("rigidbody") || compare.Contains("physics")) comp = 5;
-        else if (compare == "particles" || compare.Contains("emitter")) comp = 6;
+        else if (compare.Contains("particle") || compare.Contains("emitter")) comp = 6;
         else if (compare.Contains("trail")) comp = 7;
         else if (compare.Contains("cam")) comp = 8;
         else if (compare.Contains("light")) comp = 9;

@@ -80,11 +80,13 @@ public class LuaWorldTests : SceneTest
             obj.addGlobalScript('s', 'over = 1', true) obj.runGlobalScript('s')
             obj.runLuaOnGlobalGroup('g', 'cmd = 1') obj.moveGlobalGroup('g', '1,2,3')
             obj.destroyGlobalGroup('g') obj.runLuaOnGlobalGroup('g', 'cmd = 2') obj.deleteGlobalScript('s')
-            has = tostring(obj.haveComponent('collider')) .. tostring(obj.haveComponent('light')) .. tostring(obj.firstRun())");
+            has = tostring(obj.haveComponent('collider')) .. tostring(obj.haveComponent('light'))
+            .. tostring(obj.haveComponent('ParticleSystem')) .. tostring(obj.firstRun())");
         a.m_Collider = a.gameObject.AddComponent<BoxCollider>();
+        a.m_Particles = a.gameObject.AddComponent<ParticleSystem>();
         Host.Step();
 
-        Assert.Equal(("g,h", "g", "truefalsetrue"), (a.CheckVariable("ran"), a.CheckVariable("now"), a.CheckVariable("has")));
+        Assert.Equal(("g,h", "g", "truefalsetruetrue"), (a.CheckVariable("ran"), a.CheckVariable("now"), a.CheckVariable("has")));
         Assert.Equal(("1", "1", "1"), (a.CheckVariable("cmd"), b.CheckVariable("cmd"), a.CheckVariable("over")));
         Assert.Equal(new Vector3(1, 2, 3), b.transform.position);
         Assert.Equal("", LevelHandler.getScript("s"));
