@@ -81,7 +81,9 @@ internal partial class InData {
 		saveToScript();
 		if (index >= 0 && index < storedObjs.Count){
 			RunLUA _script = storedObjs[index].GetComponent<RunLUA>();
-			if (_script != null){
+			// Passing to this object's own script is done by saveToScript alone; the copy below
+			// would clear the timers and tag scripts it reads from.
+			if (_script != null && _script != myScript){
 
 				_script.storedStrings.Clear();
 				foreach(KeyValuePair<string, string> _item in storedStrings){
@@ -145,15 +147,18 @@ internal partial class InData {
 					storedIndexes.Add(_item);
 				}
 				saveToScript();
-				myScript.storedTimers.Clear();
-				foreach(KeyValuePair<string, LuaTimer> _item in _script.storedTimers){
-					LuaTimer _newTimer = new LuaTimer(_item.Value.targetTime, _item.Value.doneScript, _item.Value.loopTimer, _item.Value.enabled);
-					myScript.storedTimers.Add(_item.Key, _newTimer);
-				}
-				myScript.tagScripts.Clear();
-				foreach(KeyValuePair<string, IfTagDo> _item in _script.tagScripts){
-					IfTagDo _newIf = new IfTagDo(_item.Value.tags, _item.Value.tagScript, _item.Value.affectSelf, _item.Value.onTrigger);
-					myScript.tagScripts.Add(_item.Key, _newIf);
+				// From this object's own script the timers and tag scripts are already in place.
+				if (_script != myScript){
+					myScript.storedTimers.Clear();
+					foreach(KeyValuePair<string, LuaTimer> _item in _script.storedTimers){
+						LuaTimer _newTimer = new LuaTimer(_item.Value.targetTime, _item.Value.doneScript, _item.Value.loopTimer, _item.Value.enabled);
+						myScript.storedTimers.Add(_item.Key, _newTimer);
+					}
+					myScript.tagScripts.Clear();
+					foreach(KeyValuePair<string, IfTagDo> _item in _script.tagScripts){
+						IfTagDo _newIf = new IfTagDo(_item.Value.tags, _item.Value.tagScript, _item.Value.affectSelf, _item.Value.onTrigger);
+						myScript.tagScripts.Add(_item.Key, _newIf);
+					}
 				}
 			}
 		}
@@ -177,10 +182,10 @@ internal partial class InData {
 	///set string value in dict
 	public void setDictString(string key, string value){
 		// This holder and myScript are written together so their dictionaries keep the same keys;
-		// a key present in only one of them makes Add throw.
+		// myScript may already hold the key (another script's passToScript), so it is not Added.
 		if (!storedStrings.ContainsKey(key)){
 			storedStrings.Add(key, value);
-			myScript.storedStrings.Add(key, value);
+			myScript.storedStrings[key] = value;
 		}else{
 			storedStrings[key] = value;
 			myScript.storedStrings[key] = value;
@@ -190,7 +195,7 @@ internal partial class InData {
 	public void setDictNumber(string key, float value){
 		if (!storedNumbers.ContainsKey(key)){
 			storedNumbers.Add(key, value);
-			myScript.storedNumbers.Add(key, value);
+			myScript.storedNumbers[key] = value;
 		}else{
 			storedNumbers[key] = value;
 			myScript.storedNumbers[key] = value;
@@ -200,7 +205,7 @@ internal partial class InData {
 	public void setDictBool(string key, bool value){
 		if (!storedBools.ContainsKey(key)){
 			storedBools.Add(key, value);
-			myScript.storedBools.Add(key, value);
+			myScript.storedBools[key] = value;
 		}else{
 			storedBools[key] = value;
 			myScript.storedBools[key] = value;
