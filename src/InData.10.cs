@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 partial class InData{
@@ -628,18 +629,18 @@ partial class InData{
 				float f4 = 1f;
 				if(stArr.Length > 3)
 				{
-					float.TryParse(stArr[0], out f1);
-					float.TryParse(stArr[1], out f2);
-					float.TryParse(stArr[2], out f3);
-					float.TryParse(stArr[3], out f4);
+					float.TryParse(stArr[0], NumberStyles.Float, CultureInfo.InvariantCulture, out f1);
+					float.TryParse(stArr[1], NumberStyles.Float, CultureInfo.InvariantCulture, out f2);
+					float.TryParse(stArr[2], NumberStyles.Float, CultureInfo.InvariantCulture, out f3);
+					float.TryParse(stArr[3], NumberStyles.Float, CultureInfo.InvariantCulture, out f4);
 					myObj.color = new Color(f1, f2, f3, f4);
 					return;
 				}
 				else if(stArr.Length > 2)
 				{
-					float.TryParse(stArr[0], out f1);
-					float.TryParse(stArr[1], out f2);
-					float.TryParse(stArr[2], out f3);
+					float.TryParse(stArr[0], NumberStyles.Float, CultureInfo.InvariantCulture, out f1);
+					float.TryParse(stArr[1], NumberStyles.Float, CultureInfo.InvariantCulture, out f2);
+					float.TryParse(stArr[2], NumberStyles.Float, CultureInfo.InvariantCulture, out f3);
 					myObj.color = new Color(f1, f2, f3, f4);
 					return;
 				}
@@ -659,7 +660,7 @@ partial class InData{
 			if(myScript.myAccessories.ContainsKey(name.ToLower()))
 			{
 				Color c = myScript.myAccessories[name.ToLower()].color;
-				return c.r + "," + c.g + "," + c.b + "," + c.a;
+				return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", c.r, c.g, c.b, c.a);
 			}
 			else
 				debugLog("Couldn't find the accessory '" + name.ToLower() + "' does it exist?");

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using UnityEngine.SceneManagement;
 using System.IO;
 using MoonSharp.Interpreter;
@@ -87,7 +88,7 @@ partial class InData
     }
     public string toColor(float r, float g, float b, float a = 1)
     {
-        return r + "," + g + "," + b + "," + a;
+        return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", r, g, b, a);
     }
     public string joinString(string a, string b)
     {

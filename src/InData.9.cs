@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using MoonSharp.Interpreter;
 
 using System.IO;
@@ -620,16 +621,16 @@ public void setPlayerColor(string color)
 	// magenta.
 	if (tmpValues.Length>3)
 	{
-		float.TryParse(tmpValues[0],out r_value);
-		float.TryParse(tmpValues[1],out g_value);
-		float.TryParse(tmpValues[2],out b_value);
-		float.TryParse(tmpValues[3],out a_value);
+		float.TryParse(tmpValues[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r_value);
+		float.TryParse(tmpValues[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g_value);
+		float.TryParse(tmpValues[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b_value);
+		float.TryParse(tmpValues[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a_value);
 	}
 	else if (tmpValues.Length>2)
 	{
-		float.TryParse(tmpValues[0],out r_value);
-		float.TryParse(tmpValues[1],out g_value);
-		float.TryParse(tmpValues[2],out b_value);	
+		float.TryParse(tmpValues[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r_value);
+		float.TryParse(tmpValues[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g_value);
+		float.TryParse(tmpValues[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b_value);	
 	}
 	
 	LevelHandler.playerColor=new Color(r_value,g_value,b_value,a_value);
@@ -637,7 +638,7 @@ public void setPlayerColor(string color)
 
 public string getPlayerColor()
 {
-	return LevelHandler.playerColor.r.ToString()+","+LevelHandler.playerColor.g.ToString()+","+LevelHandler.playerColor.b.ToString()+","+LevelHandler.playerColor.a.ToString();
+	return string.Format(CultureInfo.InvariantCulture,"{0},{1},{2},{3}",LevelHandler.playerColor.r,LevelHandler.playerColor.g,LevelHandler.playerColor.b,LevelHandler.playerColor.a);
 }
 
 public void switchLookButton(bool _tf)
@@ -1043,12 +1044,12 @@ public void setTrailColor(string color)
 	string[] tmpValues=color.Split(',');	
 	if (tmpValues.Length>2)
 	{
-		float.TryParse(tmpValues[0],out r);
-		float.TryParse(tmpValues[1],out g);
-		float.TryParse(tmpValues[2],out b);
+		float.TryParse(tmpValues[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
+		float.TryParse(tmpValues[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
+		float.TryParse(tmpValues[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
 		if (tmpValues.Length>3)
 		{
-			float.TryParse(tmpValues[3],out a);
+			float.TryParse(tmpValues[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a);
 		}
 		setTrailColor(r,g,b,a);
 	}	
@@ -1073,7 +1074,7 @@ public string getTrailColor()
 	{
 		Color _c=myScript.m_Trail.startColor;
 		
-		_c_r=_c.r+","+_c.g+","+_c.b+","+_c.a;
+		_c_r=string.Format(CultureInfo.InvariantCulture,"{0},{1},{2},{3}",_c.r,_c.g,_c.b,_c.a);
 		
 		return _c_r;
 	}
@@ -1220,16 +1221,16 @@ public void setDecalColor(string color)
 		float a_value=1.0f;
 		if (tmpValues.Length>3)
 		{
-			float.TryParse(tmpValues[0],out r_value);
-			float.TryParse(tmpValues[1],out g_value);
-			float.TryParse(tmpValues[2],out b_value);
-			float.TryParse(tmpValues[3],out a_value);
+			float.TryParse(tmpValues[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r_value);
+			float.TryParse(tmpValues[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g_value);
+			float.TryParse(tmpValues[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b_value);
+			float.TryParse(tmpValues[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a_value);
 		}
 		else if (tmpValues.Length>2)
 		{
-			float.TryParse(tmpValues[0],out r_value);
-			float.TryParse(tmpValues[1],out g_value);
-			float.TryParse(tmpValues[2],out b_value);	
+			float.TryParse(tmpValues[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r_value);
+			float.TryParse(tmpValues[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g_value);
+			float.TryParse(tmpValues[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b_value);	
 		}
 		
 		myScript.decalColor=new Color(r_value,g_value,b_value,a_value);

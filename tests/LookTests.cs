@@ -87,18 +87,23 @@ public class LookTests : SceneTest
         RunLUA r = Scripted("c", @"obj.setSpriteColor('0.5,0.25,0,1') obj.setParticleColor('0.5,0.25,0,1') obj.setLightColor('0.5,0.25,0,1')
             obj.setMeshColor('0.5,0.25,0,1') obj.setSpriteColor(obj.getSpriteColor()) obj.setParticleColor(obj.getParticleColor())
             obj.setLightColor(obj.lightColor()) obj.colorGLTF(obj.getMeshColor())
-            got = obj.getSpriteColor() .. ';' .. obj.getParticleColor() .. ';' .. obj.lightColor() .. ';' .. obj.getMeshColor()");
+            obj.set3DTextColor(obj.toColor(0.5,0.25,0,1)) obj.setTrailColor(obj.get3DTextColor()) obj.setFogColor(obj.getTrailColor())
+            got = obj.getSpriteColor() .. ';' .. obj.getParticleColor() .. ';' .. obj.lightColor() .. ';' .. obj.getMeshColor()
+            got2 = obj.get3DTextColor() .. ';' .. obj.getTrailColor() .. ';' .. obj.getFogColor()");
         r.m_Sprite = r.gameObject.AddComponent<SpriteRenderer>();
         r.m_Particles = r.gameObject.AddComponent<ParticleSystem>();
         r.m_Light = r.gameObject.AddComponent<Light>();
         r.m_Mesh = r.gameObject.AddComponent<MeshRenderer>();
         r.m_Mesh.sharedMaterial = new Material(Shader.Find("Standard"));
+        r.m_Text = r.gameObject.AddComponent<TextMesh>();
+        r.m_Trail = r.gameObject.AddComponent<TrailRenderer>();
         CultureInfo was = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         try { Host.Step(); }
         finally { CultureInfo.CurrentCulture = was; }
 
         Assert.Equal("0.5,0.25,0,1;0.5,0.25,0,1;0.5,0.25,0,1;0.5,0.25,0,1", r.CheckVariable("got"));
+        Assert.Equal("0.5,0.25,0,1;0.5,0.25,0,1;0.5,0.25,0,1", r.CheckVariable("got2"));
     }
 
     [Fact]
