@@ -131,7 +131,7 @@ public class LevelTests : SceneTest
         Lua("Third", "obj.GoAssetLevel('levels.bundle', 'b')");
         Host.Step();
         Assert.Equal(new[] { "RunScene", "VRScene", "b" }, scenes);
-        // Once its scene has loaded, the bundle is free to be read again (issue 15, 27).
+        // Once its scene has loaded, the bundle is free to be read again.
         Scripted("Fourth", "obj.debugLog('again ' .. obj.GetAssetLevels('levels.bundle'))");
         Host.Step();
         Assert.Contains("[Fourth] again a,b,c", Host.Logs);

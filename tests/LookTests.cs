@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Lua scripts that change how things look: sprites (J15), particles (J16), lights (J17), terrain,
-/// sun and sky (J31), line and trail (J32), decals (J33); images and heightmaps are files the test
+/// Lua scripts that change how things look: sprites, particles, lights, terrain,
+/// sun and sky, line and trail, decals; images and heightmaps are files the test
 /// writes in the data folder.
 /// </summary>
 public class LookTests : SceneTest
@@ -18,7 +18,7 @@ public class LookTests : SceneTest
     void Write(string name, byte[] bytes) => File.WriteAllBytes(Path.Combine(DataDir, name), bytes);
 
     [Fact]
-    public void J15_SpriteTakesSettingsAndImage()
+    public void SpriteTakesSettingsAndImage()
     {
         Write("pic.png", Png);
         RunLUA r = Scripted("s", @"obj.enableSprite(false) obj.setSpriteColor('1,0.5,0,1') obj.setSpriteOrder(3)
@@ -32,7 +32,7 @@ public class LookTests : SceneTest
     }
 
     [Fact]
-    public void J16_ParticlesTakeSettingsTextureAndMesh()
+    public void ParticlesTakeSettingsTextureAndMesh()
     {
         Write("pic.png", Png);
         GameObject rock = new GameObject("rock");
@@ -59,7 +59,7 @@ public class LookTests : SceneTest
     }
 
     [Fact]
-    public void J17_LightsOnSelfAndOnAStoredObject()
+    public void LightsOnSelfAndOnAStoredObject()
     {
         Write("pic.png", Png);
         RunLUA lamp = Scripted("lamp", @"obj.setLightActive(false) obj.setLightColor('1,0,0,1') obj.setLightIntensity(2)
@@ -69,7 +69,7 @@ public class LookTests : SceneTest
         lamp.m_Light = lamp.gameObject.AddComponent<Light>();
         RunLUA other = Scripted("other", "", "Special");
         other.m_Light = other.gameObject.AddComponent<Light>();
-        // The switch has no light of its own (issue 8, 11).
+        // The switch has no light of its own.
         RunLUA sw = Scripted("switch", @"i = obj.tryStore('Special') obj.setLightColor('0,1,0,1', i) obj.setLightActive(false, i)
             obj.setLightIntensity(3, i) obj.setLightShadow(1, i) obj.setLightCookie('pic.png', i) obj.setLightCookieScale(2, i)
             got = tostring(obj.getLightActive(i)) .. ';' .. obj.lightColor(i) .. ';' .. obj.lightIntensity(i) .. ';'
@@ -107,7 +107,7 @@ public class LookTests : SceneTest
     }
 
     [Fact]
-    public void J31_TerrainSunAndSky()
+    public void TerrainSunAndSky()
     {
         byte[] raw = new byte[513 * 513 * 2];
         raw[2 * (2 * 513 + 1)] = raw[2 * (2 * 513 + 1) + 1] = 0xFF;
@@ -141,7 +141,7 @@ public class LookTests : SceneTest
     static string Rounded(string angles) => string.Join(",", Array.ConvertAll(angles.Split(','), a => Math.Round(float.Parse(a)).ToString()));
 
     [Fact]
-    public void J32_LinePointsAndTrail()
+    public void LinePointsAndTrail()
     {
         Write("pic.png", Png);
         RunLUA r = Scripted("pen", @"obj.addLinePoint('1,2,3') obj.addLinePoint(4, 5, 6) obj.addLinePoint('7,8')
@@ -158,15 +158,15 @@ public class LookTests : SceneTest
         Assert.Equal(2, r.m_Line.positionCount);
         Assert.Equal("2;1,0,0,1;0.25", r.CheckVariable("trail"));
         Assert.Equal((LineTextureMode.Tile, 0.25f, 1), (r.m_Trail.textureMode, r.m_Trail.endWidth, r.m_Trail.sharedMaterial.mainTexture.width));
-        // The old line is no longer drawn once cleared (issue 8, 10).
+        // The old line is no longer drawn once cleared.
         r.ExecuteScript("obj.clearLine() n = obj.getLinePointTotal() obj.setTrailColor('0,1,0')", false, false);
         Assert.Equal((0, "0"), (r.m_Line.positionCount, r.CheckVariable("n")));
-        // Three values keep the trail opaque (issue 15, 28).
+        // Three values keep the trail opaque.
         Assert.Equal(new Color(0, 1, 0, 1), r.m_Trail.endColor);
     }
 
     [Fact]
-    public void J33_DecalsPaintAndEraseWhatTheRayHits()
+    public void DecalsPaintAndEraseWhatTheRayHits()
     {
         Write("pic.png", Png);
         GameObject wall = new GameObject("wall");
@@ -178,7 +178,7 @@ public class LookTests : SceneTest
         r.ExecuteScript("obj.paintDecal()", false, false);
         UVPaintDecal d = wall.GetComponent<UVPaintDecals>().decals[0];
         Assert.Equal((1, new Color(1, 0, 0, 1), 2f, 30f), (d.texture.width, d.color, d.size, d.angle));
-        // On the wall where the ray meets it, facing along the ray (issue 15, 9 and 21).
+        // On the wall where the ray meets it, facing along the ray.
         Inspector.Near(new Vector3(0, 0, 4.5f), d.position);
         r.ExecuteScript("obj.eraseDecal()", false, false);
         Assert.Empty(wall.GetComponent<UVPaintDecals>().decals);

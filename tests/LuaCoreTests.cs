@@ -2,11 +2,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Running scripts, key/value memory, finding objects and timers (J1, J2, J3, J18) and the rules under them.</summary>
+/// <summary>Running scripts, key/value memory, finding objects and timers and the rules under them.</summary>
 public class LuaCoreTests : SceneTest
 {
     [Fact]
-    public void J1_ScriptsRunAtStartAndDriveOtherScripts()
+    public void ScriptsRunAtStartAndDriveOtherScripts()
     {
         RunLUA b = Scripted("b", "count = (count or 0) + 1 function ping() obj.setDictString('p', 'yes') end", "Player");
         RunLUA a = Scripted("a", @"local i = obj.tryStore('Player')
@@ -74,7 +74,7 @@ public class LuaCoreTests : SceneTest
     }
 
     [Fact]
-    public void J2_DictionariesPassAndGetBetweenScripts()
+    public void DictionariesPassAndGetBetweenScripts()
     {
         RunLUA b = Scripted("b", "", "Player");
         b.storedNumbers["hp"] = 5;
@@ -93,7 +93,7 @@ public class LuaCoreTests : SceneTest
         Assert.False(b.storedNumbers.ContainsKey("hp"));
         b.ExecuteScript("hp = obj.getDictNumber('hp') obj.setDictString('s', 'y') obj.loadFromScript() s = obj.getDictString('s') hp2 = obj.getDictNumber('hp')", false, false);
         Assert.Equal(new[] { "5", "y", "-1" }, new[] { b.CheckVariable("hp"), b.CheckVariable("s"), b.CheckVariable("hp2") });
-        // Passing to and getting from its own stored index keeps the timers and actions (issue 15).
+        // Passing to and getting from its own stored index keeps the timers and actions.
         a.ExecuteScript("obj.setTimer('t', 5) obj.setAction('x', 'Player') obj.passToScript(me) p = obj.getTimeLeft('t')"
             + " obj.getFromScript(me) g = obj.getTimeLeft('t') .. ';' .. obj.listActions()", false, false);
         Assert.Equal("5", a.CheckVariable("p"));
@@ -114,7 +114,7 @@ public class LuaCoreTests : SceneTest
     }
 
     [Fact]
-    public void J3_FindStoreAndDestroyObjects()
+    public void FindStoreAndDestroyObjects()
     {
         GameObject box = new GameObject("Box") { tag = "Player" };
         new GameObject("Lid").transform.SetParent(box.transform);
@@ -151,7 +151,7 @@ public class LuaCoreTests : SceneTest
     }
 
     [Fact]
-    public void J18_TimersRunTheirScriptWhenDueAndLoop()
+    public void TimersRunTheirScriptWhenDueAndLoop()
     {
         RunLUA a = Scripted("a", "obj.setTimer('loop', 1, 'ticks = (ticks or 0) + 1', true) obj.setTimer('once', 0.5, 'once = (once or 0) + 1')");
         Host.Step(1.5f);

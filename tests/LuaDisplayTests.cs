@@ -9,8 +9,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Lua scripts that show and keep things: 3D text (J25), camera and fog (J26), files, web text and
-/// encodings (J29), player and app settings (J30).
+/// Lua scripts that show and keep things: 3D text, camera and fog, files, web text and
+/// encodings, player and app settings.
 /// </summary>
 public class LuaDisplayTests : SceneTest
 {
@@ -36,7 +36,7 @@ public class LuaDisplayTests : SceneTest
         sign.ExecuteScript("obj.reset3DTextAngle() obj.set3DTextColor('0,0,1')", false, false);
         Host.Step();
         Assert.Equal(180f, Mathf.Round(label.transform.eulerAngles.y));
-        // Three values keep the label opaque, as for a trail (issue 15, 28).
+        // Three values keep the label opaque, as for a trail.
         Assert.Equal(new Color(0, 0, 1, 1), label.GetComponent<TextMesh>().color);
     }
 
@@ -136,7 +136,7 @@ public class LuaDisplayTests : SceneTest
         r.ExecuteScript("bytes = obj.byteUTF8ToString(raw)", false, false);
         Assert.Equal(("hé web", "hé web", "from file", ""),
             (r.CheckVariable("web"), r.CheckVariable("bytes"), r.CheckVariable("file"), r.CheckVariable("none")));
-        // Without a data folder the listing falls back to the current directory (issue 15, 26).
+        // Without a data folder the listing falls back to the current directory.
         System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Root);
         r.ExecuteScript("here = obj.listFiles('missing', '*.json')", false, false);
         Assert.Equal(string.Join(",", System.Array.ConvertAll(Directory.GetFiles(Directory.GetCurrentDirectory(), "*.json"), Path.GetFileName)),

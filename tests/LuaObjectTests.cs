@@ -3,13 +3,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Names and activation, transforms, helpers and input from Lua (J5, J6, J7, J8) and the rules under them.</summary>
+/// <summary>Names and activation, transforms, helpers and input from Lua and the rules under them.</summary>
 public class LuaObjectTests : SceneTest
 {
     static string[] Vars(RunLUA run, params string[] names) => names.Select(run.CheckVariable).ToArray();
 
     [Fact]
-    public void J5_NamesTagsLayersUidsAndActivation()
+    public void NamesTagsLayersUidsAndActivation()
     {
         RunLUA b = Scripted("b", "", "Player");
         b.gameObject.AddComponent<ObjUID>().myUID = 3;
@@ -34,7 +34,7 @@ public class LuaObjectTests : SceneTest
     }
 
     [Fact]
-    public void J6_TransformsHierarchyAndStates()
+    public void TransformsHierarchyAndStates()
     {
         Scripted("b", "", "Player").transform.position = new Vector3(0, 0, 5);
         RunLUA a = Scripted("a", @"obj.moveStored('1,2,3') obj.translateStored('0,1,0') pos = obj.getPos()
@@ -58,7 +58,7 @@ public class LuaObjectTests : SceneTest
     }
 
     [Fact]
-    public void J7_VectorMathStringsAndRandom()
+    public void VectorMathStringsAndRandom()
     {
         RunLUA a = Scripted("a", @"dist = obj.distVector3(0, 0, 0, 3, 4, 0) diff = obj.diffVector3(5, 5, 5, 1, 2, 3)
             scaled = obj.scaleVector3(1, 2, 3, 2) added = obj.addVector3('1,2,3', '1,1,1')
@@ -90,7 +90,7 @@ public class LuaObjectTests : SceneTest
     }
 
     [Fact]
-    public void J8_InputPolledEachFrame()
+    public void InputPolledEachFrame()
     {
         Screen.SetResolution(800, 600, true);
         Input.SetKey(KeyCode.Space, true);

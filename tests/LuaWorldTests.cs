@@ -5,8 +5,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Lua scripts that reach other objects: tag actions on contacts (J19), messages, global scripts
-/// and groups (J20), cross-level globals (J21) and clicks (J35).
+/// Lua scripts that reach other objects: tag actions on contacts, messages, global scripts
+/// and groups, cross-level globals and clicks.
 /// </summary>
 public class LuaWorldTests : SceneTest
 {

@@ -5,7 +5,7 @@ using UnityEngine.Video;
 using Xunit;
 
 /// <summary>
-/// J9-J14: video and sound, animator, colliders and queries, rigidbodies and world physics, mesh
+/// Video and sound, animator, colliders and queries, rigidbodies and world physics, mesh
 /// look and materials, imported models; then the rules the loaders rest on.
 /// </summary>
 public class MediaTests : SceneTest
@@ -97,7 +97,7 @@ public class MediaTests : SceneTest
         Host.Step();
         Assert.Null(run.m_Collider);
         Assert.Null(run.GetComponent<BoxCollider>());
-        // A mesh on a child gets its collider there, on its own mesh (issue 15).
+        // A mesh on a child gets its collider there, on its own mesh.
         GameObject body = new GameObject("body");
         body.transform.parent = run.transform;
         body.AddComponent<MeshFilter>().sharedMesh = new Mesh();

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J28 waypoints and followers; J34 accessories.</summary>
+/// <summary>Waypoints and followers; accessories.</summary>
 public class PathAccessoryTests : SceneTest
 {
     static void Point(float x, float z, string lua)

@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J23 VR mode, hands and controllers; J24 grabbing.</summary>
+/// <summary>VR mode, hands and controllers; grabbing.</summary>
 public class VrTests : SceneTest
 {
     static GameObject Hand(string tag, Vector3 pos)
@@ -52,7 +52,7 @@ public class VrTests : SceneTest
         Assert.Equal("-1,1,0", V("pos"));
         Assert.Equal(90f, float.Parse(V("eul").Split(',')[1]), 3);
         Assert.Equal(("true", "false"), (V("btn"), V("other")));
-        // Issue 8 item 8: main is the right (secondary) controller, secondary the left, until flipVRHands.
+        // "main" is the right (secondary) controller, "secondary" the left, until flipVRHands.
         Assert.Equal(("0.75", "0.25", "0.25"), (V("tm"), V("ts"), V("flipped")));
         Assert.Equal(("0", "0,0.5"), (V("grip"), V("stick")));
         Assert.Equal("falsetrue", V("cols"));
@@ -76,7 +76,7 @@ public class VrTests : SceneTest
         Assert.Equal(new Vector3(2, 1, 0), ball.transform.position);
         Assert.Equal(right.transform.rotation, ball.transform.rotation);
 
-        // Issue 8 item 7: setGrabbed(hand, false) lets go.
+        // setGrabbed(hand, false) lets go.
         ball.ExecuteScript("obj.setGrabbed('main', false) held = obj.isGrabbed()", false, false);
         right.transform.position = new Vector3(3, 1, 0);
         Host.Step();
