@@ -227,11 +227,11 @@ partial class InData{
 		{
 			string retStr = "";
 
-			foreach(KeyValuePair<string, Accessory> keys in myScript.myAccessories)
+			foreach(KeyValuePair<string, Accessory> entry in myScript.myAccessories)
 			{
 				if(retStr != "")
 					retStr += ", ";
-				retStr += keys.Key;
+				retStr += entry.Key;
 			}
 
 			return retStr;
@@ -268,11 +268,11 @@ partial class InData{
 		{
 			// Iterates over a copy, because removing from a Dictionary while enumerating it throws
 			// InvalidOperationException.
-			foreach(KeyValuePair<string, Accessory> keys in new List<KeyValuePair<string, Accessory>>(myScript.myAccessories))
+			foreach(KeyValuePair<string, Accessory> entry in new List<KeyValuePair<string, Accessory>>(myScript.myAccessories))
 			{
-				if(keys.Value != null)
-					keys.Value.deleteObject(false);
-				myScript.myAccessories.Remove(keys.Key);
+				if(entry.Value != null)
+					entry.Value.deleteObject(false);
+				myScript.myAccessories.Remove(entry.Key);
 			}
 		}
 	}
@@ -674,8 +674,7 @@ partial class InData{
 		{
 			if(myScript.myAccessories.ContainsKey(name.ToLower()))
 			{
-				Accessory myObj = myScript.myAccessories[name.ToLower()];
-				myObj.visible = _tf;
+				myScript.myAccessories[name.ToLower()].visible = _tf;
 				return;
 			}
 			else
@@ -689,8 +688,7 @@ partial class InData{
 		{
 			if(myScript.myAccessories.ContainsKey(name.ToLower()))
 			{
-				Accessory myObj = myScript.myAccessories[name.ToLower()];
-				return myObj.visible;
+				return myScript.myAccessories[name.ToLower()].visible;
 			}
 			else
 				debugLog("Couldn't find the accessory '" + name.ToLower() + "' does it exist?");
@@ -704,8 +702,7 @@ partial class InData{
 		{
 			if(myScript.myAccessories.ContainsKey(name.ToLower()))
 			{
-				Accessory myObj = myScript.myAccessories[name.ToLower()];
-				myObj.flipBackside = _tf;
+				myScript.myAccessories[name.ToLower()].flipBackside = _tf;
 				return;
 			}
 			else
@@ -719,8 +716,7 @@ partial class InData{
 		{
 			if(myScript.myAccessories.ContainsKey(name.ToLower()))
 			{
-				Accessory myObj = myScript.myAccessories[name.ToLower()];
-				return myObj.flipBackside;
+				return myScript.myAccessories[name.ToLower()].flipBackside;
 			}
 			else
 				debugLog("Couldn't find the accessory '" + name.ToLower() + "' does it exist?");
@@ -860,14 +856,14 @@ partial class InData{
 				{
 					if(script.myAccessories.ContainsKey(name.ToLower()))
 					{
-						Accessory fromScript = script.myAccessories[name.ToLower()];
+						Accessory fromAcc = script.myAccessories[name.ToLower()];
 						// An existing accessory with the same name keeps its object and has its
 						// values overwritten.
 						if(myScript.myAccessories.ContainsKey(name.ToLower()))
 						{
 							debugLog("Already have an accessory named '" + name + "', overwriting values!");
-							Accessory toScript = myScript.myAccessories[name.ToLower()];
-							copyAcc(fromScript, toScript);
+							Accessory toAcc = myScript.myAccessories[name.ToLower()];
+							copyAcc(fromAcc, toAcc);
 						}
 						else
 						{
@@ -877,11 +873,11 @@ partial class InData{
 							GameObject accOBJ = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Accessory"), go.transform.position, go.transform.rotation);
 							if(accOBJ != null)
 							{
-								Accessory toScript = accOBJ.GetComponent<Accessory>();
-								toScript.SetObject(myScript.gameObject, myScript);
-								toScript.accessoryName = name.ToLower();
-								copyAcc(fromScript, toScript);
-								myScript.myAccessories.Add(name.ToLower(), toScript);
+								Accessory toAcc = accOBJ.GetComponent<Accessory>();
+								toAcc.SetObject(myScript.gameObject, myScript);
+								toAcc.accessoryName = name.ToLower();
+								copyAcc(fromAcc, toAcc);
+								myScript.myAccessories.Add(name.ToLower(), toAcc);
 							}
 						}
 					}
@@ -912,28 +908,28 @@ partial class InData{
 			{
 				if(myScript.myAccessories.ContainsKey(name.ToLower()))
 				{
-					Accessory fromScript = myScript.myAccessories[name.ToLower()];
+					Accessory fromAcc = myScript.myAccessories[name.ToLower()];
 					RunLUA script = go.GetComponent<RunLUA>();
 					if(script != null)
 					{
 						if(script.myAccessories.ContainsKey(name.ToLower()))
 						{
 							debugLog("Object "+go.name+" already contains '" + name + "', overwriting values!");
-							Accessory toScript = script.myAccessories[name.ToLower()];
-							copyAcc(fromScript, toScript);
+							Accessory toAcc = script.myAccessories[name.ToLower()];
+							copyAcc(fromAcc, toAcc);
 						}
 						else
 						{
 							GameObject accOBJ = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Accessory"), go.transform.position, go.transform.rotation);
 							if(accOBJ != null)
 							{
-								Accessory toScript = accOBJ.GetComponent<Accessory>();
+								Accessory toAcc = accOBJ.GetComponent<Accessory>();
 								// The new accessory is owned by the target object and its script,
 								// not by this one.
-								toScript.SetObject(go, script);
-								toScript.accessoryName = name.ToLower();
-								copyAcc(fromScript, toScript);
-								script.myAccessories.Add(name.ToLower(), toScript);
+								toAcc.SetObject(go, script);
+								toAcc.accessoryName = name.ToLower();
+								copyAcc(fromAcc, toAcc);
+								script.myAccessories.Add(name.ToLower(), toAcc);
 							}
 						}
 					}

@@ -794,11 +794,11 @@ partial class InData
     }
 
     public float radToDeg(float rad) {
-        return (180.0f / Mathf.PI) * rad;
+        return Mathf.Rad2Deg * rad;
     }
 
     public float degToRad(float deg) {
-        return (Mathf.PI / 180) * deg;
+        return Mathf.Deg2Rad * deg;
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ partial class InData
     /// </summary>
     public int createAsset(string assetbundle, string objName, float x, float y, float z, int UID = -1)
     {
-        int me = -1;
+        int newIndex = -1;
         string filelocation = Path.Combine(LevelHandler.GetDataDir(false), assetbundle);
 
         // A copy of the bundle in the editor save level folder takes priority over the one in the
@@ -146,7 +146,7 @@ partial class InData
                         myScript.storedObjs.Add(newObj);
                         myScript.storedIndexes.Add(newObj.GetInstanceID());
 
-                        me = storedObjs.Count - 1;
+                        newIndex = storedObjs.Count - 1;
                     }
                 }
                 // Unload(false) releases the bundle but keeps assets already loaded, so the new
@@ -155,7 +155,7 @@ partial class InData
                 ab.Unload(false);
             }
         }
-        return me;
+        return newIndex;
     }
 
     /// <summary>
@@ -165,25 +165,25 @@ partial class InData
     public int cloneObject(int index = -1, float x = 0f, float y = 0f, float z = 0f, int UID = -1)
     {
         // Clones itself
-        int me = -1;
-        GameObject myObj = null;
+        int newIndex = -1;
+        GameObject sourceObj = null;
         if (index < 0)
         {
             if (myScript != null)
             {
-                myObj = myScript.gameObject;
+                sourceObj = myScript.gameObject;
             }
         }
         else if (index < storedObjs.Count && index >= 0)
         {
-            myObj = storedObjs[index];
+            sourceObj = storedObjs[index];
         }
 
-        if (myObj != null)
+        if (sourceObj != null)
         {
             // Instantiate copies all components, including RunLUA and ObjUID, so the clone keeps
             // the source's script and UID unless UID is given.
-            GameObject newObj = GameObject.Instantiate(myObj, new Vector3(x, y, z), Quaternion.identity);
+            GameObject newObj = GameObject.Instantiate(sourceObj, new Vector3(x, y, z), Quaternion.identity);
 
             if (newObj != null)
             {
@@ -205,11 +205,11 @@ partial class InData
                 myScript.storedObjs.Add(newObj);
                 myScript.storedIndexes.Add(newObj.GetInstanceID());
 
-                me = storedObjs.Count - 1;
+                newIndex = storedObjs.Count - 1;
             }
         }
 
-        return me;
+        return newIndex;
     }
 
     /// <summary>
@@ -250,15 +250,15 @@ partial class InData
     {
         if (index >= 0 && index < storedObjs.Count)
         {
-            GameObject newObj = storedObjs[index];
-            RunLUA luaScript = newObj.GetComponent<RunLUA>();
+            GameObject obj = storedObjs[index];
+            RunLUA luaScript = obj.GetComponent<RunLUA>();
             if (luaScript != null)
             {
                 luaScript.SetScript(newScript);
             }
             else
             {
-                luaScript = newObj.AddComponent<RunLUA>();
+                luaScript = obj.AddComponent<RunLUA>();
                 if (luaScript != null)
                 {
                     luaScript.SetScript(newScript);
@@ -551,21 +551,21 @@ partial class InData
 
     public string getForward(int index, float multiply = 1f)
     {
-        GameObject newObj = null;
+        GameObject obj = null;
         if (index < 0 && myScript != null)
         {
-            newObj = myScript.gameObject;
+            obj = myScript.gameObject;
         }
         else if (index >= 0 && storedObjs.Count > index)
         {
-            newObj = storedObjs[index];
+            obj = storedObjs[index];
         }
 
-        if (newObj != null)
+        if (obj != null)
         {
             // forward is a unit vector, so multiply sets the length of the result: multiply 2
             // facing +Z gives "0,0,2".
-            Vector3 forward = newObj.transform.forward;
+            Vector3 forward = obj.transform.forward;
             forward.x = forward.x * multiply;
             forward.y = forward.y * multiply;
             forward.z = forward.z * multiply;
@@ -577,19 +577,19 @@ partial class InData
 
     public string getRight(int index, float multiply = 1f)
     {
-        GameObject newObj = null;
+        GameObject obj = null;
         if (index < 0 && myScript != null)
         {
-            newObj = myScript.gameObject;
+            obj = myScript.gameObject;
         }
         else if (index >= 0 && storedObjs.Count > index)
         {
-            newObj = storedObjs[index];
+            obj = storedObjs[index];
         }
 
-        if (newObj != null)
+        if (obj != null)
         {
-            Vector3 right = newObj.transform.right;
+            Vector3 right = obj.transform.right;
             right.x = right.x * multiply;
             right.y = right.y * multiply;
             right.z = right.z * multiply;

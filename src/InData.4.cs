@@ -254,12 +254,12 @@ partial class InData
     public float checkAxis(string axis, float deadzone = 0.0f)
     {
         // Input.GetAxis throws if the axis name is not defined in the Input Manager.
-        float inv = Input.GetAxis(axis);
+        float value = Input.GetAxis(axis);
         // The comparison is strict, so a reading exactly at the deadzone is kept. With deadzone
         // 0.2, -0.15 becomes 0 while 0.2 and -0.5 pass unchanged. The default of 0 never zeroes
         // anything.
-        if (Mathf.Abs(inv) < deadzone) inv = 0;
-        return inv;
+        if (Mathf.Abs(value) < deadzone) value = 0;
+        return value;
     }
 
     public string checkMousePos()
@@ -544,28 +544,28 @@ partial class InData
         return (myScript != null && myScript.m_Animator != null && myScript.m_Animator.enabled);
     }
 
-    public void setAnimBool(string boo, bool value)
+    public void setAnimBool(string paramName, bool value)
     {
         if (myScript != null && myScript.m_Animator != null)
-            myScript.m_Animator.SetBool(boo, value);
+            myScript.m_Animator.SetBool(paramName, value);
     }
 
-    public void setAnimNum(string num, float value)
+    public void setAnimNum(string paramName, float value)
     {
         if (myScript != null && myScript.m_Animator != null)
-            myScript.m_Animator.SetFloat(num, value);
+            myScript.m_Animator.SetFloat(paramName, value);
     }
 
-    public bool getAnimBool(string boo)
+    public bool getAnimBool(string paramName)
     {
         // False both when no Animator exists and when the parameter itself is false.
-        return (myScript != null && myScript.m_Animator != null && myScript.m_Animator.GetBool(boo));
+        return (myScript != null && myScript.m_Animator != null && myScript.m_Animator.GetBool(paramName));
     }
 
-    public float getAnimNum(string num)
+    public float getAnimNum(string paramName)
     {
         if (myScript != null && myScript.m_Animator != null)
-            return myScript.m_Animator.GetFloat(num);
+            return myScript.m_Animator.GetFloat(paramName);
         // -1 is also a legal float parameter value, so a stored -1 reads the same as a missing
         // Animator.
         return -1.0f;

@@ -23,19 +23,16 @@ internal partial class InData {
     public void makeSimpleDetector(string tag = "") {
         if (myScript != null) {
             if(myScript.m_Rigidbody == null) {
-                Rigidbody RB = myScript.gameObject.AddComponent<Rigidbody>();
-                myScript.m_Rigidbody = RB;
+                myScript.m_Rigidbody = myScript.gameObject.AddComponent<Rigidbody>();
             }
             if(myScript.m_Collider == null) {
                 // With a mesh, the MeshCollider goes on the mesh's own GameObject, which may be a
                 // child; the tag is later set on whichever object holds the collider.
                 if (myScript.m_Mesh != null) {
-                    MeshCollider MC = myScript.m_Mesh.gameObject.AddComponent<MeshCollider>();
-                    myScript.m_Collider = MC;
+                    myScript.m_Collider = myScript.m_Mesh.gameObject.AddComponent<MeshCollider>();
                 }
                 else {
-                    BoxCollider BC = myScript.gameObject.AddComponent<BoxCollider>();
-                    myScript.m_Collider = BC;
+                    myScript.m_Collider = myScript.gameObject.AddComponent<BoxCollider>();
                 }
             }
             if(myScript.m_Rigidbody != null)
@@ -52,9 +49,7 @@ internal partial class InData {
     public int Raycast(string start, string direction, float maxDistance = 0.0f, string layers = "", bool hitTriggers = false, string storeHitPos = "") {
         if (start != "" && direction != "")
         {
-            // The value -5 clears only bit 2, Unity's built-in Ignore Raycast layer, and keeps all
-            // other layers in the mask.
-            int lmask = -5; //default is to hit everything except the Ignore Raycast layer
+            int lmask = Physics.DefaultRaycastLayers; //default is to hit everything except the Ignore Raycast layer
             if (layers != "")
                 lmask = LayerMask.GetMask(layers.Split(','));
             float sx = 0.0F, sy = 0.0F, sz = 0.0F;
@@ -183,8 +178,7 @@ internal partial class InData {
 
     public void addRigidbody() {
         if (myScript != null && myScript.m_Rigidbody == null) {
-            Rigidbody RB = myScript.gameObject.AddComponent<Rigidbody>();
-            myScript.m_Rigidbody = RB;
+            myScript.m_Rigidbody = myScript.gameObject.AddComponent<Rigidbody>();
         }
     }
     public void rbKinematic(bool _tf) {
@@ -394,7 +388,6 @@ internal partial class InData {
             try {
                 if (myScript.m_Mesh.material != null && myScript.m_Mesh.material.HasProperty("_Color"))
                 {
-                    Color original = myScript.m_Mesh.material.color;
                     myScript.m_Mesh.material.color = new Color(r, g, b, a);
                 }
             }catch { }
@@ -409,7 +402,6 @@ internal partial class InData {
             try {
                 if (myScript.m_Mesh.material != null && myScript.m_Mesh.material.HasProperty("_Color"))
                 {
-                    Color original = myScript.m_Mesh.material.color;
                     getColor = myScript.m_Mesh.material.color;
                 }
             }catch { }
@@ -500,11 +492,11 @@ internal partial class InData {
                 b = 1.0F;
             }
             Color setColor = new Color(r, g, b, a);
-            var meshFilters = currentGLTFModel.GetComponentsInChildren<MeshRenderer>();
-            foreach(MeshRenderer mf in meshFilters) {
+            var meshRenderers = currentGLTFModel.GetComponentsInChildren<MeshRenderer>();
+            foreach(MeshRenderer mr in meshRenderers) {
                 // The materials property gives per-renderer copies, so every sub-material on each
                 // mesh and skinned mesh is tinted without touching shared assets.
-                Material[] materials = mf.materials;
+                Material[] materials = mr.materials;
                 foreach(Material mat in materials)
                 {
                     if (mat.HasProperty("_Color"))
@@ -513,10 +505,10 @@ internal partial class InData {
                     }
                 }
             }
-            var skinnedFilters = currentGLTFModel.GetComponentsInChildren<SkinnedMeshRenderer>();
-            foreach (SkinnedMeshRenderer sf in skinnedFilters)
+            var skinnedRenderers = currentGLTFModel.GetComponentsInChildren<SkinnedMeshRenderer>();
+            foreach (SkinnedMeshRenderer smr in skinnedRenderers)
             {
-                Material[] materials = sf.materials;
+                Material[] materials = smr.materials;
                 foreach (Material mat in materials)
                 {
                     if (mat.HasProperty("_Color"))
@@ -566,14 +558,14 @@ internal partial class InData {
                 b = 1.0F;
             }
             Color setColor = new Color(r, g, b, a);
-            var meshFilters = currentGLTFModel.GetComponentsInChildren<MeshRenderer>();
-            foreach (MeshRenderer mf in meshFilters)
+            var meshRenderers = currentGLTFModel.GetComponentsInChildren<MeshRenderer>();
+            foreach (MeshRenderer mr in meshRenderers)
             {
                 // Only the first material of each renderer is changed, through the
                 // _BaseColorFactor property; skinned meshes are left alone.
-                if (mf.material.HasProperty("_BaseColorFactor"))
+                if (mr.material.HasProperty("_BaseColorFactor"))
                 {
-                    mf.material.SetColor("_BaseColorFactor", setColor);
+                    mr.material.SetColor("_BaseColorFactor", setColor);
                 }
             }
         }
@@ -611,7 +603,6 @@ internal partial class InData {
                     // then copied onto the new instance.
                     if (myScript.m_Mesh.material != null && myScript.m_Mesh.material.HasProperty("_Color"))
                     {
-                        Color original = myScript.m_Mesh.material.color;
                         Color tintColor = myScript.m_Mesh.material.color;
                         myScript.m_Mesh.material = newMat;
                         myScript.m_Mesh.material.color = tintColor;
@@ -691,8 +682,7 @@ internal partial class InData {
     public void addCollider() {
         if (myScript != null && myScript.m_Mesh != null && myScript.m_Collider == null)
         {
-            MeshCollider MC = myScript.m_Mesh.gameObject.AddComponent<MeshCollider>();
-            myScript.m_Collider = MC;
+            myScript.m_Collider = myScript.m_Mesh.gameObject.AddComponent<MeshCollider>();
         }
     }
     /// <summary>

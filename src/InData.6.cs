@@ -204,8 +204,7 @@ internal partial class InData {
                                     // changes to the particle renderer do not alter the stored
                                     // object's own mesh or material.
                                     r.mesh = GameObject.Instantiate(filt.mesh);
-                                    Material mat = new Material(filt.GetComponent<MeshRenderer>().material);
-                                    r.material = mat;
+                                    r.material = new Material(filt.GetComponent<MeshRenderer>().material);
                                     break;
                                 }
                             }
@@ -462,7 +461,7 @@ internal partial class InData {
         return col;
     }
     public float lightIntensity(int index = -1) {
-        float lint = -1;
+        float intensity = -1;
 
         if (index < 0) {
             if (myScript != null) {
@@ -484,7 +483,7 @@ internal partial class InData {
             }
         }
 
-        return lint;
+        return intensity;
     }
     /// <summary>
     /// Returns the same 0/1/2 codes that setLightShadow accepts, or -1 when no light is found.

@@ -464,7 +464,6 @@ public void saveTextLines(string[] lines,string fileName,bool append=false)
 
 public string loadTextLine(string fileName)
 {
-	string ret="";
 	string path=DataFilePath(fileName);
 	
 	if (path!=null&&File.Exists(path))
@@ -472,9 +471,8 @@ public string loadTextLine(string fileName)
 		using (StreamReader inputFile = new StreamReader(path))
 		{
 			// ReadLine returns null for an empty file, so this can return null rather than "".
-			ret=inputFile.ReadLine();		
+			return inputFile.ReadLine();		
 		}
-		return ret;
 	}
 	
 	return "";	
@@ -949,13 +947,12 @@ public int getLinePointTotal()
 
 public string getLinePointPos(int pointNo)
 {
-	string ret="";
 	if (myScript!=null&&myScript.m_LinePoints.Count>pointNo)
 	{
 		Vector3 pos=myScript.m_LinePoints[pointNo];
 		return pos.x+","+pos.y+","+pos.z;
 	}
-	return ret;
+	return "";
 }
 
 void UpdateLine()
@@ -1069,17 +1066,14 @@ public void setTrailColor(float r,float g,float b,float a)
 
 public string getTrailColor()
 {
-	string _c_r="";
 	if (myScript!=null&&myScript.m_Trail!=null)
 	{
 		Color _c=myScript.m_Trail.startColor;
 		
-		_c_r=string.Format(CultureInfo.InvariantCulture,"{0},{1},{2},{3}",_c.r,_c.g,_c.b,_c.a);
-		
-		return _c_r;
+		return string.Format(CultureInfo.InvariantCulture,"{0},{1},{2},{3}",_c.r,_c.g,_c.b,_c.a);
 	}
 	
-	return _c_r;
+	return "";
 }
 
 public void setTrailSize(float size)

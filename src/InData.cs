@@ -329,8 +329,6 @@ internal partial class InData {
 
 	///attempt to find an object in the level with a name
 	public int findWithName(string name, bool looseCheck = true){
-		int _i = -1;
-
 		for (int i = 0; i < storedObjs.Count; i++){
 			GameObject _tObj = storedObjs[i];
 			if (looseCheck){
@@ -347,13 +345,11 @@ internal partial class InData {
 		}
 
 
-		return _i;
+		return -1;
 	}
 
 	///attempt to find an object in the level with a tag
 	public int findWithTag(string tag){
-		int _i = -1;
-
 		for (int i = 0; i < storedObjs.Count; i++){
 			GameObject _tObj = storedObjs[i];
 			if (_tObj.tag == tag){
@@ -361,7 +357,7 @@ internal partial class InData {
 			}
 		}
 
-		return _i;
+		return -1;
 	}
 
 	///get transform info from object as string
@@ -406,8 +402,6 @@ internal partial class InData {
 
 	///get the custom name of object from RunLUA script
 	public string getStoredCustomName(int index=-1){
-		string s = "";
-
 		if (index < 0){
 			if (myScript != null){
 				return myScript.editorName;
@@ -421,7 +415,7 @@ internal partial class InData {
 			}
 		}
 
-		return s;
+		return "";
 	}
 
 	///set the custom name of object from RunLUA script
@@ -442,8 +436,6 @@ internal partial class InData {
 
 	///get the Unity name of object
 	public string getStoredName(int index=-1){
-		string s = "";
-
 		if (index < 0){
 			if (myScript != null){
 				return myScript.gameObject.name;
@@ -454,7 +446,7 @@ internal partial class InData {
 			}
 		}
 
-		return s;
+		return "";
 	}
 
 	///set the Unity name of object
@@ -472,8 +464,6 @@ internal partial class InData {
 
 	///get the tag of an object
 	public string getStoredTag(int index=-1){
-		string s = "";
-
 		if (index < 0){
 			if (myScript != null){
 				return myScript.gameObject.tag;
@@ -484,7 +474,7 @@ internal partial class InData {
 			}
 		}
 
-		return s;
+		return "";
 	}
 
 	///set the tag of an object
@@ -577,9 +567,9 @@ internal partial class InData {
 				UnityEngine.Object _destroy = storedObjs[index];
 				// The saved state is dropped first because it is keyed by the instance id of the
 				// object about to go.
-				string fullIndex = _destroy.GetInstanceID().ToString();
-				if (storedStates.ContainsKey(fullIndex)){
-					storedStates.Remove(fullIndex);
+				string _key = _destroy.GetInstanceID().ToString();
+				if (storedStates.ContainsKey(_key)){
+					storedStates.Remove(_key);
 				}
 				// Removing the same position from all four lists keeps them parallel; every later
 				// index moves down by one.
@@ -617,9 +607,9 @@ internal partial class InData {
 		// Unlike destroyStored, the object stays in the scene; only this holder forgets it and its
 		// saved state.
 		if (index >= 0 && storedObjs.Count > index){
-			string fullIndex = storedObjs[index].GetInstanceID().ToString();
-			if (storedStates.ContainsKey(fullIndex)){
-				storedStates.Remove(fullIndex);
+			string _key = storedObjs[index].GetInstanceID().ToString();
+			if (storedStates.ContainsKey(_key)){
+				storedStates.Remove(_key);
 			}
 			storedObjs.RemoveAt(index);
 			storedIndexes.RemoveAt(index);
@@ -925,18 +915,18 @@ internal partial class InData {
 		}
 
 		if (obj != null){
-			string fullIndex = obj.GetInstanceID().ToString();
-			if (storedStates.ContainsKey(fullIndex)){
+			string _key = obj.GetInstanceID().ToString();
+			if (storedStates.ContainsKey(_key)){
 				// An entry can outlive its object reference, so the current object is put back
 				// before push or pop.
-				if (storedStates[fullIndex].obj == null){
-					storedStates[fullIndex].obj = obj;
+				if (storedStates[_key].obj == null){
+					storedStates[_key].obj = obj;
 				}
-				storedStates[fullIndex].push();
+				storedStates[_key].push();
 			}else{
-				ObjState stayState = new ObjState(obj);
-				stayState.push();
-				storedStates.Add(fullIndex, stayState);
+				ObjState newState = new ObjState(obj);
+				newState.push();
+				storedStates.Add(_key, newState);
 			}
 		}
 	}
@@ -950,12 +940,12 @@ internal partial class InData {
 		}
 
 		if (obj != null){
-			string fullIndex = obj.GetInstanceID().ToString();
-			if (storedStates.ContainsKey(fullIndex)){
-				if (storedStates[fullIndex].obj == null){
-					storedStates[fullIndex].obj = obj;
+			string _key = obj.GetInstanceID().ToString();
+			if (storedStates.ContainsKey(_key)){
+				if (storedStates[_key].obj == null){
+					storedStates[_key].obj = obj;
 				}
-				storedStates[fullIndex].pop();
+				storedStates[_key].pop();
 			}
 		}
 	}
@@ -969,9 +959,9 @@ internal partial class InData {
 		}
 
 		if (obj != null){
-			string fullIndex = obj.GetInstanceID().ToString();
-			if (storedStates.ContainsKey(fullIndex)){
-				storedStates.Remove(fullIndex);
+			string _key = obj.GetInstanceID().ToString();
+			if (storedStates.ContainsKey(_key)){
+				storedStates.Remove(_key);
 			}
 		}
 	}
