@@ -40,9 +40,8 @@ public class DebugLog : MonoBehaviour {
         //ignore canvas warnings
         if (!_log.ToLower().Contains("canvas")) {
             if (log != "") {
-                string temp = history;
                 // History grows with every message and is never trimmed.
-                history = log + Environment.NewLine + temp;
+                history = log + Environment.NewLine + history;
             }
             log = _log;
         }

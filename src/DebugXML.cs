@@ -218,9 +218,9 @@ public class DebugXML : MonoBehaviour
                         writer.WriteLine("<ClassName>" + SecurityElement.Escape(_class.name) + "</ClassName>");
                         writer.WriteLine("<LevelOrder>");
                         // Level entries keep the order of the levels list.
-                        foreach(string module in _class.levels)
+                        foreach(string level in _class.levels)
                         {
-                            writer.WriteLine("<Level>" + SecurityElement.Escape(module) + "</Level>");
+                            writer.WriteLine("<Level>" + SecurityElement.Escape(level) + "</Level>");
                         }
                         writer.WriteLine("</LevelOrder>");
                         writer.WriteLine("</ClassInfo>");

@@ -108,7 +108,7 @@ namespace LE_LevelEditor.Example
                 prefab = Resources.Load(o.resource) as GameObject;
                 if (prefab == null) Debug.LogWarning("Resource not found: " + o.resource);
             }
-            GameObject go = prefab != null ? (GameObject)Instantiate(prefab, pos, rot) : new GameObject();
+            GameObject go = prefab != null ? Instantiate(prefab, pos, rot) : new GameObject();
             go.transform.position = pos;
             go.transform.rotation = rot;
             go.transform.localScale = ToVector(o.scale, Vector3.one);

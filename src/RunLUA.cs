@@ -400,7 +400,7 @@ public class RunLUA : MonoBehaviour
         }
         else if (target.x != pos.x || target.z != pos.z)
         {
-            euler.y = Mathf.Atan2(target.x - pos.x, target.z - pos.z) * 180f / Mathf.PI;
+            euler.y = Mathf.Atan2(target.x - pos.x, target.z - pos.z) * Mathf.Rad2Deg;
         }
         transform.eulerAngles = euler;
 
@@ -728,8 +728,8 @@ public class RunLUA : MonoBehaviour
         LoadAsset(filename, www =>
         {
             byte[] b = www.bytes;
-            int sample = b.Length >= w * h * 2 ? 2 : b.Length >= w * h ? 1 : 0;
-            if (sample == 0)
+            int bytesPerSample = b.Length >= w * h * 2 ? 2 : b.Length >= w * h ? 1 : 0;
+            if (bytesPerSample == 0)
             {
                 Debug.LogError(Prefix() + filename + " is smaller than " + w + "x" + h);
                 return;
@@ -740,7 +740,7 @@ public class RunLUA : MonoBehaviour
                 for (int x = 0; x < w; x++)
                 {
                     int i = y * w + x;
-                    float v = sample == 2 ? (b[2 * i] | b[2 * i + 1] << 8) / 65535f : b[i] / 255f;
+                    float v = bytesPerSample == 2 ? (b[2 * i] | b[2 * i + 1] << 8) / 65535f : b[i] / 255f;
                     heights[y, x] = v * scale;
                 }
             }
@@ -971,8 +971,8 @@ public class RunLUA : MonoBehaviour
 
     private void LogError(Exception e)
     {
-        InterpreterException lua = e as InterpreterException;
-        Debug.LogError(Prefix() + "Lua error: " + (lua != null && lua.DecoratedMessage != null ? lua.DecoratedMessage : e.Message));
+        InterpreterException luaError = e as InterpreterException;
+        Debug.LogError(Prefix() + "Lua error: " + (luaError != null && luaError.DecoratedMessage != null ? luaError.DecoratedMessage : e.Message));
     }
 
     /// <summary>
