@@ -271,20 +271,20 @@ public class Accessory : MonoBehaviour {
     /// Looks for the image first as a web address, then in the editor level folder, then in the
     /// data folder; if none matches, nothing happens and the current texture stays.
     /// </summary>
-    private IEnumerator LoadTexture(string absoluteImagePath) {
+    private IEnumerator LoadTexture(string imagePath) {
         string file = "";
         //check http path prefixe first
-        if (absoluteImagePath.ToLower().Contains("http://") || absoluteImagePath.ToLower().Contains("https://")) {
-            file = absoluteImagePath;
+        if (imagePath.ToLower().Contains("http://") || imagePath.ToLower().Contains("https://")) {
+            file = imagePath;
         //check editor level dir if set
         } else if (LevelHandler.EditorSaveLevel != "" &&
             Directory.Exists(Path.Combine(LevelHandler.GetDataDir(false), LevelHandler.EditorSaveLevel)) &&
-            File.Exists(Path.Combine(LevelHandler.GetDataDir(false), LevelHandler.EditorSaveLevel, absoluteImagePath))) {
-            file = "file://" + Path.Combine(LevelHandler.GetDataDir(false), LevelHandler.EditorSaveLevel, absoluteImagePath);
+            File.Exists(Path.Combine(LevelHandler.GetDataDir(false), LevelHandler.EditorSaveLevel, imagePath))) {
+            file = "file://" + Path.Combine(LevelHandler.GetDataDir(false), LevelHandler.EditorSaveLevel, imagePath);
         }
         //check level dir if not set
-        if (file == "" && File.Exists(Path.Combine(LevelHandler.GetDataDir(false), absoluteImagePath))) {
-            file = "file://" + Path.Combine(LevelHandler.GetDataDir(false), absoluteImagePath);
+        if (file == "" && File.Exists(Path.Combine(LevelHandler.GetDataDir(false), imagePath))) {
+            file = "file://" + Path.Combine(LevelHandler.GetDataDir(false), imagePath);
         }
         //load file/url into texture
         if (file != "") {

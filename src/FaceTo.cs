@@ -129,9 +129,9 @@ public class FaceTo : MonoBehaviour
         m_ClonePitch = _tf;
     }
 
-    public void setRotOff(Vector3 ans)
+    public void setRotOff(Vector3 offset)
     {
-        m_RotationOffset = ans;
+        m_RotationOffset = offset;
     }
 
     public void ignoreParentRot(bool _tf)

@@ -75,7 +75,7 @@ public class PickLevel : MonoBehaviour
         DirectoryInfo dir = new DirectoryInfo(path);
 
         FileInfo[] info = dir.Exists ? dir.GetFiles("*.txt") : new FileInfo[0];
-        int numInfo = 0;
+        int listedCount = 0;
         foreach (FileInfo f in info)
         {
             //Get the list of levels, set their text to the file names
@@ -83,10 +83,10 @@ public class PickLevel : MonoBehaviour
             {
                 // Files beyond the number of buttons are not listed, and GetFiles returns them
                 // unsorted.
-                if(buttons.Count > numInfo)
+                if(buttons.Count > listedCount)
                 {
-                    levels[numInfo].text = f.Name;
-                    numInfo++;
+                    levels[listedCount].text = f.Name;
+                    listedCount++;
                 }
             }
 
@@ -124,7 +124,7 @@ public class PickLevel : MonoBehaviour
         }
 
         // Hides every button that received no file name.
-        for (int i = numInfo; i < buttons.Count; i++)
+        for (int i = listedCount; i < buttons.Count; i++)
         {
             buttons[i].SetActive(false);
         }
@@ -163,14 +163,14 @@ public class PickLevel : MonoBehaviour
             }
         }
 
-        bool startAnim = false;
-        bool startAnim2 = false;
+        bool triggerRT = false;
+        bool triggerLT = false;
         // A pull past 0.5 on the right trigger counts once until it drops back to 0.5 or below.
         if (OVRInput.Get(OVRInput.Axis1D.SecondaryIndexTrigger) > 0.5f)
         {
             if (!wasRT)
             {
-                startAnim = true;
+                triggerRT = true;
             }
             wasRT = true;
         }
@@ -183,7 +183,7 @@ public class PickLevel : MonoBehaviour
         {
             if (!wasLT)
             {
-                startAnim2 = true;
+                triggerLT = true;
             }
             wasLT = true;
         }
@@ -194,7 +194,7 @@ public class PickLevel : MonoBehaviour
 
         // Casts from the object tagged VR_Hand_Right along its forward axis for up to 999 units.
         // Nothing happens unless LevelHandler.WasVR is set.
-        if ((LevelHandler.WasVR) && startAnim)
+        if ((LevelHandler.WasVR) && triggerRT)
         {
             GameObject hand_r = GameObject.FindWithTag("VR_Hand_Right");
 
@@ -307,7 +307,7 @@ public class PickLevel : MonoBehaviour
         }
 
         // The left trigger repeats the right-hand handling, casting from VR_Hand_Left.
-        if ((LevelHandler.WasVR) && startAnim2)
+        if ((LevelHandler.WasVR) && triggerLT)
         {
             GameObject hand_l = GameObject.FindWithTag("VR_Hand_Left");
 

@@ -153,12 +153,12 @@ public class UIObjectHierarchy : MonoBehaviour
                         // new row so the scroll view can reach it.
                         if (h.label.transform.localPosition.y < addAfterContentY)
                         {
-                            RectTransform exceptTransform = contentSection.GetComponent<RectTransform> ();
-                            if (exceptTransform != null)
+                            RectTransform contentRect = contentSection.GetComponent<RectTransform> ();
+                            if (contentRect != null)
                             {
-                                Vector2 cs = exceptTransform.sizeDelta;
+                                Vector2 cs = contentRect.sizeDelta;
                                 cs.y += gapY * -1.0f;
-                                exceptTransform.sizeDelta = cs;
+                                contentRect.sizeDelta = cs;
                             }
                         }
 
@@ -218,7 +218,7 @@ public class UIObjectHierarchy : MonoBehaviour
             if (m_UpdateList && !m_DebugUpdate)
             {
                 int tabCount = 0;
-                int parentCount = 0;
+                int rootCount = 0;
 
                 foreach (HierarchyObj h in myObjs)
                 {
@@ -232,7 +232,7 @@ public class UIObjectHierarchy : MonoBehaviour
                     // A row whose parent has no row is listed as a root.
                     if (h.parent == -1 || myObjs.Find(e => e.uid == h.parent) == null)
                     {
-                        parentCount++;
+                        rootCount++;
                     }
                     else
                     {
@@ -291,7 +291,7 @@ public class UIObjectHierarchy : MonoBehaviour
                     {
                         // Roots are spread evenly around the hue wheel; with 4 roots they get hues
                         // 0, 0.25, 0.5 and 0.75. Descendants take their root's colour.
-                        float hue = 1.0f / (float)parentCount;
+                        float hue = 1.0f / rootCount;
                         h.txt.color = Color.HSVToRGB((hue * tabCount), 0.6f, 0.6f);
 
                         if (h.children.Count > 0)
@@ -344,10 +344,10 @@ public class UIObjectHierarchy : MonoBehaviour
         }
         myObjs.Clear();
 
-        RectTransform exceptTransform = contentSection.GetComponent<RectTransform> ();
-        Vector2 cs = exceptTransform.sizeDelta;
+        RectTransform contentRect = contentSection.GetComponent<RectTransform> ();
+        Vector2 cs = contentRect.sizeDelta;
         cs.y = minContentY;
-        exceptTransform.sizeDelta = cs;
+        contentRect.sizeDelta = cs;
 
         Vector3 p = contentSection.transform.localPosition;
         p.y = 0.0f;
