@@ -11,9 +11,9 @@ public class RuntimeGizmoController : MonoBehaviour
     public GameObject Target;
     private GameObject mCurrentGizmos;
     private EGizmosType mGizmosType;
-    private bool mMoveInitialed;
-    private bool mScaleInitialed;
-    private bool mRotateInitialed;
+    private bool mMoveInitialized;
+    private bool mScaleInitialized;
+    private bool mRotateInitialized;
     private System.Action mUnsubscribe;
 
     void Update()
@@ -126,72 +126,72 @@ public class RuntimeGizmoController : MonoBehaviour
 
     GameObject SetMove()
     {
-        GizmosMove checkgizmo = GizmosManager.Instance.GetSingleMove();
+        GizmosMove gizmo = GizmosManager.Instance.GetSingleMove();
 
         // The gizmo is a shared singleton, so the handler is subscribed once per controller; it
         // reads Target when it fires, and a second subscription would apply each drag twice. Only
         // the controller that showed the gizmo last moves its target.
-        if (!mMoveInitialed)
+        if (!mMoveInitialized)
         {
             System.Action<float, float, float> onMove = (dx, dy, dz) =>
             {
-                if (checkgizmo.ShownBy == this)
+                if (gizmo.ShownBy == this)
                 {
                     Target.transform.Translate(dx, dy, dz);
                 }
             };
-            checkgizmo.OnMove += onMove;
-            mUnsubscribe += () => checkgizmo.OnMove -= onMove;
-            mMoveInitialed = true;
+            gizmo.OnMove += onMove;
+            mUnsubscribe += () => gizmo.OnMove -= onMove;
+            mMoveInitialized = true;
         }
 
-        return checkgizmo.gameObject;
+        return gizmo.gameObject;
     }
 
     GameObject SetScale()
     {
-        GizmosScale checkgizmo = GizmosManager.Instance.GetSingleScale();
+        GizmosScale gizmo = GizmosManager.Instance.GetSingleScale();
 
-        if (!mScaleInitialed)
+        if (!mScaleInitialized)
         {   
             System.Action<float, float, float> onScale = (dx, dy, dz) =>
             {
                 // Deltas are added to localScale, so a drag can push an axis to zero or below.
-                if (checkgizmo.ShownBy == this)
+                if (gizmo.ShownBy == this)
                 {
                     Target.transform.localScale += new Vector3(dx, dy, dz);
                 }
             };
-            checkgizmo.OnScale += onScale;
-            mUnsubscribe += () => checkgizmo.OnScale -= onScale;
-            mScaleInitialed = true;
+            gizmo.OnScale += onScale;
+            mUnsubscribe += () => gizmo.OnScale -= onScale;
+            mScaleInitialized = true;
         }
 
-        return checkgizmo.gameObject;
+        return gizmo.gameObject;
     }
 
     GameObject SetRotate()
     {
-        GizmosRotate checkgizmo = GizmosManager.Instance.GetSingleRotate();
+        GizmosRotate gizmo = GizmosManager.Instance.GetSingleRotate();
 
         // Set on every call, not only the first, in case another user of the shared gizmo turned
         // free rotation off.
-        checkgizmo.EnableFreeRotate = true;
+        gizmo.EnableFreeRotate = true;
 
-        if (!mRotateInitialed)
+        if (!mRotateInitialized)
         {
             System.Action<float, float, float> onRotate = (dx, dy, dz) =>
             {
-                if (checkgizmo.ShownBy == this)
+                if (gizmo.ShownBy == this)
                 {
                     Target.transform.Rotate(new Vector3(dx, dy, dz));    
                 }
             };
-            checkgizmo.OnRotate += onRotate;
-            mUnsubscribe += () => checkgizmo.OnRotate -= onRotate;
-            mRotateInitialed = true;
+            gizmo.OnRotate += onRotate;
+            mUnsubscribe += () => gizmo.OnRotate -= onRotate;
+            mRotateInitialized = true;
         }
 
-        return checkgizmo.gameObject;
+        return gizmo.gameObject;
     }
 }

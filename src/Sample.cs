@@ -19,9 +19,9 @@ public class Sample : MonoBehaviour
 	/// Each flag makes sure its gizmo event is subscribed only once, so switching gizmo type back
 	/// and forth does not add the same transform change twice.
 	/// </summary>
-	bool mMoveInitialed = false;
-	bool mScaleInitialed = false;
-	bool mRotateInitialed = false;
+	bool mMoveInitialized = false;
+	bool mScaleInitialized = false;
+	bool mRotateInitialized = false;
 
 	void Start()
 	{
@@ -122,13 +122,13 @@ public class Sample : MonoBehaviour
 	GameObject SetMove()
 	{
 		var move = GizmosManager.Instance.GetSingleMove();
-		if (!mMoveInitialed)
+		if (!mMoveInitialized)
 		{
 			move.OnMove += (float dx, float dy, float dz) =>
 			{
 				Target.transform.Translate(dx, dy, dz);
 			};
-			mMoveInitialed = true;
+			mMoveInitialized = true;
 		}
 		return move.gameObject;
 	}
@@ -136,13 +136,13 @@ public class Sample : MonoBehaviour
 	GameObject SetScale()
 	{
 		var scale = GizmosManager.Instance.GetSingleScale();
-		if (!mScaleInitialed)
+		if (!mScaleInitialized)
 		{
 			scale.OnScale += (float dx, float dy, float dz) =>
 			{
 				Target.transform.localScale += new Vector3(dx, dy, dz);
 			};
-			mScaleInitialed = true;
+			mScaleInitialized = true;
 		}
 		return scale.gameObject;
 	}
@@ -152,13 +152,13 @@ public class Sample : MonoBehaviour
 		var rotate = GizmosManager.Instance.GetSingleRotate();
 		// Set on every call, not only on the first subscription.
 		rotate.EnableFreeRotate = true;
-		if (!mRotateInitialed)
+		if (!mRotateInitialized)
 		{
 			rotate.OnRotate += (float dx, float dy, float dz) =>
 			{
 				Target.transform.Rotate(new Vector3(dx, dy, dz));
 			};
-			mRotateInitialed = true;
+			mRotateInitialized = true;
 		}
 		return rotate.gameObject;
 	}

@@ -9,7 +9,7 @@ namespace Wing.Gizmos
         public const int ElementType = 999;
 
         /// <summary>
-        /// The order must match _angles, _colors and the NaviRoot child order. ElementTag IDs are
+        /// The order must match _directions, _colors and the NaviRoot child order. ElementTag IDs are
         /// these indices as text.
         /// </summary>
         public enum ENaviType
@@ -31,17 +31,17 @@ namespace Wing.Gizmos
 
         private Camera _camera;
 
-        private TouchInteraction _interacton;
+        private TouchInteraction _interaction;
 
         // Use this for initialization
         void Start()
         {
             _camera = Camera.main;
-            _interacton = gameObject.AddComponent<TouchInteraction>();
+            _interaction = gameObject.AddComponent<TouchInteraction>();
             // Picking uses the cube's own camera and only this object's layer.
-            _interacton.Set(RendererCamera, 1 << gameObject.layer);
-            _interacton.HoverTargetChangedEvent += _interacton_HoverTargetChangedEvent;
-            _interacton.SelectedEvent += _interacton_SelectedEvent;
+            _interaction.Set(RendererCamera, 1 << gameObject.layer);
+            _interaction.HoverTargetChangedEvent += _interaction_HoverTargetChangedEvent;
+            _interaction.SelectedEvent += _interaction_SelectedEvent;
             // The child index is the face index, so tag IDs must match the child order.
             for (int i =0;i < NaviRoot.transform.childCount; ++i)
             {
@@ -54,7 +54,7 @@ namespace Wing.Gizmos
 
         private List<GameObject> Navis = new List<GameObject>();
 
-        private List<Vector3> _angles = new List<Vector3>() { Vector3.left, Vector3.right, Vector3.down, Vector3.up, Vector3.back, Vector3.forward, Vector3.zero };
+        private List<Vector3> _directions = new List<Vector3>() { Vector3.left, Vector3.right, Vector3.down, Vector3.up, Vector3.back, Vector3.forward, Vector3.zero };
 
         private List<Color> _colors = new List<Color>() { Color.red, Color.white, Color.green, Color.white, Color.blue, Color.white, Color.white };
         private List<MeshRenderer> _naviRenders = new List<MeshRenderer>();
@@ -62,7 +62,7 @@ namespace Wing.Gizmos
         /// False while a rotation tween runs, so clicks are ignored until it completes.
         /// </summary>
         private bool _enableNaviUpdate = true;
-        private void _interacton_SelectedEvent(ElementTag tag)
+        private void _interaction_SelectedEvent(ElementTag tag)
         {
             if(_enableNaviUpdate == false)
             {
@@ -78,12 +78,12 @@ namespace Wing.Gizmos
                 // Throws if the ID is not an integer. Index 6 (Center) resets colors without
                 // rotating.
                 int index = int.Parse(tag.ID);
-                if(index != 6)
+                if(index != (int)ENaviType.Center)
                 {
                     _enableNaviUpdate = false;
                     // The camera ends up looking along the clicked face's direction with world up.
                     // The tween takes 0.5 seconds.
-                    Vector3 newRot = Quaternion.LookRotation(_angles[index], Vector3.up).eulerAngles;
+                    Vector3 newRot = Quaternion.LookRotation(_directions[index], Vector3.up).eulerAngles;
                     var combinedColor = _naviRenders[index].material.color;
                     var tween = _camera.transform.DORotate(newRot, 0.5f);
 
@@ -104,13 +104,13 @@ namespace Wing.Gizmos
             }
         }
 
-        private void _interacton_HoverTargetChangedEvent(ElementTag tag)
+        private void _interaction_HoverTargetChangedEvent(ElementTag tag)
         {
-            if(_interacton.LastSelectedTag != null)
+            if(_interaction.LastSelectedTag != null)
             {
                 // Restores the previously hovered face before darkening the new one, so only one
                 // face is dark at a time.
-                var index = int.Parse(_interacton.LastSelectedTag.ID);
+                var index = int.Parse(_interaction.LastSelectedTag.ID);
                 _naviRenders[index].material.color = _colors[index];
             }
             if(tag != null)
@@ -129,11 +129,11 @@ namespace Wing.Gizmos
 
             var curAngle = _camera.transform.eulerAngles;
 
-            var clambAngle = 20f;
+            var toleranceAngle = 20f;
             // Once any camera Euler angle is more than 20° from a multiple of 90 (for example
             // 30°), all faces are reset and shown again.
-            if (Mathf.Abs((curAngle.x + 45f) % 90f - 45f) > clambAngle ||
-                Mathf.Abs((curAngle.y + 45f) % 90f - 45f) > clambAngle || Mathf.Abs((curAngle.z + 45f) % 90f - 45f) > clambAngle)
+            if (Mathf.Abs((curAngle.x + 45f) % 90f - 45f) > toleranceAngle ||
+                Mathf.Abs((curAngle.y + 45f) % 90f - 45f) > toleranceAngle || Mathf.Abs((curAngle.z + 45f) % 90f - 45f) > toleranceAngle)
             {
                 for (int i = 0; i < Navis.Count; ++i)
                 {

@@ -39,8 +39,7 @@ namespace Wing.Gizmos
                 if (Input.GetMouseButtonDown(0))
                 {
                     RaycastHit hit;
-                    bool hitted = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 1000f, 1 << m_iLayer);
-                    if (hitted)
+                    if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 1000f, 1 << m_iLayer))
                     {
                         if (hit.collider.gameObject == gameObject)
                         {

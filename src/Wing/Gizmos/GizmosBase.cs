@@ -20,10 +20,10 @@ namespace Wing.Gizmos
         {
             // Every child of the named root becomes a handle. Each needs a MeshRenderer, and all
             // of them are registered in _axisMap.
-            Transform xRoot = transform.Find(axisRoot);
-            for (int i = 0; i < xRoot.childCount; ++i)
+            Transform root = transform.Find(axisRoot);
+            for (int i = 0; i < root.childCount; ++i)
             {
-                var child = xRoot.GetChild(i).gameObject;
+                var child = root.GetChild(i).gameObject;
                 child.AddComponent<GizmosAxis>();
                 var meshRenderer = child.GetComponent<MeshRenderer>();
                 SetColor(meshRenderer.material, type, false);
@@ -151,7 +151,7 @@ namespace Wing.Gizmos
             dirty = true;
             var type = _axisMap[go];
             float dx = 0, dy = 0, dz = 0;
-            float Sensity = 0.02f;
+            float sensitivity = 0.02f;
             var from = transform.position;
             var coreScreenPt = Camera.main.WorldToScreenPoint(from);
             coreScreenPt.z = 0;
@@ -164,19 +164,19 @@ namespace Wing.Gizmos
                 screenPt.z = 0;
                 var screenDir = screenPt - coreScreenPt;
                 screenDir.Normalize();
-                dx = (screenDir.x * mouseDelta.x + screenDir.y * mouseDelta.y) * Sensity;
+                dx = (screenDir.x * mouseDelta.x + screenDir.y * mouseDelta.y) * sensitivity;
 
                 screenPt = Camera.main.WorldToScreenPoint(from + transform.up * 2);
                 screenPt.z = 0;
                 screenDir = screenPt - coreScreenPt;
                 screenDir.Normalize();
-                dy = (screenDir.x * mouseDelta.x + screenDir.y * mouseDelta.y) * Sensity;
+                dy = (screenDir.x * mouseDelta.x + screenDir.y * mouseDelta.y) * sensitivity;
 
                 screenPt = Camera.main.WorldToScreenPoint(from + transform.forward * 2);
                 screenPt.z = 0;
                 screenDir = screenPt - coreScreenPt;
                 screenDir.Normalize();
-                dz = (screenDir.x * mouseDelta.x + screenDir.y * mouseDelta.y) * Sensity;
+                dz = (screenDir.x * mouseDelta.x + screenDir.y * mouseDelta.y) * sensitivity;
             }
             else
             {
@@ -186,7 +186,7 @@ namespace Wing.Gizmos
                 screenPt.z = 0;
                 var screenDir = screenPt - coreScreenPt;
                 screenDir.Normalize();
-                var value = (screenDir.x * mouseDelta.x + screenDir.y * mouseDelta.y) * Sensity;
+                var value = (screenDir.x * mouseDelta.x + screenDir.y * mouseDelta.y) * sensitivity;
                 dz = value;
                 dy = value;
                 dx = value;
