@@ -34,9 +34,9 @@ namespace Dummiesman
                 if (p.Length == 0) continue;
                 switch (p[0])
                 {
-                    case "v": v.Add(new Vector3(-F(p[1]), F(p[2]), F(p[3]))); break;
-                    case "vn": vn.Add(new Vector3(-F(p[1]), F(p[2]), F(p[3]))); break;
-                    case "vt": vt.Add(new Vector2(F(p[1]), p.Length > 2 ? F(p[2]) : 0f)); break;
+                    case "v": v.Add(new Vector3(-ParseFloat(p[1]), ParseFloat(p[2]), ParseFloat(p[3]))); break;
+                    case "vn": vn.Add(new Vector3(-ParseFloat(p[1]), ParseFloat(p[2]), ParseFloat(p[3]))); break;
+                    case "vt": vt.Add(new Vector2(ParseFloat(p[1]), p.Length > 2 ? ParseFloat(p[2]) : 0f)); break;
                     case "o":
                     case "g": Finish(g, root); g = new Group(string.Join(" ", p, 1, p.Length - 1)); break;
                     case "f":
@@ -51,7 +51,7 @@ namespace Dummiesman
             return root;
         }
 
-        static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+        static float ParseFloat(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
         // OBJ indices count from 1; negative ones count back from the end of the list read so far.
         static int Index(string s, int count) { int i = int.Parse(s, CultureInfo.InvariantCulture); return i < 0 ? count + i : i - 1; }

@@ -62,11 +62,11 @@ public static partial class OVRInput
     static void Set(int kind, long bits, Controller controller, bool down)
     {
         var key = (controller, kind);
-        long was, down0;
-        s_Held.TryGetValue(key, out was); s_Down.TryGetValue(key, out down0);
-        long now = down ? was | bits : was & ~bits;
+        long heldBefore, downBefore;
+        s_Held.TryGetValue(key, out heldBefore); s_Down.TryGetValue(key, out downBefore);
+        long now = down ? heldBefore | bits : heldBefore & ~bits;
         s_Held[key] = now;
-        s_Down[key] = down0 | (now & ~was);
+        s_Down[key] = downBefore | (now & ~heldBefore);
     }
 
     // Stand-in API for the host: controller state for the coming frame.

@@ -331,11 +331,11 @@ namespace UnityEngine
         {
             for (Type t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
             {
-                bool own = t.Assembly == engine;
+                bool engineType = t.Assembly == engine;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsNotSerialized) continue;
-                    if (!own && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serializable(f.FieldType))) continue;
+                    if (!engineType && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serializable(f.FieldType))) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
             }

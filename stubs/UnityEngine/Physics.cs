@@ -166,7 +166,7 @@ namespace UnityEngine
         static void Tell(Collider self, Collider other, bool trigger, string phase)
         {
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
-            object arg = trigger ? (object)other : new Collision(other);
+            object arg = trigger ? other : new Collision(other);
             GameObject go = self.gameObject;
             go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
             Rigidbody body = self.attachedRigidbody;
